@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using TDDrawUser;
+using WelsaTro;
+using Xunit;
+
+namespace WelsaTro.Tests
+{
+	public class PanelTests
+	{
+		private static List<T> FindAll<T>(Control Parent) where T : Control
+		{
+			List<T> List = new List<T>();
+			foreach (Control Child in Parent.Controls)
+			{
+				if (Child is T)
+				{
+					List.Add((T)Child);
+				}
+				List.AddRange(FindAll<T>(Child));
+			}
+			return List;
+		}
+
+		private static WelsaTroPanel NewPaintPanel(out WelsaTroControl Picture)
+		{
+			TestWindow Window = new TestWindow();
+			Picture = Window.Picture;
+			return Window.Get<WelsaTroPanel>("MyPaintPanel");
+		}
+
+		[Fact]
+		public void TypingTheSizeValueSetsThePictureLineSize()
+		{
+			WelsaTroControl Picture;
+			WelsaTroPanel Panel = NewPaintPanel(out Picture);
+			TDValueControl Size = FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 0);
+			TextBox Box = FindAll<TextBox>(Size)[0];
+			Box.Text = "17";
+			// The user presses Enter in the field.
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(Box, new object[] { new KeyEventArgs(Keys.Enter) });
+			Assert.Equal(17, Size.Value);
+			Assert.Equal(17, Picture.PaintLineSize);
+		}
+
+		[Fact]
+		public void OutOfRangeTextIsRefused()
+		{
+			WelsaTroControl Picture;
+			WelsaTroPanel Panel = NewPaintPanel(out Picture);
+			TDValueControl Alpha = FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 5);
+			TextBox Box = FindAll<TextBox>(Alpha)[0];
+			Box.Text = "300";
+			Assert.False(Alpha.Commit());
+			Assert.Equal(255, Alpha.Value);
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace WelsaTro
+{
+	static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			WelsaTroWindow.Run();
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System.Reflection;
+using WelsaTro;
+
+namespace WelsaTro.Tests
+{
+	/// <summary>
+	/// The standalone main window as Run builds it, with its private parts and jobs reached by
+	/// reflection, so tests join the classes the way the program does.
+	/// </summary>
+	internal sealed class TestWindow
+	{
+		private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+		public readonly WelsaTroWindow Window = new WelsaTroWindow(false);
+
+		/// <summary>The window as Run leaves it when the command line names no file.</summary>
+		public TestWindow()
+		{
+			Call(this.Window, "SetEmpty");
+		}
+
+		public T Get<T>(string Field)
+		{
+			return (T)typeof(WelsaTroWindow).GetField(Field, Any).GetValue(this.Window);
+		}
+
+		public WelsaTroControl Picture
+		{
+			get { return this.Get<WelsaTroControl>("MyPicture"); }
+		}
+
+		/// <summary>Opens a file the way a path on the command line does.</summary>
+		public bool Load(string FilePath)
+		{
+			return (bool)Call(this.Window, "LoadPaintItem", FilePath);
+		}
+
+		public static object Call(object Target, string Method, params object[] Args)
+		{
+			MethodInfo Info = Target.GetType().GetMethod(Method, Any);
+			return Info.Invoke(Target, Args);
+		}
+	}
+}

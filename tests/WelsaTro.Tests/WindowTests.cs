@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Xml;
+using TDDrawUser;
+using WelsaTro;
+using Xunit;
+
+namespace WelsaTro.Tests
+{
+	public class WindowTests
+	{
+		[Fact]
+		public void LanguageTablesAreSavedAsXmlAndReadBack()
+		{
+			string FilePath = Path.Combine(Path.GetTempPath(), "WelsaTroLanguage-" + Guid.NewGuid().ToString("N") + ".xml");
+			string Before = WelsaTroLanguage.TwoLetterISOLanguageName;
+			TDMultiLanguage.FilePath = FilePath;
+			try
+			{
+				// The same calls as Run with MultiLanguage=Save.
+				TDMultiLanguage.SaveBeginXml("de,en", "en");
+				TDMultiLanguage.SaveModule(typeof(TDDrawControlLanguage));
+				TDMultiLanguage.SaveModule(typeof(TDFileThumbnailLanguage));
+				TDMultiLanguage.SaveModule(typeof(TDMediaPlayer.TDMediaLanguage));
+				TDMultiLanguage.SaveModule(typeof(WelsaTroLanguage));
+				TDMultiLanguage.SaveEndXml();
+				Assert.Equal(Before, WelsaTroLanguage.TwoLetterISOLanguageName);
+
+				XmlDocument Document = new XmlDocument();
+				Document.Load(FilePath);
+				Assert.Equal(4, Document.SelectNodes("/MultiLanguage/Module").Count);
+				XmlNode Title = Document.SelectSingleNode("/MultiLanguage/Module[@Name='WelsaTro.WelsaTroLanguage']/Table[@Name='PicturePaintWindowText']/Text[@Index='0']");
+				Assert.Equal("Bildbearbeitung", Title.SelectSingleNode("Value[@ISO='de']").InnerText);
+				WelsaTroLanguage.TwoLetterISOLanguageName = "en";
+				Assert.Equal(WelsaTroLanguage.PicturePaintWindowText[0], Title.SelectSingleNode("Value[@ISO='en']").InnerText);
+
+				// A changed text in the file reaches the table on load.
+				Title.SelectSingleNode("Value[@ISO='de']").InnerText = "Bild (aus Datei)";
+				Document.Save(FilePath);
+				Assert.True(TDMultiLanguage.LoadBeginXml());
+				TDMultiLanguage.LoadModule(typeof(WelsaTroLanguage), "de");
+				TDMultiLanguage.LoadEndXml();
+				Assert.Equal("de", WelsaTroLanguage.TwoLetterISOLanguageName);
+				Assert.Equal("Bild (aus Datei)", WelsaTroLanguage.PicturePaintWindowText[0]);
+			}
+			finally
+			{
+				WelsaTroLanguage.TwoLetterISOLanguageName = Before;
+				TDMultiLanguage.FilePath = null;
+				File.Delete(FilePath);
+			}
+		}
+
+		[Fact]
+		public void SettingsSurviveSaveAndLoad()
+		{
+			string FilePath = TDGlobalSetting.FilePath;
+			byte[] Backup = File.Exists(FilePath) ? File.ReadAllBytes(FilePath) : null;
+			try
+			{
+				TDSetting Setting = TDSetting.GetModuleAlways("WindowTests");
+				Setting.SetInt32("WindowWidth", 777);
+				Setting.SetString("FilePath", "a=b\nc");
+				TDGlobalSetting.SaveValues();
+				Setting.SetInt32("WindowWidth", 1);
+				Setting.SetString("FilePath", null);
+				TDGlobalSetting.LoadValues();
+				Assert.Equal(777, Setting.GetInt32("WindowWidth", 100, 16000, 500));
+				Assert.Equal("a=b\nc", Setting.GetString("FilePath", null));
+				// Out of its range the default comes back.
+				Assert.Equal(500, Setting.GetInt32("WindowWidth", 800, 16000, 500));
+			}
+			finally
+			{
+				if (Backup != null)
+				{
+					File.WriteAllBytes(FilePath, Backup);
+				}
+				else
+				{
+					File.Delete(FilePath);
+				}
+			}
+		}
+
+		[Fact]
+		public void CommandLineReadsValuesSwitchesAndFile()
+		{
+			TDCommandLine Command = new TDCommandLine(new string[] { "WelsaTro.exe", "MultiLanguage=Save", "-Help", "Project.ppp" }, 1);
+			Assert.Equal("Save", Command.GetValueString("MultiLanguage", null));
+			Assert.True(Command.ContainsValue("Help"));
+			Assert.Null(Command.GetValueString("Help", null));
+			Assert.Equal("de", Command.GetValueString("Language", "de"));
+			Assert.Equal(Path.GetFullPath("Project.ppp"), Command.FilePath);
+		}
+	}
+}

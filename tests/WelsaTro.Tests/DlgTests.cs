@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TDDraw;
+using TDDrawUser;
+using WelsaTro;
+using Xunit;
+
+namespace WelsaTro.Tests
+{
+	/// <summary>
+	/// The dialogs of issue 8, each through the first-commit job that opens it. The user's answer
+	/// is supplied through the dialog's static ModalHandler (set for one call, reset after).
+	/// </summary>
+	[Collection("Dialogs")]
+	public class DlgTests : IDisposable
+	{
+		private readonly string MyFolder;
+
+		public DlgTests()
+		{
+			this.MyFolder = Path.Combine(Path.GetTempPath(), "dlg-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(this.MyFolder);
+		}
+
+		public void Dispose()
+		{
+			TDColorWindow.ModalHandler = null;
+			TDFontWindow.ModalHandler = null;
+			TDFontTextWindow.ModalHandler = null;
+			TDFileThumbnailWindow.ModalHandler = null;
+			TDThumbnailSaveWindow.ModalHandler = null;
+			TDHelpReaderWindow.ModalHandler = null;
+			TDMediaPlayerWindow.ModalHandler = null;
+			TDMessageLineWindow.ModalHandler = null;
+			try { Directory.Delete(this.MyFolder, true); } catch (IOException) { }
+		}
+
+		private static object Call(object Target, string Method, params object[] Args)
+		{
+			return TestWindow.Call(Target, Method, Args);
+		}
+
+		/// <summary>A window with a 3 x 2 picture open, and its text panel.</summary>
+		private WelsaTroTextPanel NewTextPanel(out WelsaTroControl Picture)
+		{
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(this.WritePicture()));
+			Picture = Window.Picture;
+			return Window.Get<WelsaTroTextPanel>("MyTextPanel");
+		}
+
+		private string WritePicture()
+		{
+			string FilePath = Path.Combine(this.MyFolder, "work.png");
+			using (Bitmap Bitmap = new Bitmap(3, 2, PixelFormat.Format32bppArgb))
+			{
+				Bitmap.SetPixel(1, 1, Color.Red);
+				Bitmap.Save(FilePath, ImageFormat.Png);
+			}
+			return FilePath;
+		}
+
+		/// <summary>Opens the 3 x 2 PNG as the work file through the project's open job.</summary>
+		private WelsaTroControl OpenWorkPicture()
+		{
+			string FilePath = this.WritePicture();
+			WelsaTroControl Picture = new TestWindow().Picture;
+			TDFileThumbnailWindow.ModalHandler = Dialog =>
+			{
+				Dialog.FileName = FilePath;
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectOpenWork");
+			return Picture;
+		}
+
+		[Fact]
+		public void ColorChosenInTheColorWindowBecomesTheTextColor()
+		{
+			WelsaTroControl Picture;
+			WelsaTroTextPanel Panel = this.NewTextPanel(out Picture);
+			uint Before = Picture.TextColor;
+			TDColorWindow.ModalHandler = Window => { Window.Color = 0x80112233; return DialogResult.Cancel; };
+			Call(Panel, "ButtonColorChoose");
+			Assert.Equal(Before, Picture.TextColor);
+
+			TDColorWindow.ModalHandler = Window => { Window.Color = 0x80112233; return DialogResult.OK; };
+			Call(Panel, "ButtonColorChoose");
+			Assert.Equal(0x80112233u, Picture.TextColor);
+		}
+
+		[Fact]
+		public void FontAndTextWindowsHandBackFontAndLines()
+		{
+			WelsaTroControl Picture;
+			WelsaTroTextPanel Panel = this.NewTextPanel(out Picture);
+			string Name = FontFamily.GenericSansSerif.Name;
+			TDFontWindow.ModalHandler = Window =>
+			{
+				Window.TextFont = new TDDrawFont(Name, 31f, FontStyle.Bold, GraphicsUnit.Pixel);
+				return DialogResult.OK;
+			};
+			Call(Panel, "ButtonFontChoose");
+			Assert.Equal(Name, Picture.TextFont.Name);
+			Assert.Equal(31f, Picture.TextFont.Size);
+			Assert.Equal(FontStyle.Bold, Picture.TextFont.Style);
+
+			TDFontTextWindow.ModalHandler = Window =>
+			{
+				Window.Lines = new string[] { "one", "two", "" };
+				return DialogResult.OK;
+			};
+			Call(Panel, "ButtonTextMulti", new object[] { null });
+			Assert.Equal(new string[] { "one", "two" }, Picture.TextArray);
+		}
+
+		[Fact]
+		public void OpenedPictureIsSavedAsBitmapInTheChosenFormat()
+		{
+			WelsaTroControl Picture = this.OpenWorkPicture();
+			Assert.NotNull(Picture.PaintItem);
+			Assert.Equal(new Size(3, 2), Picture.PaintItem.Image.Size);
+
+			string Saved = Path.Combine(this.MyFolder, "saved");
+			string SizeText = null;
+			TDThumbnailSaveWindow.ModalHandler = Window =>
+			{
+				Window.FilePath = Saved;
+				Window.FormatIndex = 0;
+				SizeText = Window.SizeText;
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectSaveFile");
+			// The format's extension is added; format 0 is the bitmap.
+			byte[] Bytes = File.ReadAllBytes(Saved + ".bmp");
+			Assert.Equal((byte)'B', Bytes[0]);
+			Assert.Equal((byte)'M', Bytes[1]);
+			Assert.NotNull(SizeText);
+		}
+
+		[Fact]
+		public void UnreadableFileIsReportedAsAnError()
+		{
+			string FilePath = Path.Combine(this.MyFolder, "junk.xyz");
+			File.WriteAllText(FilePath, "not a picture");
+			WelsaTroControl Picture = new TestWindow().Picture;
+			TDFileThumbnailWindow.ModalHandler = Dialog => { Dialog.FileName = FilePath; return DialogResult.OK; };
+			List<string> Shown = new List<string>();
+			TDMessageLineWindow.ModalHandler = (Text, Caption, Buttons, Icon) =>
+			{
+				Assert.Equal(MessageBoxIcon.Error, Icon);
+				Shown.Add(Text);
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectOpenWork");
+			Assert.Equal(new string[] { WelsaTroLanguage.PicturePaintControlText[89] }, Shown.ToArray());
+			Assert.Null(Picture.PaintItem);
+		}
+
+		[Fact]
+		public void HelpButtonShowsOnlyItsSection()
+		{
+			WelsaTroControl Picture;
+			WelsaTroTextPanel Panel = this.NewTextPanel(out Picture);
+			TDGroupControl FontGroup = null;
+			foreach (Control Child in Panel.Controls)
+			{
+				TDGroupControl Group = Child as TDGroupControl;
+				if (Group != null && Group.Index == 2) { FontGroup = Group; }
+			}
+			Assert.NotNull(FontGroup);
+			string Text = null;
+			TDHelpReaderWindow.ModalHandler = Window => { Text = Window.HelpText; return DialogResult.OK; };
+			Call(Panel, "Group_ClickEvent", FontGroup);
+			Assert.StartsWith("Font", Text);
+			Assert.DoesNotContain("[", Text);
+			Assert.DoesNotContain("Animation", Text);
+		}
+
+		[Fact]
+		public void PlayingASoundItemOpensThePlayerWithItsDuration()
+		{
+			// One second of 8 kHz mono 8-bit silence.
+			string FilePath = Path.Combine(this.MyFolder, "sound.wav");
+			using (BinaryWriter Writer = new BinaryWriter(File.Create(FilePath)))
+			{
+				Writer.Write("RIFF".ToCharArray()); Writer.Write(36 + 8000); Writer.Write("WAVEfmt ".ToCharArray());
+				Writer.Write(16); Writer.Write((short)1); Writer.Write((short)1); Writer.Write(8000); Writer.Write(8000);
+				Writer.Write((short)1); Writer.Write((short)8); Writer.Write("data".ToCharArray()); Writer.Write(8000);
+				Writer.Write(new byte[8000]);
+			}
+			WelsaTroControl Picture = new TestWindow().Picture;
+			TDFileThumbnailWindow.ModalHandler = Dialog => { Dialog.FileName = FilePath; return DialogResult.OK; };
+			Call(Picture, "MouseUpProjectOpenWork");
+			Assert.NotNull(Picture.PaintItem);
+
+			bool Opened = false;
+			long Duration = 0;
+			TDMediaPlayerWindow.ModalHandler = Window =>
+			{
+				Opened = Window.HasSource;
+				Duration = Window.Duration;
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectPlay");
+			Assert.True(Opened);
+			Assert.Equal(TimeSpan.TicksPerSecond, Duration);
+		}
+	}
+}

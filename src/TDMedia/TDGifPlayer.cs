@@ -1,0 +1,155 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.IO;
+
+namespace TDMedia
+{
+	/// <summary>
+	/// Reads the frames of an animated GIF through System.Drawing (the time frame dimension).
+	/// </summary>
+	public class TDGifPlayer
+	{
+		/// <summary>
+		/// GIF property: the delay of every frame, one 32-bit value per frame in 1/100 s.
+		/// </summary>
+		private const int PropertyTagFrameDelay = 0x5100;
+
+		private Image MyImage;
+		private MemoryStream MyStream;
+		private int MyFrameCount;
+		private long MyDuration;
+
+		/// <summary>
+		/// 0xAARRGGBB drawn behind the frame (where the GIF is transparent).
+		/// </summary>
+		public uint BackColor;
+
+		/// <summary>
+		/// Opens a GIF file; false when it is not an image.
+		/// </summary>
+		public bool OpenSource(string FilePath)
+		{
+			try
+			{
+				return this.Open(new MemoryStream(File.ReadAllBytes(FilePath), false));
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+		/// <summary>
+		/// Opens a GIF held in memory (the stream stays open while the player is).
+		/// </summary>
+		public bool OpenSource(TDMemoryPointer Pointer)
+		{
+			if (Pointer == null || Pointer.HasMemory == false)
+				return false;
+			return this.Open(Pointer.ToStream());
+		}
+		private bool Open(MemoryStream Stream)
+		{
+			this.Release();
+			try
+			{
+				this.MyImage = Image.FromStream(Stream);
+				this.MyStream = Stream;
+			}
+			catch (Exception)
+			{
+				Stream.Dispose();
+				return false;
+			}
+
+			this.MyFrameCount = 1;
+			foreach (Guid Item in this.MyImage.FrameDimensionsList)
+			{
+				if (Item == FrameDimension.Time.Guid)
+					this.MyFrameCount = this.MyImage.GetFrameCount(FrameDimension.Time);
+			}
+
+			this.MyDuration = 0;
+			try
+			{
+				byte[] Delays = this.MyImage.GetPropertyItem(PropertyTagFrameDelay).Value;
+				for (int I = 0; I < this.MyFrameCount && I * 4 + 3 < Delays.Length; I++)
+					this.MyDuration += BitConverter.ToInt32(Delays, I * 4) * 100000L;
+			}
+			catch (Exception)
+			{
+				// No delay property (a still GIF): no running time.
+			}
+			return true;
+		}
+		public int Width
+		{
+			get
+			{
+				return this.MyImage == null ? 0 : this.MyImage.Width;
+			}
+		}
+		public int Height
+		{
+			get
+			{
+				return this.MyImage == null ? 0 : this.MyImage.Height;
+			}
+		}
+		public int FrameCount
+		{
+			get
+			{
+				return this.MyImage == null ? 0 : this.MyFrameCount;
+			}
+		}
+		/// <summary>
+		/// The running time of all frames, in 100-ns units.
+		/// </summary>
+		public long Duration
+		{
+			get
+			{
+				return this.MyDuration;
+			}
+		}
+		/// <summary>
+		/// Draws the current (first) frame's SourceRect over BackColor into DestRect of the
+		/// Width x Height buffer Memory; the rest of the buffer is left as it is.
+		/// </summary>
+		public bool MakeFrameImage(uint[] Memory, int Width, int Height, RectangleF DestRect, RectangleF SourceRect)
+		{
+			if (this.MyImage == null)
+				return false;
+
+			return TDMediaGraphics.DrawMemory(Memory, Width, Height, delegate (Graphics Graphics)
+			{
+				Graphics.CompositingMode = CompositingMode.SourceCopy;
+				using (SolidBrush Brush = new SolidBrush(TDMediaGraphics.ToColor(this.BackColor)))
+				{
+					Graphics.FillRectangle(Brush, DestRect);
+				}
+				Graphics.CompositingMode = CompositingMode.SourceOver;
+				Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+				Graphics.PixelOffsetMode = PixelOffsetMode.Half;
+				Graphics.DrawImage(this.MyImage, DestRect, SourceRect, GraphicsUnit.Pixel);
+			});
+		}
+		public void Release()
+		{
+			if (this.MyImage != null)
+			{
+				this.MyImage.Dispose();
+				this.MyImage = null;
+			}
+			if (this.MyStream != null)
+			{
+				this.MyStream.Dispose();
+				this.MyStream = null;
+			}
+			this.MyFrameCount = 0;
+			this.MyDuration = 0;
+		}
+	}
+}

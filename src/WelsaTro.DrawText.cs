@@ -187,7 +187,7 @@ namespace WelsaTro
 				UpdateTextPreview( false );
 			
 				UpdatePaint( false );
-				if( UpdateColorEvent!=null ) UpdateColorEvent( WelsaTroUpdate.TextClipboard );
+				if( UpdateEvent!=null ) UpdateEvent( WelsaTroUpdate.TextClipboard );
 
 				return true;
 			}
@@ -227,7 +227,7 @@ namespace WelsaTro
 				if( aTextArray==null || aTextArray.Length==0 ) return false;
 
 				InsertText( MyTextFont, aTextArray, MyTextColor );
-				if( UpdateColorEvent!=null ) UpdateColorEvent( WelsaTroUpdate.TextClipboard );
+				if( UpdateEvent!=null ) UpdateEvent( WelsaTroUpdate.TextClipboard );
 				
 				return true;
 			}
@@ -309,7 +309,7 @@ namespace WelsaTro
 				MyHoverIndex=0;
 				MouseMovePaint( false );
 
-				if( UpdateColorEvent!=null ) UpdateColorEvent( WelsaTroUpdate.TextClipboard ); //클립보드 활성화
+				if( UpdateEvent!=null ) UpdateEvent( WelsaTroUpdate.TextClipboard ); //클립보드 활성화
 				return;
 			}
 
@@ -343,7 +343,7 @@ namespace WelsaTro
 			MyHoverIndex=0;
 			MouseMoveText( false );
 
-			if( UpdateColorEvent!=null ) UpdateColorEvent( WelsaTroUpdate.TextToolIndex );
+			if( UpdateEvent!=null ) UpdateEvent( WelsaTroUpdate.TextToolIndex );
 		}
 		
 		void MouseUpTextCopy()

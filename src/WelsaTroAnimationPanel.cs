@@ -1006,7 +1006,7 @@ namespace WelsaTro
             {
                 foreach (WelsaTroItem tItem in MyProject.ItemDictionary.Values)
                 {
-                    if (tItem.FileType == WelsaTroFormatType.Sound)
+                    if (tItem.FileType == WelsaTroItem.File_Sound)
                     {
                         AddRowSoundProject(tItem);
                     }
@@ -1318,7 +1318,7 @@ namespace WelsaTro
             {
                 foreach (WelsaTroItem tItem in MyProject.ItemDictionary.Values)
                 {
-                    if (tItem.FileType == WelsaTroFormatType.Image)
+                    if (tItem.FileType == WelsaTroItem.File_Image)
                     {
                         AddRowImageProject(tItem);
                     }

@@ -167,32 +167,32 @@ namespace WelsaTro
 			{
 				switch (FileType)
 				{
-					case PicturePaintFileType.Image:
+					case WelsaTroItem.File_Image:
 						if (UseImage == false)
 							return false;
 						break;
 
-					case PicturePaintFileType.Video:
+					case WelsaTroItem.File_Video:
 						if (UseVideo == false)
 							return false;
 						break;
 
-					case PicturePaintFileType.Sound:
+					case WelsaTroItem.File_Sound:
 						if (UseSound == false)
 							return false;
 						break;
 
-					case PicturePaintFileType.Gif:
+					case WelsaTroItem.File_Gif:
 						if (UseGif == false)
 							return false;
 						break;
 
-					case PicturePaintFileType.Animation:
+					case WelsaTroItem.File_Animation:
 						if (UseAnimation == false)
 							return false;
 						break;
 
-					case PicturePaintFileType.Various:
+					case WelsaTroItem.File_Various:
 						if (UseVarious == false)
 							return false;
 						break;
@@ -225,7 +225,7 @@ namespace WelsaTro
 			Name = null;
 			Extention = null;
 
-			FileType = PicturePaintFileType.Image;
+			FileType = WelsaTroItem.File_Image;
 
 			Image = null;
 			this.ImageByteArray = ImageByteArray;
@@ -241,7 +241,7 @@ namespace WelsaTro
 		/// </summary>
 		public void InstallAnimation()
 		{
-			FileType = PicturePaintFileType.Animation;
+			FileType = WelsaTroItem.File_Animation;
 			Image = null;
 			Memory = null;
 		}
@@ -260,7 +260,7 @@ namespace WelsaTro
 				Extention = IOFile.GetExtension(Url);
 			}
 
-			FileType = PicturePaintFileType.Animation;
+			FileType = WelsaTroItem.File_Animation;
 
 			this.Image = Image;
 			this.ImageByteArray = ImageByteArray;

@@ -65,11 +65,11 @@ namespace WelsaTro
         {
             get
             {
-                return MyEnabled;
+                return base.Enabled;
             }
             set
             {
-                MyEnabled = value;
+                base.Enabled = value;
             }
         }
 
@@ -182,7 +182,7 @@ namespace WelsaTro
 
             // When disabled, only a border-coloured block is drawn over the area. There is no
             // strip and no slider.
-            if (MyEnabled == false)
+            if (base.Enabled == false)
             {
                 base.FillRectangle(x - 1, MyColorPadding.Top - 1, areaw + 2, areah + 2, MyBorderColor);
                 return;

@@ -339,17 +339,17 @@ namespace WelsaTro
 						if (MyUsePaintAlpha)
 						{
 							MyPaintAlpha = GetColorAlpha(Color);
-							if (!MyUsePaintMultiColor && j != null)
+							if (!MyUsePaintMultiColor && UpdateEvent != null)
 							{
-								j(WelsaTroUpdate.PaintAlpha);
+								UpdateEvent(WelsaTroUpdate.PaintAlpha);
 							}
 						}
 						else
 						{
 							MyPaintColor = Color;
-							if (!MyUsePaintMultiColor && j != null)
+							if (!MyUsePaintMultiColor && UpdateEvent != null)
 							{
-								j(WelsaTroUpdate.PaintColor);
+								UpdateEvent(WelsaTroUpdate.PaintColor);
 							}
 						}
 					}
@@ -432,17 +432,17 @@ namespace WelsaTro
 						// Clicking the palette takes the colour or alpha at MyColorIndex from the
 						// current item. The cursor image and preview are then rebuilt to use it.
 						MyPaintAlpha = MyPaintItem.AlphaList[MyColorIndex];
-						if (j != null)
+						if (UpdateEvent != null)
 						{
-							j(WelsaTroUpdate.PaintAlpha);
+							UpdateEvent(WelsaTroUpdate.PaintAlpha);
 						}
 					}
 					else
 					{
 						MyPaintColor = MyPaintItem.ColorList[MyColorIndex];
-						if (j != null)
+						if (UpdateEvent != null)
 						{
-							j(WelsaTroUpdate.PaintColor);
+							UpdateEvent(WelsaTroUpdate.PaintColor);
 						}
 					}
 					MakePaintCursorImage();
@@ -506,9 +506,9 @@ namespace WelsaTro
 					if (MyHoverIndex >= 19 && MyHoverIndex <= 28)
 					{
 						SetPaintToolSelect(MyHoverIndex - 19);
-						if (j != null)
+						if (UpdateEvent != null)
 						{
-							j(WelsaTroUpdate.PaintToolIndex);
+							UpdateEvent(WelsaTroUpdate.PaintToolIndex);
 						}
 					}
 					break;
@@ -762,26 +762,26 @@ namespace WelsaTro
 			UpdatePaintMultiColor();
 			UpdateSize();
 			UpdatePaintPreview();
-			if (j != null)
+			if (UpdateEvent != null)
 			{
 				if (MyUsePaintAlpha)
 				{
 					if (MyUsePaintMultiColor)
 					{
-						j(WelsaTroUpdate.PaintAlphaArray);
+						UpdateEvent(WelsaTroUpdate.PaintAlphaArray);
 					}
 					else
 					{
-						j(WelsaTroUpdate.PaintAlpha);
+						UpdateEvent(WelsaTroUpdate.PaintAlpha);
 					}
 				}
 				else if (MyUsePaintMultiColor)
 				{
-					j(WelsaTroUpdate.PaintColorArray);
+					UpdateEvent(WelsaTroUpdate.PaintColorArray);
 				}
 				else
 				{
-					j(WelsaTroUpdate.PaintColor);
+					UpdateEvent(WelsaTroUpdate.PaintColor);
 				}
 			}
 		}
@@ -807,26 +807,26 @@ namespace WelsaTro
 			MakePaintCursorImage();
 			UpdatePaintPreviewMaskImage();
 			UpdatePaintPreview();
-			if (j != null)
+			if (UpdateEvent != null)
 			{
 				if (MyUsePaintAlpha)
 				{
 					if (MyUsePaintMultiColor)
 					{
-						j(WelsaTroUpdate.PaintAlphaArray);
+						UpdateEvent(WelsaTroUpdate.PaintAlphaArray);
 					}
 					else
 					{
-						j(WelsaTroUpdate.PaintAlpha);
+						UpdateEvent(WelsaTroUpdate.PaintAlpha);
 					}
 				}
 				else if (MyUsePaintMultiColor)
 				{
-					j(WelsaTroUpdate.PaintColorArray);
+					UpdateEvent(WelsaTroUpdate.PaintColorArray);
 				}
 				else
 				{
-					j(WelsaTroUpdate.PaintColor);
+					UpdateEvent(WelsaTroUpdate.PaintColor);
 				}
 			}
 		}
@@ -868,9 +868,9 @@ namespace WelsaTro
 			UsePaintMultiColorRotation = !MyUsePaintMultiColorRotation;
 			UpdatePaintPreviewMaskImage();
 			UpdatePaintPreview();
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.PaintToolIndex);
+				UpdateEvent(WelsaTroUpdate.PaintToolIndex);
 			}
 		}
 		//============================================================================

@@ -49,8 +49,8 @@ namespace WelsaTro
         {
           MyShowPreviewMask = true;
           PaintRotationAngle = (double)Item[18];
-          if (j != null)
-            j(WelsaTroUpdate.PaintRotationAngle);
+          if (UpdateEvent != null)
+            UpdateEvent(WelsaTroUpdate.PaintRotationAngle);
         }
         else
           MyShowPreviewMask = false;
@@ -69,23 +69,23 @@ namespace WelsaTro
             break;
           case 3:  // 矩形工具
             PaintRoundSize = RoundSize;
-            if (j != null)
-              j(WelsaTroUpdate.PaintRoundSize);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintRoundSize);
             break;
           case 6:  // 椭圆工具
             PaintRoundSize = RoundSize;
             this.PaintLineSize = PaintLineSize;
-            if (j != null)
-              j(WelsaTroUpdate.PaintRoundSize);
-            if (j != null)
-              j(WelsaTroUpdate.PaintLineSize);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintRoundSize);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintLineSize);
             break;
           case 8:  // 画笔工具
             this.PaintLineSize = PaintLineSize;
             MyUsePaintLineLeft = UsePaintLineLeft;
             this.UsePaintEllipse = UsePaintEllipse;
-            if (j != null)
-              j(WelsaTroUpdate.PaintLineSize);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintLineSize);
             break;
           case 9:  // 油漆像素
             List<Point> PixelList = (List<Point>)Item[12];
@@ -95,8 +95,8 @@ namespace WelsaTro
             MyPaintPixelLocation = (Point)Item[13];
             this.PaintLineSize = PaintLineSize;
             this.UsePaintEllipse = UsePaintEllipse;
-            if (j != null)
-              j(WelsaTroUpdate.PaintLineSize);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintLineSize);
             break;
           default:
             // Tools 5 and 7 fall to the default branch and only take the line size. Tool 6 has its
@@ -104,16 +104,16 @@ namespace WelsaTro
             if (PaintToolIndex >= 5 && PaintToolIndex <= 7)
             {
               this.PaintLineSize = PaintLineSize;
-              if (j != null)
-                j(WelsaTroUpdate.PaintLineSize);
+              if (UpdateEvent != null)
+                UpdateEvent(WelsaTroUpdate.PaintLineSize);
             }
             break;
         }
         // The tool is selected before the preview rectangle is computed and resized, so
         // ResizePaintPreviewImage works with the new tool.
         SetPaintToolSelect(PaintToolIndex);
-        if (j != null)
-          j(WelsaTroUpdate.PaintToolIndex);
+        if (UpdateEvent != null)
+          UpdateEvent(WelsaTroUpdate.PaintToolIndex);
 
         // Places the pasted preview at the top-left of the visible canvas, offset past the
         // clipboard button and the field padding, then converted from screen pixels to image cells
@@ -137,15 +137,15 @@ namespace WelsaTro
           {
             MyPaintItem.MultiAlphaItem = PaletteAlphaArray;
             MyPaintAlphaArray = PaletteAlphaArray.AlphaArray;
-            if (j != null)
-              j(WelsaTroUpdate.PaintAlphaArray);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintAlphaArray);
           }
           else
           {
             MyPaintItem.MultiColorItem = PaletteColorArray;
             MyPaintColorArray = PaletteColorArray.ColorArray;
-            if (j != null)
-              j(WelsaTroUpdate.PaintColorArray);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintColorArray);
           }
         }
         else
@@ -153,14 +153,14 @@ namespace WelsaTro
           if (UsePaintAlpha)
           {
             this.PaintAlpha = PaintAlpha;
-            if (j != null)
-              j(WelsaTroUpdate.PaintAlpha);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintAlpha);
           }
           else
           {
             this.PaintColor = PaintColor;
-            if (j != null)
-              j(WelsaTroUpdate.PaintColor);
+            if (UpdateEvent != null)
+              UpdateEvent(WelsaTroUpdate.PaintColor);
           }
         }
       }
@@ -622,8 +622,8 @@ namespace WelsaTro
       }
       ResizeImagePreview();
       UpdateImagePreview(true);
-      if (j != null)
-        j(WelsaTroUpdate.ImageRotationAngle);
+      if (UpdateEvent != null)
+        UpdateEvent(WelsaTroUpdate.ImageRotationAngle);
       base.UpdatePaint(false);
     }
 

@@ -416,9 +416,9 @@ namespace WelsaTro{
 				SetImagePreviewButton();
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImageToolIndex);
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImageToolIndex);
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 				return true;
 			}
@@ -510,8 +510,8 @@ namespace WelsaTro{
 				SetImagePreviewButton();
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 				return true;
 			}
@@ -588,8 +588,8 @@ namespace WelsaTro{
 				SetImagePreviewButton();
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 				return true;
 			}
@@ -699,8 +699,8 @@ namespace WelsaTro{
 			UseImageOver = !MyUseImageOver;
 
 			//更新
-			if(UpdateHandler != null){
-				UpdateHandler(WelsaTroUpdate.ImageOver);
+			if(UpdateEvent != null){
+				UpdateEvent(WelsaTroUpdate.ImageOver);
 			}
 			if(MyShowPreview == false){
 				return;
@@ -876,8 +876,8 @@ namespace WelsaTro{
 				}
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 				return;
 			}
@@ -915,8 +915,8 @@ namespace WelsaTro{
 				MouseMovePaint(false);
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 				return;
 			}
@@ -937,8 +937,8 @@ namespace WelsaTro{
 			MouseMovePaint(false);
 
 			//更新
-			if(UpdateHandler != null){
-				UpdateHandler(WelsaTroUpdate.ImagePreview);
+			if(UpdateEvent != null){
+				UpdateEvent(WelsaTroUpdate.ImagePreview);
 			}
 		}
 
@@ -1068,8 +1068,8 @@ namespace WelsaTro{
 				SetImagePreviewButton();
 
 				//更新
-				if(UpdateHandler != null){
-					UpdateHandler(WelsaTroUpdate.ImagePreview);
+				if(UpdateEvent != null){
+					UpdateEvent(WelsaTroUpdate.ImagePreview);
 				}
 			}
 			else{
@@ -1101,8 +1101,8 @@ namespace WelsaTro{
 			OnResize();
 
 			//更新
-			if(GroupHandler != null){
-				GroupHandler(NewItem);
+			if(ImageEvent != null){
+				ImageEvent(NewItem);
 			}
 			UpdatePaint(false);
 		}
@@ -1402,8 +1402,8 @@ namespace WelsaTro{
 			UpdateTextPreview(true);
 
 			//更新
-			if(UpdateHandler != null){
-				UpdateHandler(WelsaTroUpdate.TextRotationAngle);
+			if(UpdateEvent != null){
+				UpdateEvent(WelsaTroUpdate.TextRotationAngle);
 			}
 			UpdatePaint(false);
 		}

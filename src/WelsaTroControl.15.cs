@@ -144,8 +144,8 @@ namespace WelsaTro
 				if (AnimationImage == null)
 					return false;
 
-				if (m != null)
-					m(AnimationImage);
+				if (AnimationImageEvent != null)
+					AnimationImageEvent(AnimationImage);
 			}
 
 			ImageGroup = MyAnimationMain.AddImageGroup(AnimationImage);
@@ -173,9 +173,9 @@ namespace WelsaTro
 
 			DrawAnimationImage();
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 
 			UpdatePaint(false);
@@ -334,8 +334,8 @@ namespace WelsaTro
 
 				RemoveAnimationSelect();
 
-				if (l != null)
-					l(true, Image);
+				if (AnimationEvent != null)
+					AnimationEvent(true, Image);
 			}
 			else
 			{
@@ -351,8 +351,8 @@ namespace WelsaTro
 				if (!Image.HasMemory)
 					return;
 
-				if (l != null)
-					l(true, Image);
+				if (AnimationEvent != null)
+					AnimationEvent(true, Image);
 			}
 		}
 
@@ -384,8 +384,8 @@ namespace WelsaTro
 
 				RemoveAnimationSelect();
 
-				if (l != null)
-					l(false, Image);
+				if (AnimationEvent != null)
+					AnimationEvent(false, Image);
 			}
 			else
 			{
@@ -399,9 +399,9 @@ namespace WelsaTro
 				if (!Image.HasMemory)
 					return;
 
-				if (l != null)
+				if (AnimationEvent != null)
 				{
-					l(false, Image);
+					AnimationEvent(false, Image);
 				}
 			}
 		}
@@ -538,9 +538,9 @@ namespace WelsaTro
 			MyPaintItem.Memory = null;
 			MyPaintItem.Update = true;
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 		}
 
@@ -583,9 +583,9 @@ namespace WelsaTro
 			MyPaintItem.Memory = null;
 			MyPaintItem.Update = true;
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 		}
 
@@ -627,9 +627,9 @@ namespace WelsaTro
 			MyPaintItem.Memory = null;
 			MyPaintItem.Update = true;
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 		}
 
@@ -645,9 +645,9 @@ namespace WelsaTro
 			MyPaintItem.Memory = null;
 			MyPaintItem.Update = true;
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 		}
 
@@ -941,9 +941,9 @@ namespace WelsaTro
 
 			SetAnimationImageToolIndex(0);
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationToolIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 			}
 
 			UpdatePaint(false);

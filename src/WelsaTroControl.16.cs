@@ -191,7 +191,7 @@ namespace WelsaTro
                     // field, so any logic in its setter runs. The call after it is skipped when j
                     // is null.
                     UseAnimationItemSetting = !MyUseAnimationItemSetting;
-                    if (j != null) j(WelsaTroUpdate.AnimationImageButtonIndex);
+                    if (UpdateEvent != null) UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
                     break;
                 case 68:
                     SetAnimationImageItemButtonIndex(0);
@@ -520,7 +520,7 @@ namespace WelsaTro
             switch (MyClipboardImageMode)
             {
                 case TDDrawMode.None:
-                    DrawImage(MyClipboardImage, PosX + GapClipX, PosY + GapClipY);
+                    base.DrawImage(MyClipboardImage, PosX + GapClipX, PosY + GapClipY);
                     DrawRectangle(PosX + GapClipX - 1, PosY + GapClipY - 1, MyClipboardImage.Width + 2, MyClipboardImage.Height + 2, MyButtonDrawColorHover.End);
                     break;
                 case TDDrawMode.Transparent:

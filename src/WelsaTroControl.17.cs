@@ -717,7 +717,7 @@ namespace WelsaTro
 					return;
 				}
 				FillRectangleAlpha(MyPaintColorImageLocation.X + MyButtonShadowLocation.X,MyPaintColorImageLocation.Y + MyButtonShadowLocation.Y,MyPaintColorImage.Width,MyPaintColorImage.Height,0x20000000u);
-				DrawImage(MyPaintColorImage,MyPaintColorImageLocation.X,MyPaintColorImageLocation.Y);
+				base.DrawImage(MyPaintColorImage,MyPaintColorImageLocation.X,MyPaintColorImageLocation.Y);
 			}
 			//šłćśėĮŤįÉŤČ≤ÁĽĄÁěßŚ≠ź
 			else

@@ -439,7 +439,7 @@ namespace WelsaTro
                 switch (Item.Mode)
                 {
                     case TDDrawMode.Pixel:
-                        DrawImage(Image, PosX, PosY);
+                        base.DrawImage(Image, PosX, PosY);
                         break;
                     case TDDrawMode.Transparent:
                         DrawImageTransparent(Image, PosX, PosY);

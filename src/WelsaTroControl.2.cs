@@ -132,22 +132,22 @@ namespace WelsaTro {
 				// The panel being left is torn down first, while MyDisplayIndex still names it.
 				// Setting the same index again removes and then rebuilds that panel.
 				switch (MyDisplayIndex) {
-					case (int)DisplayIndexType.Setting:
+					case Display_Setting:
 						RemoveSetting();
 						break;
-					case (int)DisplayIndexType.Preview:
+					case Display_Paint:
 						RemovePreview();
 						break;
-					case (int)DisplayIndexType.Paint:
-						// Leaving the paint panel resets the paint item and also takes down the
+					case Display_Image:
+						// Leaving the image panel resets the image paint item and also takes down the
 						// clipboard view.
 						ResetImagePaintItem();
 						RemoveClipboard();
 						break;
-					case (int)DisplayIndexType.Text:
+					case Display_Text:
 						RemoveText();
 						break;
-					case (int)DisplayIndexType.Animation:
+					case Display_Animation:
 						RemoveAnimation();
 						break;
 				}
@@ -155,7 +155,7 @@ namespace WelsaTro {
 				// Of the new indexes, only Animation needs a setup call on entry. The other panels
 				// are left for their own code to build.
 				switch (value) {
-					case (int)DisplayIndexType.Animation:
+					case Display_Animation:
 						DisplayAnimation();
 						break;
 				}
@@ -287,15 +287,15 @@ namespace WelsaTro {
 				// Each project index type refreshes both its info fields and its buttons. Any
 				// other value is stored without refreshing either.
 				switch (value) {
-					case (int)ProjectIndexType.Main:
+					case Project_Main:
 						SetProjectInfoMain();
 						SetProjectButtonMain();
 						break;
-					case (int)ProjectIndexType.Work:
+					case Project_Work:
 						SetProjectInfoWork();
 						SetProjectButtonWork();
 						break;
-					case (int)ProjectIndexType.Paint:
+					case Project_File:
 						SetProjectInfoPaint();
 						SetProjectButtonPaint();
 						break;
@@ -329,13 +329,13 @@ namespace WelsaTro {
 		//Use Image Select Tool in Setting Menu
 		public bool ShowSettingToolSelect {
 			get {
-				return MySettingFieldArray[(int)SettingIndexType.ToolSelect].Visible;
+				return MySettingFieldArray[SettingField_ToolSelect].Visible;
 			}
 			set {
 				// Showing or hiding the select tool always clears its selection and turns the tool
 				// off, so it never stays active while hidden.
-				MySettingFieldArray[(int)SettingIndexType.ToolSelect].Visible = value;
-				MySettingFieldArray[(int)SettingIndexType.ToolSelect].Select = false;
+				MySettingFieldArray[SettingField_ToolSelect].Visible = value;
+				MySettingFieldArray[SettingField_ToolSelect].Select = false;
 				MySettingToolSelect = false;
 			}
 		}
@@ -346,10 +346,10 @@ namespace WelsaTro {
 			}
 			set {
 				MyUsePaintAlpha = value;
-				MyPaintFieldArray[(int)PaintIndexType.UseAlpha].Select = value;
+				MyPaintFieldArray[PaintField_ButtonAlpha].Select = value;
 				// The over option is shown only while paint alpha is off, because the two options
 				// do not appear together.
-				MyPaintFieldArray[(int)PaintIndexType.UseOver].Visible = !value;
+				MyPaintFieldArray[PaintField_ButtonOver].Visible = !value;
 				if (MyPaintItem != null) {
 					MyPaintItem.UsePaintAlpha = value;
 				}
@@ -362,7 +362,7 @@ namespace WelsaTro {
 			}
 			set {
 				MyUsePaintOver = value;
-				MyPaintFieldArray[(int)PaintIndexType.UseOver].Select = value;
+				MyPaintFieldArray[PaintField_ButtonOver].Select = value;
 				if (MyPaintItem != null) {
 					MyPaintItem.UsePaintOver = value;
 				}
@@ -375,16 +375,16 @@ namespace WelsaTro {
 			}
 			set {
 				MyUsePaintMultiColor = value;
-				MyPaintFieldArray[(int)PaintIndexType.UseMultiColor].Select = value;
-				// The rotation option and the preview mask apply only to tools from Pencil to
-				// Fill. This relies on PaintType keeping those tools in one range in that order.
-				if (MyPaintToolIndex >= (int)PaintType.Pencil && MyPaintToolIndex <= (int)PaintType.Fill) {
-					MyPaintFieldArray[(int)PaintIndexType.UseMultiColorRotation].Visible = value;
+				MyPaintFieldArray[PaintField_ButtonMultiColor].Select = value;
+				// The rotation option and the preview mask apply only to the filled shape tools FillRect to
+				// FillEllipse, the same tools SetPaintToolSelect shows field 13 for.
+				if (MyPaintToolIndex >= PaintField_ToolFillRect && MyPaintToolIndex <= PaintField_ToolFillEllipse) {
+					MyPaintFieldArray[PaintField_ButtonMultiColorRotation].Visible = value;
 					// The preview mask is on only when both multi colour and rotation are set. The
 					// UsePaintMultiColorRotation setter keeps the same rule.
 					MyShowPreviewMask = MyUsePaintMultiColorRotation && value;
 				} else {
-					MyPaintFieldArray[(int)PaintIndexType.UseMultiColorRotation].Visible = false;
+					MyPaintFieldArray[PaintField_ButtonMultiColorRotation].Visible = false;
 					MyShowPreviewMask = false;
 				}
 				if (MyPaintItem != null) {
@@ -399,7 +399,7 @@ namespace WelsaTro {
 			}
 			set {
 				MyUsePaintEllipse = value;
-				MyPaintFieldArray[(int)PaintIndexType.UseEllipse].Select = value;
+				MyPaintFieldArray[PaintField_ButtonEllipse].Select = value;
 				if (MyPaintItem != null) {
 					MyPaintItem.UsePaintEllipse = value;
 				}
@@ -412,7 +412,7 @@ namespace WelsaTro {
 			}
 			set {
 				MyUsePaintPreview = value;
-				MyPaintFieldArray[(int)PaintIndexType.UsePreview].Select = value;
+				MyPaintFieldArray[PaintField_ButtonPreview].Select = value;
 				if (MyPaintItem != null) {
 					MyPaintItem.UsePaintPreview = value;
 				}
@@ -428,7 +428,7 @@ namespace WelsaTro {
 				// This mirrors the mask rule in UsePaintMultiColor, so either setter leaves the
 				// mask in step with both flags.
 				MyShowPreviewMask = value && MyUsePaintMultiColor;
-				MyPaintFieldArray[(int)PaintIndexType.UseMultiColorRotation].Select = value;
+				MyPaintFieldArray[PaintField_ButtonMultiColorRotation].Select = value;
 				if (MyPaintItem != null) {
 					MyPaintItem.UsePaintMultiColorRotation = value;
 				}
@@ -596,7 +596,7 @@ namespace WelsaTro {
 					MyPaintItem.UseImageOver = value;
 				}
 				MyUseImageOver = value;
-				MyImageFieldArray[(int)ImageIndexType.UseOver].Select = value;
+				MyImageFieldArray[ImageField_ButtonOver].Select = value;
 			}
 		}
 		//Use Image Size
@@ -609,7 +609,7 @@ namespace WelsaTro {
 					MyPaintItem.UseImageSize = value;
 				}
 				MyUseImageSize = value;
-				MyImageFieldArray[(int)ImageIndexType.UseImageSize].Select = value;
+				MyImageFieldArray[ImageField_ButtonSize].Select = value;
 			}
 		}
 		//Use Image Aspect Ratio
@@ -622,7 +622,7 @@ namespace WelsaTro {
 					MyPaintItem.UseImageAspectRatio = value;
 				}
 				MyUseImageAspectRatio = value;
-				MyImageFieldArray[(int)ImageIndexType.UseAspect].Select = value;
+				MyImageFieldArray[ImageField_ButtonAspectRatio].Select = value;
 			}
 		}
 		//Show Rotation Lever
@@ -698,7 +698,7 @@ namespace WelsaTro {
 					MyPaintItem.UseTextOver = value;
 				}
 				MyUseTextOver = value;
-				MyTextFieldArray[(int)TextIndexType.UseOver].Select = value;
+				MyTextFieldArray[TextField_ButtonOver].Select = value;
 			}
 		}
 		//Show Rotation Lever
@@ -787,10 +787,10 @@ namespace WelsaTro {
 		//Animation Image Automatic Zoom
 		public bool UseAnimationZoom {
 			get {
-				return MyAnimationPositionFieldArray[(int)AnimationPositionIndexType.UseZoom].Select;
+				return MyAnimationPositionFieldArray[AnimationField_PositionZoom].Select;
 			}
 			set {
-				MyAnimationPositionFieldArray[(int)AnimationPositionIndexType.UseZoom].Select = value;
+				MyAnimationPositionFieldArray[AnimationField_PositionZoom].Select = value;
 			}
 		}
 		//use item reset setting
@@ -800,7 +800,7 @@ namespace WelsaTro {
 			}
 			set {
 				MyUseAnimationItemSetting = value;
-				MyAnimationFieldArray[(int)AnimationIndexType.UseReset].Select = value;
+				MyAnimationFieldArray[AnimationFieldImage_ButtonItemSetting].Select = value;
 			}
 		}
 		//use item reset position
@@ -922,7 +922,7 @@ namespace WelsaTro {
 			//Set Scroll File
 			MyScroll = Scroll;
 			//Set Default Paint Item
-			MyDisplayIndex = (int)DisplayIndexType.Main;
+			MyDisplayIndex = Display_Project;
 			//Set Default Thumbnail Visible
 			MyShowThumbnail = true;
 			//Set Default Paint Color Control

@@ -252,9 +252,9 @@ namespace WelsaTro
             MyScrollLocation.X += (MyPaintImageLocation.X - MyMouseLocation.X);
             MyScrollLocation.Y += (MyPaintImageLocation.Y - MyMouseLocation.Y);
             UpdateScroll();
-            if (Event != null)
+            if (UpdateEvent != null)
             {
-                Event(WelsaTroUpdate.ImageZoom);
+                UpdateEvent(WelsaTroUpdate.ImageZoom);
             }
             // Clearing the hover state and replaying a mouse move lets the active view re-evaluate
             // what lies under the cursor at the new scale.
@@ -386,9 +386,9 @@ namespace WelsaTro
                 case 0:
                     break;
                 case 1:
-                    if (Event != null)
+                    if (UpdateEvent != null)
                     {
-                        Event(WelsaTroUpdate.SettingMemory);
+                        UpdateEvent(WelsaTroUpdate.SettingMemory);
                     }
                     break;
                 case 2:
@@ -446,8 +446,8 @@ namespace WelsaTro
                     // ProjectImage is raised only for a plain canvas resize. The sizing path
                     // reports through the thread result instead.
                     if (!UseSizing)
-                        if (Event != null)
-                            Event(WelsaTroUpdate.ProjectImage);
+                        if (UpdateEvent != null)
+                            UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
                 case 4: //Animation
                     var TempMemory = new TDDrawImage(Width, Height, MyImageColor);
@@ -482,8 +482,8 @@ namespace WelsaTro
                     MyPaintSurface.SetClip(TempImage);
                     MyPaintSurface.DrawImage(MyPaintItem.Image, Size, 0);
                     SetSettingPaintImage(TempImage);
-                    if (Event != null)
-                        Event(WelsaTroUpdate.ProjectImage);
+                    if (UpdateEvent != null)
+                        UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
                 case 4: //Animation
                     var TempMemory = new TDDrawImage(W + Size, H, MyImageColor);
@@ -519,8 +519,8 @@ namespace WelsaTro
                     MyPaintSurface.SetClip(TempImage);
                     MyPaintSurface.DrawImage(MyPaintItem.Image, 0, 0);
                     SetSettingPaintImage(TempImage);
-                    if (Event != null)
-                        Event(WelsaTroUpdate.ProjectImage);
+                    if (UpdateEvent != null)
+                        UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
                 case 4: //Animation
                     var TempMemory = new TDDrawImage(W + Size, H, MyImageColor);
@@ -554,8 +554,8 @@ namespace WelsaTro
                     MyPaintSurface.SetClip(TempImage);
                     MyPaintSurface.DrawImage(MyPaintItem.Image, 0, Size);
                     SetSettingPaintImage(TempImage);
-                    if (Event != null)
-                        Event(WelsaTroUpdate.ProjectImage);
+                    if (UpdateEvent != null)
+                        UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
                 case 4: //Animation
                     var TempMemory = new TDDrawImage(W, H + Size, MyImageColor);
@@ -588,8 +588,8 @@ namespace WelsaTro
                     MyPaintSurface.SetClip(TempImage);
                     MyPaintSurface.DrawImage(MyPaintItem.Image, 0, 0);
                     SetSettingPaintImage(TempImage);
-                    if (Event != null)
-                        Event(WelsaTroUpdate.ProjectImage);
+                    if (UpdateEvent != null)
+                        UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
                 case 4: //Animation
                     var TempMemory = new TDDrawImage(W, H + Size, MyImageColor);
@@ -624,9 +624,9 @@ namespace WelsaTro
             MyPaintItem.Update = true;
             MyPaintItem.ByteArray = null;
             RemoveSetting();
-            if (Event != null)
+            if (UpdateEvent != null)
             {
-                Event(WelsaTroUpdate.ProjectImage);
+                UpdateEvent(WelsaTroUpdate.ProjectImage);
             }
             UpdatePaint(false);
         }

@@ -833,9 +833,9 @@ namespace WelsaTro
 				MyPaintImage = tDDrawImage;
 				MyPaintSurface.SetClip(tDDrawImage);
 				OnResize();
-				if (j != null && MyDisplayIndex != 0)
+				if (UpdateEvent != null && MyDisplayIndex != 0)
 				{
-					j(WelsaTroUpdate.ProjectImage);
+					UpdateEvent(WelsaTroUpdate.ProjectImage);
 				}
 			}
 			else
@@ -871,24 +871,24 @@ namespace WelsaTro
 			switch (MyDisplayIndex)
 			{
 			case 0:
-				if (j != null)
+				if (UpdateEvent != null)
 				{
-					j(WelsaTroUpdate.ProjectImage);
+					UpdateEvent(WelsaTroUpdate.ProjectImage);
 				}
 				UpdateProjectInfo();
 				break;
 			case 1:
-				if (j != null)
+				if (UpdateEvent != null)
 				{
-					j(WelsaTroUpdate.SettingImage);
+					UpdateEvent(WelsaTroUpdate.SettingImage);
 				}
 				UpdateProjectInfo();
 				break;
 			case 3:
 				// Image-group listeners are told only when the item is referenced by one.
-				if (j != null && MyPaintItem.Reference > 0)
+				if (UpdateEvent != null && MyPaintItem.Reference > 0)
 				{
-					j(WelsaTroUpdate.ImageGroup);
+					UpdateEvent(WelsaTroUpdate.ImageGroup);
 				}
 				break;
 			}

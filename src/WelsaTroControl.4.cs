@@ -259,14 +259,14 @@ namespace WelsaTro
             // The rectangle is first clipped to the image. A zero width means nothing lies inside
             // it, so no undo data is recorded.
             Rect = this.MyPaintSurface.GetImageRect(Rect);
-            if (this.i == null) return Rect;
+            if (this.RestoreEvent == null) return Rect;
             if (Rect.Width == 0) return Rect;
 
             // Areas over 1000 pixels are stored PNG-compressed, smaller ones as raw bytes. For
             // example, 40 x 30 = 1200 goes through PNG and 30 x 30 = 900 is stored raw.
             if ((Rect.Width * Rect.Height) > 1000)
             {
-                this.i.Invoke(true, Rect, this.MyPaintSurface.ToArrayImage(ImageFormat.Png, Rect));
+                this.RestoreEvent.Invoke(true, Rect, this.MyPaintSurface.ToArrayImage(ImageFormat.Png, Rect));
                 // Every change bumps ImageID, marks the item as updated and drops its cached file
                 // bytes, so the file data is built again from the edited image.
                 this.MyPaintItem.ImageID++;
@@ -275,7 +275,7 @@ namespace WelsaTro
                 return Rect;
             }
             //-----------------------------------------------------------------
-            this.i.Invoke(false, Rect, this.MyPaintSurface.ToByteArray(Rect));
+            this.RestoreEvent.Invoke(false, Rect, this.MyPaintSurface.ToByteArray(Rect));
             this.MyPaintItem.ImageID++;
             this.MyPaintItem.Update = true;
             this.MyPaintItem.ByteArray = null;
@@ -532,33 +532,33 @@ namespace WelsaTro
 
                 switch (this.MyPaintItem.FileType)
                 {
-                    case WelsaTroItem.TypeNone:
+                    case WelsaTroItem.File_Image:
                         this.MyProjectFieldArray[9].Visible = false;
                         break;
 
-                    case WelsaTroItem.TypeVideo:
+                    case WelsaTroItem.File_Video:
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeSound:
+                    case WelsaTroItem.File_Sound:
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeGif:
+                    case WelsaTroItem.File_Gif:
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeVarious:
+                    case WelsaTroItem.File_Various:
                         this.MyProjectFieldArray[9].Visible = false;
                         break;
                 }
 
                 // Button 2 is shown only for plain images and animations in this view.
-                if (this.MyPaintItem.FileType == WelsaTroItem.TypeNone)
+                if (this.MyPaintItem.FileType == WelsaTroItem.File_Image)
                 {
                     this.MyProjectFieldArray[2].Visible = true;
                     this.MyProjectFieldArray[1].Visible = true;
@@ -566,7 +566,7 @@ namespace WelsaTro
                     this.MyProjectFieldArray[1].Select = this.MyPaintItem.UseProjectPreview;
                     return;
                 }
-                else if (this.MyPaintItem.FileType == WelsaTroItem.TypeAnimation)
+                else if (this.MyPaintItem.FileType == WelsaTroItem.File_Animation)
                 {
                     this.MyProjectFieldArray[2].Visible = true;
                 }
@@ -600,32 +600,32 @@ namespace WelsaTro
 
                 switch (this.MyPaintItem.FileType)
                 {
-                    case WelsaTroItem.TypeNone:
+                    case WelsaTroItem.File_Image:
                         this.MyProjectFieldArray[2].Visible = true;
                         this.MyProjectFieldArray[9].Visible = false;
                         break;
 
-                    case WelsaTroItem.TypeVideo:
+                    case WelsaTroItem.File_Video:
                         this.MyProjectFieldArray[2].Visible = false;
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeSound:
+                    case WelsaTroItem.File_Sound:
                         this.MyProjectFieldArray[2].Visible = false;
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeGif:
+                    case WelsaTroItem.File_Gif:
                         this.MyProjectFieldArray[2].Visible = false;
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         this.MyProjectFieldArray[2].Visible = false;
                         this.MyProjectFieldArray[9].Visible = true;
                         break;
 
-                    case WelsaTroItem.TypeVarious:
+                    case WelsaTroItem.File_Various:
                         this.MyProjectFieldArray[2].Visible = false;
                         this.MyProjectFieldArray[9].Visible = false;
                         break;
@@ -654,11 +654,11 @@ namespace WelsaTro
             this.MyProjectInfoWidths = new Int32[8];
 
             this.SetProjectInfoText(0, null, this.MyProjectItem.Name, 46);
-            this.SetProjectInfoText(1, null, this.MyProjectItem.GetItemCount(WelsaTroItem.TypeNone).ToString(), 47);
-            this.SetProjectInfoText(2, null, this.MyProjectItem.GetItemCount(WelsaTroItem.TypeVideo).ToString(), 48);
-            this.SetProjectInfoText(3, null, this.MyProjectItem.GetItemCount(WelsaTroItem.TypeSound).ToString(), 49);
-            this.SetProjectInfoText(4, null, this.MyProjectItem.GetItemCount(WelsaTroItem.TypeAnimation).ToString(), 50);
-            this.SetProjectInfoText(5, null, this.MyProjectItem.GetItemCount(WelsaTroItem.TypeVarious).ToString(), 51);
+            this.SetProjectInfoText(1, null, this.MyProjectItem.GetItemCount(WelsaTroItem.File_Image).ToString(), 47);
+            this.SetProjectInfoText(2, null, this.MyProjectItem.GetItemCount(WelsaTroItem.File_Video).ToString(), 48);
+            this.SetProjectInfoText(3, null, this.MyProjectItem.GetItemCount(WelsaTroItem.File_Sound).ToString(), 49);
+            this.SetProjectInfoText(4, null, this.MyProjectItem.GetItemCount(WelsaTroItem.File_Animation).ToString(), 50);
+            this.SetProjectInfoText(5, null, this.MyProjectItem.GetItemCount(WelsaTroItem.File_Various).ToString(), 51);
             this.SetProjectInfoText(6, null, this.GetByteString(this.MyProjectItem.GetMemorySize()), 52);
             this.SetProjectInfoText(7, null, this.GetByteString(this.MyProjectItem.GetRestoreSize()), 53);
         }
@@ -678,7 +678,7 @@ namespace WelsaTro
             String Name = this.MyPaintItem.Name == null ? "?" : this.MyPaintItem.Name;
             switch (this.MyPaintItem.FileType)
             {
-                case WelsaTroItem.TypeNone:
+                case WelsaTroItem.File_Image:
                     this.MyProjectInfoTextArray = new String[6];
                     this.MyProjectInfoWidths = new Int32[6];
 
@@ -695,7 +695,7 @@ namespace WelsaTro
                     this.SetProjectInfoText(5, null, this.GetByteString(this.MyPaintItem.RestoreByteSize), 63);
                     break;
 
-                case WelsaTroItem.TypeVideo:
+                case WelsaTroItem.File_Video:
                     this.MyProjectInfoTextArray = new String[4];
                     this.MyProjectInfoWidths = new Int32[4];
 
@@ -705,7 +705,7 @@ namespace WelsaTro
                     this.SetProjectInfoText(3, null, this.GetByteString(this.MyPaintItem.FileByteSize), 61);
                     break;
 
-                case WelsaTroItem.TypeSound:
+                case WelsaTroItem.File_Sound:
                     // The image size row is added only when the sound file has a cover image and
                     // its bytes, so the array grows from 3 to 4.
                     if (this.MyPaintItem.Image == null || this.MyPaintItem.ByteArray == null)
@@ -729,7 +729,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.TypeGif:
+                case WelsaTroItem.File_Gif:
                     this.MyProjectInfoTextArray = new String[4];
                     this.MyProjectInfoWidths = new Int32[4];
 
@@ -740,7 +740,7 @@ namespace WelsaTro
                     this.SetProjectInfoText(3, null, this.GetByteString(this.MyPaintItem.FileByteSize), 61);
                     break;
 
-                case WelsaTroItem.TypeAnimation:
+                case WelsaTroItem.File_Animation:
                     this.MyProjectInfoTextArray = new String[5];
                     this.MyProjectInfoWidths = new Int32[5];
 
@@ -751,7 +751,7 @@ namespace WelsaTro
                     this.SetProjectInfoText(4, null, this.GetByteString(this.MyPaintItem.MemoryByteSize), 62);
                     break;
 
-                case WelsaTroItem.TypeVarious:
+                case WelsaTroItem.File_Various:
                     this.MyProjectInfoTextArray = new String[2];
                     this.MyProjectInfoWidths = new Int32[2];
 
@@ -784,9 +784,9 @@ namespace WelsaTro
         {
             // Non-image items are never re-encoded. For an animation, the thumbnail size is added
             // to the stored file size.
-            if (this.MyPaintItem.FileType != WelsaTroItem.TypeNone)
+            if (this.MyPaintItem.FileType != WelsaTroItem.File_Image)
             {
-                if (this.MyPaintItem.FileType != WelsaTroItem.TypeAnimation)
+                if (this.MyPaintItem.FileType != WelsaTroItem.File_Animation)
                     return this.MyPaintItem.FileByteSize;
                 else return this.MyProjectThumbnailSize + this.MyPaintItem.FileByteSize;
             }
@@ -902,7 +902,7 @@ namespace WelsaTro
             TDMedia.TDFileMemory Memory = new TDMedia.TDFileMemory();
             if (Memory.OpenSource(FilePath) == false) return false;
 
-            Item = new WelsaTroItem(WelsaTroItem.TypeVideo, Duration, Memory, Image.Size);
+            Item = new WelsaTroItem(WelsaTroItem.File_Video, Duration, Memory, Image.Size);
             Item.FileExtention = IOSystem.IOFile.GetExtension(FilePath).ToLower();
             // When the path has no usable extension, a default one for the type is used.
             if (Item.FileExtention == String.Empty || Item.FileExtention == ".")
@@ -934,7 +934,7 @@ namespace WelsaTro
             TDMedia.TDFileMemory Memory = new TDMedia.TDFileMemory();
             if (Memory.OpenSource(FilePath) == false) return false;
 
-            Item = new WelsaTroItem(WelsaTroItem.TypeSound, Duration, Memory, new Size());
+            Item = new WelsaTroItem(WelsaTroItem.File_Sound, Duration, Memory, new Size());
             Item.FileExtention = IOSystem.IOFile.GetExtension(FilePath).ToLower();
             if (Item.FileExtention == String.Empty || Item.FileExtention == ".")
                 Item.FileExtention = ".wav";
@@ -975,7 +975,7 @@ namespace WelsaTro
             TDMedia.TDFileMemory Memory = new TDMedia.TDFileMemory();
             if (Memory.OpenSource(FilePath) == false) return false;
 
-            Item = new WelsaTroItem(WelsaTroItem.TypeAnimation, Animation.Duration, Memory,
+            Item = new WelsaTroItem(WelsaTroItem.File_Animation, Animation.Duration, Memory,
                 new Size(Animation.Width, Animation.Height));
             Item.AnimationItem = Animation;
             // The drawing image is created empty in the animation's color. Its frames are drawn
@@ -1028,7 +1028,7 @@ namespace WelsaTro
             TDMedia.TDFileMemory Memory = new TDMedia.TDFileMemory();
             if (Memory.OpenSource(FilePath) == false) return false;
 
-            Item = new WelsaTroItem(WelsaTroItem.TypeGif, Duration, Memory, Image.Size);
+            Item = new WelsaTroItem(WelsaTroItem.File_Gif, Duration, Memory, Image.Size);
             Item.FileExtention = IOSystem.IOFile.GetExtension(FilePath).ToLower();
             if (Item.FileExtention == String.Empty || Item.FileExtention == ".")
                 Item.FileExtention = ".gif";
@@ -1051,7 +1051,7 @@ namespace WelsaTro
             // image.
             if (Memory.OpenSource(FilePath) == false) return false;
 
-            Item = new WelsaTroItem(WelsaTroItem.TypeVarious, 0, Memory, new Size());
+            Item = new WelsaTroItem(WelsaTroItem.File_Various, 0, Memory, new Size());
             Item.FileExtention = IOSystem.IOFile.GetExtension(FilePath).ToLower();
             if (Item.FileExtention == String.Empty || Item.FileExtention == ".")
                 Item.FileExtention = ".bin";

@@ -222,11 +222,11 @@ namespace WelsaTro
             // encoded to PNG. Either way, the handler always receives PNG data.
             if (MyPaintItem.ByteArray != null && MyPaintItem.ImageFormat == TDDrawImageFormat.PNG)
             {
-                PaintImageChanged.Invoke(true, new Rectangle(-1, 0, MyPaintItem.ImageSize.Width, MyPaintItem.ImageSize.Height), MyPaintItem.ByteArray);
+                RestoreEvent?.Invoke(true, new Rectangle(-1, 0, MyPaintItem.ImageSize.Width, MyPaintItem.ImageSize.Height), MyPaintItem.ByteArray);
             }
             else
             {
-                PaintImageChanged.Invoke(true, new Rectangle(-1, 0, MyPaintItem.ImageSize.Width, MyPaintItem.ImageSize.Height), MyPaintItem.Image.ToArrayImage(ImageFormat.Png));
+                RestoreEvent?.Invoke(true, new Rectangle(-1, 0, MyPaintItem.ImageSize.Width, MyPaintItem.ImageSize.Height), MyPaintItem.Image.ToArrayImage(ImageFormat.Png));
             }
             MyPaintItem.ImageID++;
             MyPaintItem.Update = true;

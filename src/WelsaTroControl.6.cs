@@ -167,9 +167,9 @@ namespace WelsaTro
 			MyImageFieldArray[MyImageToolIndex].Select = false;
 			MyImageFieldArray[Index].Select = true;
 			MyImageToolIndex = Index;
-			if (OnBoundaryWelsaTroUpdateValue != null)
+			if (UpdateEvent != null)
 			{
-				OnBoundaryWelsaTroUpdateValue(WelsaTroUpdate.ImageToolIndex);
+				UpdateEvent(WelsaTroUpdate.ImageToolIndex);
 			}
 			switch (Index)
 			{
@@ -493,9 +493,9 @@ namespace WelsaTro
 				UpdateSize();
 				MyScroll.PosX = MyImageScrollLocation.X;
 				MyScroll.PosY = MyImageScrollLocation.Y;
-				if (OnBoundaryWelsaTroUpdateValue != null)
+				if (UpdateEvent != null)
 				{
-					OnBoundaryWelsaTroUpdateValue(WelsaTroUpdate.ImageZoom);
+					UpdateEvent(WelsaTroUpdate.ImageZoom);
 				}
 			}
 		}
@@ -660,9 +660,9 @@ namespace WelsaTro
 			MyTextFieldArray[MyTextToolIndex].Select = false;
 			MyTextFieldArray[Index].Select = true;
 			MyTextToolIndex = Index;
-			if (OnBoundaryWelsaTroUpdateValue != null)
+			if (UpdateEvent != null)
 			{
-				OnBoundaryWelsaTroUpdateValue(WelsaTroUpdate.TextToolIndex);
+				UpdateEvent(WelsaTroUpdate.TextToolIndex);
 			}
 			switch (Index)
 			{

@@ -86,9 +86,9 @@ namespace WelsaTro
 			// code.
 			if (UseButton)
 			{
-				if (j != null)
+				if (UpdateEvent != null)
 				{
-					j(WelsaTroUpdate.AnimationToolIndex);
+					UpdateEvent(WelsaTroUpdate.AnimationToolIndex);
 				}
 			}
 		}
@@ -161,9 +161,9 @@ namespace WelsaTro
 							PosX = SetAnimationButtonField(PosX, 13, AnimationIndex_ImageButtonSelectCopy, 10, 129);
 						}
 						MyAnimationMoveList.Clear();
-						if (j != null)
+						if (UpdateEvent != null)
 						{
-							j(WelsaTroUpdate.AnimationImageButtonIndex);
+							UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 						}
 						break;
 					}
@@ -175,9 +175,9 @@ namespace WelsaTro
 						PosX = SetAnimationButtonField(PosX, 15, 47, 53, 132);
 						PosX = SetAnimationButtonField(PosX, 16, 48, 54, 133);
 						MyAnimationMoveList.Clear();
-						if (j != null)
+						if (UpdateEvent != null)
 						{
-							j(WelsaTroUpdate.AnimationImageButtonIndex);
+							UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 						}
 						break;
 					}
@@ -328,9 +328,9 @@ namespace WelsaTro
 					}
 			}
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationImageButtonIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 			}
 		}
 
@@ -398,9 +398,9 @@ namespace WelsaTro
 					}
 			}
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationImageButtonIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 			}
 		}
 
@@ -455,9 +455,9 @@ namespace WelsaTro
 					}
 			}
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationImageButtonIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 			}
 		}
 
@@ -564,9 +564,9 @@ namespace WelsaTro
 					}
 			}
 
-			if (j != null)
+			if (UpdateEvent != null)
 			{
-				j(WelsaTroUpdate.AnimationImageButtonIndex);
+				UpdateEvent(WelsaTroUpdate.AnimationImageButtonIndex);
 			}
 		}
 

@@ -591,8 +591,8 @@ namespace WelsaTro {
 					MyProjectItem = Project;
 					SetProjectInfoMain();
 					SetProjectButtonMain();
-					if (j != null) {
-						j.Invoke(WelsaTroUpdate.ProjectMainAdd);
+					if (UpdateEvent != null) {
+						UpdateEvent.Invoke(WelsaTroUpdate.ProjectMainAdd);
 					}
 					break;
 				case 1: TDMessageLineWindow.ShowError(MyLanguage[88], null); break;
@@ -639,8 +639,8 @@ namespace WelsaTro {
 			InstallItem(NewItem);
 			SetProjectInfoWork();
 			SetProjectButtonWork();
-			if (j != null) {
-				j.Invoke(WelsaTroUpdate.ProjectWorkAdd);
+			if (UpdateEvent != null) {
+				UpdateEvent.Invoke(WelsaTroUpdate.ProjectWorkAdd);
 			}
 			// Loaded media can be large, so a collection is forced after installing it.
 			GC.Collect();
@@ -685,8 +685,8 @@ namespace WelsaTro {
 			InstallItem(NewItem);
 			SetProjectInfoPaint();
 			SetProjectButtonPaint();
-			if (j != null) {
-				j.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+			if (UpdateEvent != null) {
+				UpdateEvent.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 			}
 			GC.Collect();
 		}

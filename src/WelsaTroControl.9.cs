@@ -293,8 +293,8 @@ namespace WelsaTro
 				MyPaintItem.Update = true;
 				MyPaintItem.ByteArray = null;
 				
-				if(j != null) j(WelsaTroUpdate.ProjectImage);
-				if(j != null) j(WelsaTroUpdate.SettingImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.ProjectImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.SettingImage);
 
 				UpdatePaint();
 
@@ -346,8 +346,8 @@ namespace WelsaTro
 				MyPaintItem.Update = true;
 				MyPaintItem.ByteArray = null;
 				
-				if(j != null) j(WelsaTroUpdate.ProjectImage);
-				if(j != null) j(WelsaTroUpdate.SettingImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.ProjectImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.SettingImage);
 
 				UpdatePaint();
 
@@ -461,8 +461,8 @@ namespace WelsaTro
 
 				SetSettingPaintImage(MyImage);
 				
-				if(j != null) j(WelsaTroUpdate.ProjectImage);
-				if(j != null) j(WelsaTroUpdate.SettingImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.ProjectImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.SettingImage);
 
 				break;
 			
@@ -496,7 +496,7 @@ namespace WelsaTro
 				
 				SetProjectInfoPaint();
 
-				if(j != null) j(WelsaTroUpdate.SettingImage);
+				if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.SettingImage);
 
 				break;
 			}
@@ -1163,7 +1163,7 @@ namespace WelsaTro
 
 			UpdatePaintPreview();
 
-			if(j != null) j(WelsaTroUpdate.PaintRotationAngle);
+			if(UpdateEvent != null) UpdateEvent(WelsaTroUpdate.PaintRotationAngle);
 			UpdatePaint();
 		}
 		private void MouseMoveDownPaintMove()

@@ -111,16 +111,16 @@ namespace WelsaTro
 			// The tool column runs downward from below the clipboard button, one paint type per
 			// slot, and each call returns the Y for the next tool.
 			int LinePosY0 = MyClipboardButtonSize.Height + MyFieldPadding.Vertical;
-			LinePosY0 = SetPaintToolField(LinePosY0, 0, 19, 0, (int)WelsaTroType.Rotation);
-			LinePosY0 = SetPaintToolField(LinePosY0, 1, 20, 1, (int)WelsaTroType.Move);
-			LinePosY0 = SetPaintToolField(LinePosY0, 2, 21, 2, (int)WelsaTroType.Zoom);
-			LinePosY0 = SetPaintToolField(LinePosY0, 3, 22, 3, (int)WelsaTroType.Pen);
-			LinePosY0 = SetPaintToolField(LinePosY0, 4, 23, 4, (int)WelsaTroType.Eraser);
-			LinePosY0 = SetPaintToolField(LinePosY0, 5, 24, 5, (int)WelsaTroType.Round);
-			LinePosY0 = SetPaintToolField(LinePosY0, 6, 25, 6, (int)WelsaTroType.Arcs);
-			LinePosY0 = SetPaintToolField(LinePosY0, 7, 26, 7, (int)WelsaTroType.Line);
-			LinePosY0 = SetPaintToolField(LinePosY0, 8, 27, 8, (int)WelsaTroType.Rectangle);
-			LinePosY0 = SetPaintToolField(LinePosY0, 9, 28, 9, (int)WelsaTroType.Cross);
+			LinePosY0 = SetPaintToolField(LinePosY0, 0, 19, 0, WelsaTroLanguage.PicturePaintControlToolTipColor);
+			LinePosY0 = SetPaintToolField(LinePosY0, 1, 20, 1, WelsaTroLanguage.PicturePaintControlToolTipFill);
+			LinePosY0 = SetPaintToolField(LinePosY0, 2, 21, 2, WelsaTroLanguage.PicturePaintControlToolTipFillRect);
+			LinePosY0 = SetPaintToolField(LinePosY0, 3, 22, 3, WelsaTroLanguage.PicturePaintControlToolTipFillRectRound);
+			LinePosY0 = SetPaintToolField(LinePosY0, 4, 23, 4, WelsaTroLanguage.PicturePaintControlToolTipFillEllipse);
+			LinePosY0 = SetPaintToolField(LinePosY0, 5, 24, 5, WelsaTroLanguage.PicturePaintControlToolTipRect);
+			LinePosY0 = SetPaintToolField(LinePosY0, 6, 25, 6, WelsaTroLanguage.PicturePaintControlToolTipRectRound);
+			LinePosY0 = SetPaintToolField(LinePosY0, 7, 26, 7, WelsaTroLanguage.PicturePaintControlToolTipEllipse);
+			LinePosY0 = SetPaintToolField(LinePosY0, 8, 27, 8, WelsaTroLanguage.PicturePaintControlToolTipLine);
+			LinePosY0 = SetPaintToolField(LinePosY0, 9, 28, 9, WelsaTroLanguage.PicturePaintControlToolTipPixel);
 
 			int LinePosX0 = MyClipboardButtonSize.Width + MyFieldPadding.Horizontal, LinePosX1;
 			LinePosX0 = SetPaintButtonField(LinePosX0, 10, 29, 13, 10);	// 점, 정수형

@@ -385,7 +385,7 @@ namespace WelsaTro
 					default:
 					break;
 
-					case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+					case Project_Main: /* プロジェクト無し */
 					{
 						MyProjectItem.AddItem(MyLanguage[164], item);
 
@@ -393,15 +393,15 @@ namespace WelsaTro
 
 						InstallItem(item);
 
-						ProjectIndex = (int)WelsaTroProjectIndex.Paint;
+						ProjectIndex = Project_File;
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 
 					// The work area holds a single item. It is named and installed but never added
 					// to MyProjectItem.
-					case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+					case Project_Work: /* 作業場プロジェクトを開いている */
 					{
 						item.Name = MyLanguage[164];
 
@@ -413,11 +413,11 @@ namespace WelsaTro
 						
 						SetProjectButtonWork();
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
 					}
 					return true;
 
-					case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+					case Project_File: /* ペイントプロジェクトを開いている */
 					{
 						MyProjectItem.AddItem(MyLanguage[164], item);
 
@@ -429,7 +429,7 @@ namespace WelsaTro
 
 						SetProjectButtonPaint();
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 				}
@@ -472,7 +472,7 @@ namespace WelsaTro
 					default:
 					break;
 
-					case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+					case Project_Main: /* プロジェクト無し */
 					{
 						MyProjectItem.AddItem(MyLanguage[164], item);
 
@@ -480,13 +480,13 @@ namespace WelsaTro
 
 						InstallItem(item);
 
-						ProjectIndex = (int)WelsaTroProjectIndex.Paint;
+						ProjectIndex = Project_File;
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 
-					case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+					case Project_Work: /* 作業場プロジェクトを開いている */
 					{
 						item.Name = MyLanguage[164];
 
@@ -498,11 +498,11 @@ namespace WelsaTro
 						
 						SetProjectButtonWork();
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
 					}
 					return true;
 
-					case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+					case Project_File: /* ペイントプロジェクトを開いている */
 					{
 						MyProjectItem.AddItem(MyLanguage[164], item);
 
@@ -514,7 +514,7 @@ namespace WelsaTro
 
 						SetProjectButtonPaint();
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 				}
@@ -534,7 +534,7 @@ namespace WelsaTro
 		{
 			// The work area has no text file option, so text paste is refused there before the
 			// clipboard is read.
-			if (MyProjectIndex == (int)WelsaTroProjectIndex.Main) /* 作業場はテキストファイルオプションが無い */
+			if (MyProjectIndex == Project_Work) /* 作業場はテキストファイルオプションが無い */
 			{
 				return false;
 			}
@@ -570,19 +570,19 @@ namespace WelsaTro
 					default:
 					break;
 
-					case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+					case Project_Main: /* プロジェクト無し */
 					{
 						MyProjectItem.AddItem(MyLanguage[102], item);
 
 						InstallItem(item);
 
-						ProjectIndex = (int)WelsaTroProjectIndex.Paint;
+						ProjectIndex = Project_File;
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 
-					case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+					case Project_File: /* ペイントプロジェクトを開いている */
 					{
 						MyProjectItem.AddItem(MyLanguage[102], item);
 
@@ -592,7 +592,7 @@ namespace WelsaTro
 
 						SetProjectButtonPaint();
 
-						OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+						UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 					}
 					return true;
 				}
@@ -706,7 +706,7 @@ namespace WelsaTro
 
 			SetProjectButtonMain();
 
-			OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectMainAdd);
+			UpdateEvent?.Invoke(WelsaTroUpdate.ProjectMainAdd);
 		}
 		/// <summary>
 		/// マウスメッセージ。
@@ -719,7 +719,7 @@ namespace WelsaTro
 				default:
 				break;
 
-				case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+				case Project_Main: /* プロジェクト無し */
 				{
 					// A new image has no original bytes (null). Saving it as PNG therefore still
 					// goes through re-encoding, since formatindex matches but ByteArray is null.
@@ -731,13 +731,13 @@ namespace WelsaTro
 
 					InstallItem(item);
 
-					ProjectIndex = (int)WelsaTroProjectIndex.Paint;
+					ProjectIndex = Project_File;
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+				case Project_Work: /* 作業場プロジェクトを開いている */
 				{
 					WelsaTroItem item = new WelsaTroItem(new TDDrawImage(MyProjectNewImageSize.Width, MyProjectNewImageSize.Height, MyProjectNewImageColor), MyProjectNewImageSize, TDDrawImageFormat.Png, null);
 
@@ -751,11 +751,11 @@ namespace WelsaTro
 					
 					SetProjectButtonWork();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+				case Project_File: /* ペイントプロジェクトを開いている */
 				{
 					WelsaTroItem item = new WelsaTroItem(new TDDrawImage(MyProjectNewImageSize.Width, MyProjectNewImageSize.Height, MyProjectNewImageColor), MyProjectNewImageSize, TDDrawImageFormat.Png, null);
 
@@ -769,7 +769,7 @@ namespace WelsaTro
 					
 					SetProjectButtonPaint();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 				}
 				break;
 			}
@@ -806,19 +806,19 @@ namespace WelsaTro
 				default:
 				break;
 
-				case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+				case Project_Main: /* プロジェクト無し */
 				{
 					MyProjectItem.AddItem(MyLanguage[165], item);
 
 					InstallItem(item);
 
-					ProjectIndex = (int)WelsaTroProjectIndex.Paint;
+					ProjectIndex = Project_File;
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+				case Project_Work: /* 作業場プロジェクトを開いている */
 				{
 					item.Name = MyLanguage[165];
 					
@@ -828,11 +828,11 @@ namespace WelsaTro
 					
 					SetProjectButtonWork();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectWorkAdd);
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+				case Project_File: /* ペイントプロジェクトを開いている */
 				{
 					MyProjectItem.AddItem(MyLanguage[165], item);
 
@@ -842,7 +842,7 @@ namespace WelsaTro
 					
 					SetProjectButtonPaint();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintAdd);
 				}
 				break;
 			}
@@ -858,19 +858,19 @@ namespace WelsaTro
 				default:
 				break;
 
-				case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+				case Project_Main: /* プロジェクト無し */
 				{
 					MouseUpProjectOpenMain();
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+				case Project_Work: /* 作業場プロジェクトを開いている */
 				{
 					MouseUpProjectOpenWork();
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+				case Project_File: /* ペイントプロジェクトを開いている */
 				{
 					MouseUpProjectOpenFile();
 				}
@@ -890,19 +890,19 @@ namespace WelsaTro
 
 				// With no project open, saving goes to MouseUpProjectSaveMain. Both the work and
 				// paint views save the current item.
-				case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+				case Project_Main: /* プロジェクト無し */
 				{
 					MouseUpProjectSaveMain();
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+				case Project_Work: /* 作業場プロジェクトを開いている */
 				{
 					MouseUpProjectSaveFile();
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+				case Project_File: /* ペイントプロジェクトを開いている */
 				{
 					MouseUpProjectSaveFile();
 				}
@@ -958,7 +958,7 @@ namespace WelsaTro
 
 				// In this state the project object itself is dropped and the main view is
 				// refreshed.
-				case (int)WelsaTroProjectIndex.None: /* プロジェクト無し */
+				case Project_Main: /* プロジェクト無し */
 				{
 					MyProjectItem = null;
 
@@ -966,11 +966,11 @@ namespace WelsaTro
 
 					SetProjectButtonMain();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectMainRemove);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectMainRemove);
 				}
 				break;
 
-				case (int)WelsaTroProjectIndex.Main: /* 作業場プロジェクトを開いている */
+				case Project_Work: /* 作業場プロジェクトを開いている */
 				{
 					InstallItem(null);
 
@@ -978,13 +978,13 @@ namespace WelsaTro
 
 					SetProjectButtonWork();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectWorkRemove);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectWorkRemove);
 				}
 				break;
 
 				// The item is removed from the project before it is uninstalled, while MyPaintItem
 				// still refers to it.
-				case (int)WelsaTroProjectIndex.Paint: /* ペイントプロジェクトを開いている */
+				case Project_File: /* ペイントプロジェクトを開いている */
 				{
 					MyProjectItem.RemoveItem(MyPaintItem);
 
@@ -994,7 +994,7 @@ namespace WelsaTro
 
 					SetProjectButtonPaint();
 
-					OnProjectItemEvent?.Invoke(WelsaTroUpdate.ProjectPaintRemove);
+					UpdateEvent?.Invoke(WelsaTroUpdate.ProjectPaintRemove);
 				}
 				break;
 			}

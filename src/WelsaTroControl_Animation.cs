@@ -3,10 +3,6 @@ using System.Drawing;
 using System.Media;
 using System.Windows.Forms;
 
-using TDUtility;
-using TDMath;
-using TDCommon;
-using TDIOSystem;
 using TDMedia;
 using TDMediaPlayer;
 using TDDraw;

@@ -241,10 +241,10 @@ namespace WelsaTro
 			TDRowItem SelectItem = MyColumn.RowSelectItem;
 			if (SelectItem == null || MyPicture.ImageGroup == null)
 			{
-				SetImageEnabled(UpdatePaint, Image_ImageWidth, false);
-				SetImageEnabled(UpdatePaint, Image_ImageHeight, false);
-				SetImageEnabled(UpdatePaint, Image_ImageCountX, false);
-				SetImageEnabled(UpdatePaint, Image_ImageCountY, false);
+				base.SetImageEnabled(UpdatePaint, Image_ImageWidth, false);
+				base.SetImageEnabled(UpdatePaint, Image_ImageHeight, false);
+				base.SetImageEnabled(UpdatePaint, Image_ImageCountX, false);
+				base.SetImageEnabled(UpdatePaint, Image_ImageCountY, false);
 				SetButtonEnabled(UpdatePaint, Button_ImageToGroup, false);
 				SetValueEnabled(UpdatePaint, Value_ImageWidth, false, 2);
 				SetValueEnabled(UpdatePaint, Value_ImageHeight, false, 2);
@@ -254,10 +254,10 @@ namespace WelsaTro
 			else
 			{
 				WelsaTroItem Item = (WelsaTroItem)SelectItem.Tag;
-				SetImageEnabled(UpdatePaint, Image_ImageWidth, true);
-				SetImageEnabled(UpdatePaint, Image_ImageHeight, true);
-				SetImageEnabled(UpdatePaint, Image_ImageCountX, true);
-				SetImageEnabled(UpdatePaint, Image_ImageCountY, true);
+				base.SetImageEnabled(UpdatePaint, Image_ImageWidth, true);
+				base.SetImageEnabled(UpdatePaint, Image_ImageHeight, true);
+				base.SetImageEnabled(UpdatePaint, Image_ImageCountX, true);
+				base.SetImageEnabled(UpdatePaint, Image_ImageCountY, true);
 				SetButtonEnabled(UpdatePaint, Button_ImageToGroup, true);
 				SetValueEnabled(UpdatePaint, Value_ImageWidth, true, Item.ImageSize.Width);
 				SetValueEnabled(UpdatePaint, Value_ImageHeight, true, Item.ImageSize.Height);
@@ -296,7 +296,7 @@ namespace WelsaTro
 			{
 				return;
 			}
-			SetImageEnabled(UpdatePaint, Image_RotationAngle, Enabled);
+			base.SetImageEnabled(UpdatePaint, Image_RotationAngle, Enabled);
 			SetButtonEnabled(UpdatePaint, Button_RotationLever, Enabled);
 			SetValueEnabled(UpdatePaint, Value_RotationAngle, Enabled);
 			// The angle is refreshed without painting; the following SetValueEnabled call paints
@@ -809,7 +809,7 @@ namespace WelsaTro
 					{
 						// The item being edited is left out of its own list, and only image-type
 						// items are listed.
-						if (item != Item && item.FileType == WelsaTroItemType.Image)
+						if (item != Item && item.FileType == WelsaTroItem.File_Image)
 						{
 							AddColumnRow(item);
 						}

@@ -402,7 +402,7 @@ namespace WelsaTro
 			Index = Project.ImageIndex;
 			Project.ImageIndex++;
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			Writer.SetInt32(ToolIndex);
 
@@ -421,7 +421,7 @@ namespace WelsaTro
 			Writer.SetInt32(TextRotationLeverLength);
 			Writer.SetDouble(TextRotationAngle);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			Writer.SetInt32(AlphaList.Count);
 
@@ -435,17 +435,17 @@ namespace WelsaTro
 				Writer.SetUInt32(color);
 			}
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			MultiAlphaItem.Index = -1;
 			MultiColorItem.Index = -1;
 
-			if (!PaletteArgs.Save(Writer)) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (!PaletteArgs.Save(Writer)) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			Writer.SetInt32(MultiAlphaItem.Index);
 			Writer.SetInt32(MultiColorItem.Index);
 
-			if (!TextPaletteArgs.Save(Writer)) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (!TextPaletteArgs.Save(Writer)) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			Writer.SetInt32(TextFontDictionary.Count);
 			int i = 0;
@@ -463,7 +463,7 @@ namespace WelsaTro
 			if (ImageGroup==null) Writer.SetInt32(-1);
 			else Writer.SetInt32(ImageGroup.Index);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}
@@ -484,7 +484,7 @@ namespace WelsaTro
 			Writer.SetInt32((int)Memory.ByteSize);
 			Writer.SetMemory(Memory.InternalMemory, 0L, Memory.ByteSize);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}
@@ -505,7 +505,7 @@ namespace WelsaTro
 			Writer.SetInt32((int)Memory.ByteSize);
 			Writer.SetMemory(Memory.InternalMemory, 0L, Memory.ByteSize);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}
@@ -526,7 +526,7 @@ namespace WelsaTro
 			Writer.SetInt32((int)Memory.ByteSize);
 			Writer.SetMemory(Memory.InternalMemory, 0L, Memory.ByteSize);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}
@@ -548,7 +548,7 @@ namespace WelsaTro
 			Writer.SetInt32((int)Memory.ByteSize);
 			Writer.SetMemory(Memory.InternalMemory, 0L, Memory.ByteSize);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}
@@ -563,7 +563,7 @@ namespace WelsaTro
 			Writer.SetInt32((int)Memory.ByteSize);
 			Writer.SetMemory(Memory.InternalMemory, 0L, Memory.ByteSize);
 
-			if (Writer.HasError) { return Project.SaveError(SaveLoadErrorCode.ErrorFileWrite); }
+			if (Writer.HasError) { return Project.SaveError(WelsaTroProject.SaveError_Write); }
 
 			return true;
 		}

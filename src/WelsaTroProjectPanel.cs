@@ -317,7 +317,7 @@ namespace WelsaTro
         void SetPaintItem(bool UpdatePaint)
         {
             SetButtonEnabled(UpdatePaint, Button_PaintDisplay, MyProjectItem == null ? false : true);
-            if (MyPaintItem != null && MyPaintItem.FileType != WelsaTroItem.FileTypeNetwork)
+            if (MyPaintItem != null && MyPaintItem.FileType != WelsaTroItem.File_Various)
             {
                 SetButtonEnabled(UpdatePaint, Button_PaintToWork, MyPaintItem == MyWorkItem ? false : true);
             }
@@ -347,9 +347,9 @@ namespace WelsaTro
         }
         void SetDisplaySelect(bool UpdatePaint)
         {
-            SetButtonSelected(UpdatePaint, Button_ProjectDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Project) ? true : false));
-            SetButtonSelected(UpdatePaint, Button_WorkDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Work) ? true : false));
-            SetButtonSelected(UpdatePaint, Button_PaintDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Paint) ? true : false));
+            SetButtonSelected(UpdatePaint, Button_ProjectDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.Project_Main) ? true : false));
+            SetButtonSelected(UpdatePaint, Button_WorkDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.Project_Work) ? true : false));
+            SetButtonSelected(UpdatePaint, Button_PaintDisplay, ((MyPicture.ProjectIndex == WelsaTroControl.Project_File) ? true : false));
         }
 
         // バイト変換
@@ -385,7 +385,7 @@ namespace WelsaTro
             {
                 // Only images show a restore size and a reference marker. Their Duration cell
                 // stays empty.
-                case WelsaTroItem.FileTypeImage:
+                case WelsaTroItem.File_Image:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Nothing);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     RowItem.AddRowSelectableText(TDDrawImage.GetFormatExtention(PaintItem.ImageFormat));
@@ -414,7 +414,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.FileTypePalette:
+                case WelsaTroItem.File_Video:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Question);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     // Items without an extension show a generic one, so the column never gets
@@ -438,7 +438,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.FileTypeActiveX:
+                case WelsaTroItem.File_Sound:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Question);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     RowItem.AddRowSelectableText(PaintItem.FileExtention == null ? ".bin" : PaintItem.FileExtention);
@@ -465,7 +465,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.FileTypeWave:
+                case WelsaTroItem.File_Gif:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Question);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     RowItem.AddRowSelectableText(PaintItem.FileExtention == null ? ".bin" : PaintItem.FileExtention);
@@ -485,7 +485,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.FileTypeAnimation:
+                case WelsaTroItem.File_Animation:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Nothing);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     RowItem.AddRowSelectableText(PaintItem.FileExtention == null ? ".tda" : PaintItem.FileExtention);
@@ -507,7 +507,7 @@ namespace WelsaTro
                     }
                     break;
 
-                case WelsaTroItem.FileTypeNetwork:
+                case WelsaTroItem.File_Various:
                     RowItem.AddRowSelectableImage(null, ColumnImage_Question);
                     RowItem.AddRowSelectableText(PaintItem.Name);
                     RowItem.AddRowSelectableText(PaintItem.FileExtention == null ? ".bin" : PaintItem.FileExtention);
@@ -616,7 +616,7 @@ namespace WelsaTro
             {
                 switch (MyPaintItem.FileType)
                 {
-                    case WelsaTroItem.FileTypeImage:
+                    case WelsaTroItem.File_Image:
                         // An edited image with no bytes is encoded to PNG now, so its extension,
                         // format and list cells become PNG.
                         if (MyPaintItem.ByteArray == null)
@@ -636,7 +636,7 @@ namespace WelsaTro
                             MyPaintItem.Image = null;
                         }
                         break;
-                    case WelsaTroItem.FileTypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         // An animation with no Memory is serialized first. This needs
                         // AnimationItem and Image, so both must be non-null here.
                         if (MyPaintItem.Memory == null)
@@ -675,11 +675,11 @@ namespace WelsaTro
                 if (RowItem == null)
                 {
                     MyWorkItem.Name = Name;
-                    if (MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Work)
+                    if (MyPicture.ProjectIndex == WelsaTroControl.Project_Work)
                     {
                         // Setting the same index again is how the main view is made to refresh its
                         // title and info.
-                        MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Work;
+                        MyPicture.ProjectIndex = WelsaTroControl.Project_Work;
                         MyPicture.UpdatePaint();
                     }
                 }
@@ -706,16 +706,16 @@ namespace WelsaTro
                     MyColumn.UpdatePaint();
                     switch (MyPicture.ProjectIndex)
                     {
-                        case WelsaTroControl.ProjectIndex_Work:
-                            MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Work;
+                        case WelsaTroControl.Project_Work:
+                            MyPicture.ProjectIndex = WelsaTroControl.Project_Work;
                             MyPicture.UpdatePaint();
                             break;
-                        case WelsaTroControl.ProjectIndex_Paint:
+                        case WelsaTroControl.Project_File:
                             if (MyPaintItem != MyWorkItem)
                             {
                                 break;
                             }
-                            MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Paint;
+                            MyPicture.ProjectIndex = WelsaTroControl.Project_File;
                             MyPicture.UpdatePaint();
                             break;
                     }
@@ -746,16 +746,16 @@ namespace WelsaTro
             MyColumn.UpdatePaint();
             switch (MyPicture.ProjectIndex)
             {
-                case WelsaTroControl.ProjectIndex_Work:
+                case WelsaTroControl.Project_Work:
                     if (MyPaintItem != MyWorkItem)
                     {
                         break;
                     }
-                    MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Work;
+                    MyPicture.ProjectIndex = WelsaTroControl.Project_Work;
                     MyPicture.UpdatePaint();
                     break;
-                case WelsaTroControl.ProjectIndex_Paint:
-                    MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Paint;
+                case WelsaTroControl.Project_File:
+                    MyPicture.ProjectIndex = WelsaTroControl.Project_File;
                     MyPicture.UpdatePaint();
                     break;
             }
@@ -775,7 +775,7 @@ namespace WelsaTro
                 {
                     switch (MyWorkItem.FileType)
                     {
-                        case WelsaTroItem.FileTypeImage:
+                        case WelsaTroItem.File_Image:
                             // Before the view takes the item, its image is decoded again if it was
                             // dropped. An animation is rebuilt from Memory with a blank frame
                             // image of its size and colour.
@@ -787,7 +787,7 @@ namespace WelsaTro
                                 MyDevice.Cursor = Cursors.Hand;
                             }
                             break;
-                        case WelsaTroItem.FileTypeAnimation:
+                        case WelsaTroItem.File_Animation:
                             if (MyWorkItem.AnimationItem == null)
                             {
                                 MyDevice.Cursor = Cursors.WaitCursor;
@@ -808,7 +808,7 @@ namespace WelsaTro
                     }
                 }
                 MyPicture.InstallItem(MyWorkItem);
-                MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Work;
+                MyPicture.ProjectIndex = WelsaTroControl.Project_Work;
                 MyPicture.UpdatePaint();
                 if (UpdateEvent != null)
                 {
@@ -825,7 +825,7 @@ namespace WelsaTro
                 SetButtonSelected(true, Button_PaintDisplay, false);
                 // The project overview shows no single item.
                 MyPicture.InstallItem(null);
-                MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Project;
+                MyPicture.ProjectIndex = WelsaTroControl.Project_Main;
                 MyPicture.UpdatePaint();
                 if (UpdateEvent != null)
                 {
@@ -844,7 +844,7 @@ namespace WelsaTro
                 {
                     switch (MyPaintItem.FileType)
                     {
-                        case WelsaTroItem.FileTypeAnimation:
+                        case WelsaTroItem.File_Animation:
                             if (MyPaintItem.AnimationItem == null)
                             {
                                 MyDevice.Cursor = Cursors.WaitCursor;
@@ -865,7 +865,7 @@ namespace WelsaTro
                     }
                 }
                 MyPicture.InstallItem(MyPaintItem);
-                MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Paint;
+                MyPicture.ProjectIndex = WelsaTroControl.Project_File;
                 MyPicture.UpdatePaint();
                 if (UpdateEvent != null)
                 {
@@ -905,7 +905,7 @@ namespace WelsaTro
             SetPaintItem(true);
             SetWorkItem(true);
             // If the main view shows the project file, it now shows this item.
-            if (MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Paint)
+            if (MyPicture.ProjectIndex == WelsaTroControl.Project_File)
             {
                 MyPicture.InstallItem(MyWorkItem);
                 if (UpdateEvent != null)
@@ -927,11 +927,11 @@ namespace WelsaTro
             Sender.Enabled = false;
             // The item is loaded and shown only when the work view is active; otherwise it is
             // loaded later, when that view opens.
-            if (MyPicture.ProjectIndex == WelsaTroControl.ProjectIndex_Work)
+            if (MyPicture.ProjectIndex == WelsaTroControl.Project_Work)
             {
                 switch (MyPaintItem.FileType)
                 {
-                    case WelsaTroItem.FileTypeImage:
+                    case WelsaTroItem.File_Image:
                         if (MyPaintItem.Image == null)
                         {
                             MyDevice.Cursor = Cursors.WaitCursor;
@@ -939,7 +939,7 @@ namespace WelsaTro
                             MyDevice.Cursor = Cursors.Hand;
                         }
                         break;
-                    case WelsaTroItem.FileTypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         if (MyPaintItem.AnimationItem == null)
                         {
                             MyDevice.Cursor = Cursors.WaitCursor;
@@ -959,7 +959,7 @@ namespace WelsaTro
                         break;
                 }
                 MyPicture.InstallItem(MyPaintItem);
-                MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Work;
+                MyPicture.ProjectIndex = WelsaTroControl.Project_Work;
                 MyPicture.UpdatePaint();
                 if (UpdateEvent != null)
                 {
@@ -1051,7 +1051,7 @@ namespace WelsaTro
                 {
                     switch (PaintItem.FileType)
                     {
-                        case WelsaTroItem.FileTypeAnimation:
+                        case WelsaTroItem.File_Animation:
                             if (PaintItem.AnimationItem == null)
                             {
                                 MyDevice.Cursor = Cursors.WaitCursor;
@@ -1071,7 +1071,7 @@ namespace WelsaTro
                             break;
                     }
                     MyPicture.InstallItem(PaintItem);
-                    MyPicture.ProjectIndex = WelsaTroControl.ProjectIndex_Paint;
+                    MyPicture.ProjectIndex = WelsaTroControl.Project_File;
                     MyPicture.UpdatePaint();
                     if (UpdateEvent != null)
                     {
@@ -1161,16 +1161,16 @@ namespace WelsaTro
                 // listener through its event.
                 switch (MyPicture.DisplayIndex)
                 {
-                    case WelsaTroControl.DisplayIndex_Project:
+                    case WelsaTroControl.Display_Project:
                         MyColumn.DrawControl();
                         break;
-                    case WelsaTroControl.DisplayIndex_Paint:
+                    case WelsaTroControl.Display_Paint:
                         if (ImageEvent != null)
                         {
                             ImageEvent(Item);
                         }
                         break;
-                    case WelsaTroControl.DisplayIndex_Animation:
+                    case WelsaTroControl.Display_Animation:
                         if (AnimationEvent != null)
                         {
                             AnimationEvent(Item);
@@ -1195,7 +1195,7 @@ namespace WelsaTro
             Sender.ResultEvent -= ImagePngThread_ResultEvent;
             Sender.Close();
             MyPicture.UpdateProjectInfo();
-            MyPicture.UpdateProjectModal();
+            MyPicture.UpdateProjectModal(false);
             MyPicture.DrawControl();
             if (MyWorkItem == Item)
             {
@@ -1226,7 +1226,7 @@ namespace WelsaTro
             Sender.ResultEvent -= AnimationThread_ResultEvent;
             Sender.Close();
             MyPicture.UpdateProjectInfo();
-            MyPicture.UpdateProjectModal();
+            MyPicture.UpdateProjectModal(false);
             MyPicture.DrawControl();
             TDRowItem RowItem = MyColumn.GetRowItemByTag(Item);
             if (RowItem != null)
@@ -1269,7 +1269,7 @@ namespace WelsaTro
                 MyAnimationImageThread.RunNext();
                 // Only the project list view shows animation thumbnails, so other views are not
                 // redrawn.
-                if (MyPicture.DisplayIndex == WelsaTroControl.DisplayIndex_Project)
+                if (MyPicture.DisplayIndex == WelsaTroControl.Display_Project)
                 {
                     MyColumn.DrawControl();
                 }
@@ -1486,7 +1486,7 @@ namespace WelsaTro
             {
                 switch (PaintItem.FileType)
                 {
-                    case WelsaTroItem.FileTypeImage:
+                    case WelsaTroItem.File_Image:
                         if (PaintItem.ByteArray == null)
                         {
                             PaintItem.Update = false;
@@ -1515,7 +1515,7 @@ namespace WelsaTro
                             PaintItem.Image = null;
                         }
                         break;
-                    case WelsaTroItem.FileTypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         if (PaintItem.Memory == null)
                         {
                             PaintItem.Update = false;
@@ -1567,7 +1567,7 @@ namespace WelsaTro
                 {
                     switch (MyWorkItem.FileType)
                     {
-                        case WelsaTroItem.FileTypeImage:
+                        case WelsaTroItem.File_Image:
                             if (MyWorkItem.ByteArray == null)
                             {
                                 SetWorkItem(true);
@@ -1578,7 +1578,7 @@ namespace WelsaTro
                                 MyPicture.UpdateProjectModal(true);
                             }
                             break;
-                        case WelsaTroItem.FileTypeAnimation:
+                        case WelsaTroItem.File_Animation:
                             if (MyWorkItem.Memory == null)
                             {
                                 SetWorkItem(true);
@@ -1596,7 +1596,7 @@ namespace WelsaTro
             {
                 switch (MyPaintItem.FileType)
                 {
-                    case WelsaTroItem.FileTypeImage:
+                    case WelsaTroItem.File_Image:
                         if (MyPaintItem.ByteArray == null)
                         {
                             if (MyWorkItem == MyPaintItem)
@@ -1609,7 +1609,7 @@ namespace WelsaTro
                             MyPicture.UpdateProjectModal(true);
                         }
                         break;
-                    case WelsaTroItem.FileTypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         if (MyPaintItem.Memory == null)
                         {
                             if (MyWorkItem == MyPaintItem)
@@ -1629,7 +1629,7 @@ namespace WelsaTro
                 WelsaTroItem PaintItem = (WelsaTroItem)Row.Tag;
                 switch (PaintItem.FileType)
                 {
-                    case WelsaTroItem.FileTypeImage:
+                    case WelsaTroItem.File_Image:
                         // Index 7 is ColumnIndex_RestoreSize.
                         MyColumn.UpdateSubItemText(Row, 7, GetByteString(PaintItem.Restore.Size));
                         if (PaintItem.Reference == 0)
@@ -1641,7 +1641,7 @@ namespace WelsaTro
                             Row.ItemList[ColumnIndex_Reference].ImageIndex = ColumnImage_Select;
                         }
                         break;
-                    case WelsaTroItem.FileTypeAnimation:
+                    case WelsaTroItem.File_Animation:
                         if (PaintItem.Update)
                         {
                             // An updated animation gets a new PNG preview. This is encoded from

@@ -521,7 +521,7 @@ namespace WelsaTro
             WelsaTroItem PaintItem;
             PaintItem = MyPicture.PaintItem;
 
-            if (PaintItem == null || (PaintItem.FileType != WelsaTroFile.Local && PaintItem.FileType != WelsaTroFile.Project))
+            if (PaintItem == null || (PaintItem.FileType != WelsaTroItem.File_Image && PaintItem.FileType != WelsaTroItem.File_Animation))
             {
                 SetButtonEnabled(UpdatePaint, IconArray, false);
                 SetButtonEnabled(UpdatePaint, RotateArray, false);
@@ -555,7 +555,7 @@ namespace WelsaTro
 
                 SetImageEnabled(UpdatePaint, Image_BackColor, true);
 
-                if (PaintItem.FileType == WelsaTroFile.Local)
+                if (PaintItem.FileType == WelsaTroItem.File_Image)
                 {
                     long Size;
                     Size = PaintItem.Restore.Size;
@@ -591,7 +591,7 @@ namespace WelsaTro
 
             // Only local items keep their own undo data, so only they refresh the restore label
             // here.
-            if (PaintItem.FileType == WelsaTroFile.Local)
+            if (PaintItem.FileType == WelsaTroItem.File_Image)
             {
                 long Size;
                 Size = PaintItem.Restore.Size;
@@ -605,7 +605,7 @@ namespace WelsaTro
             WelsaTroItem PaintItem;
             PaintItem = MyPicture.PaintItem;
 
-            if (PaintItem == null || PaintItem.FileType != WelsaTroFile.Local) return;
+            if (PaintItem == null || PaintItem.FileType != WelsaTroItem.File_Image) return;
 
             long Size;
             Size = PaintItem.Restore.Size;

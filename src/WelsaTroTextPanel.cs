@@ -603,13 +603,13 @@ namespace WelsaTro
 
             // The icon column is 24 scaled pixels wide. The column's horizontal text padding is
             // subtracted because the column adds it back, and one pixel is added to it.
-            MyColumn.AddColumnItem(new TDColumnItem(TDGlobalSetting.ZoomInt32(24) - MyColumn.ColumnTextPadding.Horizontal + 1, MyLanguage[WelsaTroLanguage.PicturePaintTextPanelRowImage], null));
-            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text | TDColumnStyleFlags.Sorted, MyLanguage[WelsaTroLanguage.PicturePaintTextPanelRowName], null));
+            MyColumn.AddColumnItem(new TDColumnItem(TDGlobalSetting.ZoomInt32(24) - MyColumn.ColumnTextPadding.Horizontal + 1, MyLanguage[WelsaTroLanguage.PicturePaintTextPanelColumnTipOK], null));
+            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text | TDColumnStyleFlags.Sorted, MyLanguage[WelsaTroLanguage.PicturePaintTextPanelColumnName], null));
             // The space strings set the minimum width of these text columns before ColumnAutoSize
             // measures them.
-            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "  ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelRowSize], null));
-            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "       ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelRowText], null));
-            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "  ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelRowStyle], null));
+            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "  ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelColumnTipSize], null));
+            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "       ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelColumnTipPreview], null));
+            MyColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.Text, "  ", MyLanguage[WelsaTroLanguage.PicturePaintTextPanelColumnTipStyles], null));
             MyColumn.ColumnAutoSize();
             MyColumn.UpdateList();
         }
@@ -622,11 +622,11 @@ namespace WelsaTro
             InstallGroup(true, Group_Setting, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupSetting, 0);
 
             InstallLine();
-            InstallImageLine(0, Value_SettingRotateAngle, Symbol_RotationAngle, null, WelsaTroLanguage.PicturePaintTextPanelTipSettingRotateAngle);
+            InstallImageLine(0, Value_SettingRotateAngle, Symbol_RotationAngle, null, WelsaTroLanguage.PicturePaintTextPanelImageTipRotation);
             // The angle allows 0 to 360 in steps of 0.1. The starting 359 and the other sample
             // values only size the field before real values are loaded.
             InstallValueDecimalLine(true, true, 0, Value_SettingRotateAngle, 359m, 0m, 360.0m, 0.1m);
-            InstallButtonImageLine(PreSpace, Button_SettingRotateLever, Symbol_LeverLength, null, WelsaTroLanguage.PicturePaintTextPanelTipSettingRotateLever);
+            InstallButtonImageLine(PreSpace, Button_SettingRotateLever, Symbol_LeverLength, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipRotateLever);
             // The lever length is limited to 5 to 2000.
             InstallValueInt32Line(true, true, 0, Value_SettingRotateLever, 999, 5, 2000);
             InstallLineEnd(true, true);
@@ -635,13 +635,13 @@ namespace WelsaTro
 
             InstallGroup(false, Group_Text, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupText, 0);
 
-            InstallButtonImage(false, true, 0, Value_SettingRotateLever, Symbol_MultiText, null, WelsaTroLanguage.PicturePaintTextPanelTipTextMulti);
+            InstallButtonImage(false, true, 0, Value_SettingRotateLever, Symbol_MultiText, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextEdit);
 
             InstallLine();
             // The sample text sizes the field. Typed text may reach 1000 characters, and empty
             // text is allowed.
             InstallValueTextLine(true, true, 0, Value_TextLine, "12345678901234567890", 1000);
-            InstallButtonImageLine(0, Value_TextLine, Symbol_Apply, null, WelsaTroLanguage.PicturePaintTextPanelTipTextApply);
+            InstallButtonImageLine(0, Value_TextLine, Symbol_Apply, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextApply);
             InstallLineEnd(true, true);
 
             InstallGroupEnd(PreSpace);
@@ -649,20 +649,20 @@ namespace WelsaTro
             InstallGroup(false, Group_Font, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupFont, 0);
 
             InstallLine();
-            InstallButtonImageLine(0, Value_FontSize, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelTipFontInsert);
-            InstallButtonImageLine(ZoomSpace, Value_FontSize + 1, Symbol_Font, null, WelsaTroLanguage.PicturePaintTextPanelTipFontChoose);
+            InstallButtonImageLine(0, Value_FontSize, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontInsert);
+            InstallButtonImageLine(ZoomSpace, Value_FontSize + 1, Symbol_Font, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontChoose);
             // The font size is limited to 1 to 999.
             InstallValueInt32Line(true, true, 0, Value_FontSize, 999, 1, 999);
             InstallLineEnd(false, true);
-            InstallLable(true, true, true, 0, Label_FontName, "12345678901234567890", null, -1, WelsaTroLanguage.PicturePaintTextPanelTextFontInfo);
+            InstallLable(true, true, true, 0, Label_FontName, "12345678901234567890", null, -1, WelsaTroLanguage.PicturePaintTextPanelLabelTipFontInfo);
 
             InstallGroupEnd(PreSpace);
             
             InstallGroup(false, Group_Color, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupColor, 0);
 
             InstallLine();
-            InstallButtonImageLine(0, Button_ColorInsert, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelTipColorInsert);
-            InstallButtonColorAlphaLine(ZoomSpace, Button_ColorChoose, uint.MaxValue, null, WelsaTroLanguage.PicturePaintTextPanelTipColorChoose);
+            InstallButtonImageLine(0, Button_ColorInsert, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipColorInsert);
+            InstallButtonColorAlphaLine(ZoomSpace, Button_ColorChoose, uint.MaxValue, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipColorChoose);
             InstallLineEnd(false, true);
 
             InstallAlphaPalette();
@@ -674,7 +674,7 @@ namespace WelsaTro
 
             InstallGroup(false, Group_UserFont, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupUserFont, 0);
 
-            InstallButtonImage(false, true, 0, Button_UserFontRemove, Symbol_Remove, null, WelsaTroLanguage.PicturePaintTextPanelTipFontRemove);
+            InstallButtonImage(false, true, 0, Button_UserFontRemove, Symbol_Remove, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipUserFontRemove);
             InstallColumn();
             // The list is sized to its header plus seven rows. The width of 0 is a placeholder
             // because the control is stretched to the right edge.
@@ -684,7 +684,7 @@ namespace WelsaTro
 
             InstallGroup(false, Group_UserColor, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupUserColor, 0);
 
-            InstallButtonImage(false, true, 0, Button_UserColorCopy, Symbol_MultiSelect, null, WelsaTroLanguage.PicturePaintTextPanelTipColorCopy);
+            InstallButtonImage(false, true, 0, Button_UserColorCopy, Symbol_MultiSelect, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipUserColorSelection);
             InstallUserPalette();
             // The user palette is anchored to the bottom as well, so it absorbs any extra panel
             // height. It must stay the last control added.
@@ -728,23 +728,23 @@ namespace WelsaTro
 
             if ((Style & FontStyle.Bold) == FontStyle.Bold)
             {
-                Text = MyLanguage[WelsaTroLanguage.PicturePaintTextPanelTextStyleBold];
+                Text = MyLanguage[WelsaTroLanguage.PicturePaintTextPanelStyleBold];
             }
             else
             {
-                Text = MyLanguage[WelsaTroLanguage.PicturePaintTextPanelTextStyleRegular];
+                Text = MyLanguage[WelsaTroLanguage.PicturePaintTextPanelStyleNormal];
             }
             if ((Style & FontStyle.Italic) == FontStyle.Italic)
             {
-                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelTextStyleItalic];
+                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelStyleItalic];
             }
             if ((Style & FontStyle.Underline) == FontStyle.Underline)
             {
-                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelTextStyleUnderline];
+                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelStyleUnderline];
             }
             if ((Style & FontStyle.Strikeout) == FontStyle.Strikeout)
             {
-                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelTextStyleStrikeout];
+                Text += ", " + MyLanguage[WelsaTroLanguage.PicturePaintTextPanelStyleStrikeout];
             }
             return Text;
         }
@@ -802,7 +802,7 @@ namespace WelsaTro
             decimal AngleDecimal = (decimal)AngleValue / 100;
             // The angle and lever controls are usable only while the preview is shown and the text
             // tool is active. The value is still updated when they are disabled.
-            if (MyPicture.ShowPreview && MyPicture.TextToolIndex == WelsaTroItem.ToolTextIndex)
+            if (MyPicture.ShowPreview && MyPicture.TextToolIndex == WelsaTroControl.TextToolIndex_Rotation)
             {
                 MyImageArray[Image_SettingRotateAngle].Enabled = true;
                 MyValueArray[Value_SettingRotateAngle].Enabled = true;
@@ -821,7 +821,7 @@ namespace WelsaTro
         }
         void SetSettingRotateLever(bool UpdatePaint)
         {
-            if (MyPicture.ShowPreview && MyPicture.TextToolIndex == WelsaTroItem.ToolTextIndex)
+            if (MyPicture.ShowPreview && MyPicture.TextToolIndex == WelsaTroControl.TextToolIndex_Rotation)
             {
                 MyButtonArray[Button_SettingRotateLever].Enabled = true;
                 MyValueArray[Value_SettingRotateLever].Enabled = true;

@@ -399,7 +399,7 @@ namespace WelsaTro
 			Item = null;
 			if (this.MyPicture.ProjectItem != null)
 			{
-				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.Animation, Memory);
+				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.File_Animation, Memory);
 				if (Item != null)
 				{
 					if (Item.ByteArray != null)
@@ -434,7 +434,7 @@ namespace WelsaTro
 			}
 			if (Item == null)
 			{
-				Item = new WelsaTroItem(WelsaTroItem.Animation, Duration, Memory, DisplaySize);
+				Item = new WelsaTroItem(WelsaTroItem.File_Animation, Duration, Memory, DisplaySize);
 				Item.AnimationItem = TDAnimationMain.Load(new IOBinaryReaderMemory(Memory.InternalMemory, Memory.ByteSize));
 				if (Item.AnimationItem == null)
 				{
@@ -491,7 +491,7 @@ namespace WelsaTro
 			Item = null;
 			if (this.MyPicture.ProjectItem != null)
 			{
-				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.Sound, Memory);
+				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.File_Sound, Memory);
 				if (Item != null && Item.ByteArray != null)
 				{
 					Item.Image = TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false));
@@ -523,7 +523,7 @@ namespace WelsaTro
 				}
 				// A sound item is created even without a preview image. It then has no Image,
 				// ImageSize or ByteArray.
-				Item = new WelsaTroItem(WelsaTroItem.Sound, Duration, Memory, default(Size));
+				Item = new WelsaTroItem(WelsaTroItem.File_Sound, Duration, Memory, default(Size));
 				if (Image != null)
 				{
 					Item.Image = Image;
@@ -596,7 +596,7 @@ namespace WelsaTro
 			Item = null;
 			if (this.MyPicture.ProjectItem != null)
 			{
-				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.Video, Memory);
+				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.File_Video, Memory);
 				if (Item != null && Item.ByteArray != null)
 				{
 					Item.Image = TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false));
@@ -630,7 +630,7 @@ namespace WelsaTro
 						Thumbnail.Release();
 					}
 				}
-				Item = new WelsaTroItem(WelsaTroItem.Video, Duration, Memory, DisplaySize);
+				Item = new WelsaTroItem(WelsaTroItem.File_Video, Duration, Memory, DisplaySize);
 				if (Image != null)
 				{
 					Item.Image = Image;
@@ -699,7 +699,7 @@ namespace WelsaTro
 			Item = null;
 			if (this.MyPicture.ProjectItem != null)
 			{
-				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.Gif, Memory);
+				Item = this.MyPicture.ProjectItem.GetPaintItem(WelsaTroItem.File_Gif, Memory);
 				if (Item != null && Item.ByteArray != null)
 				{
 					Item.Image = TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false));
@@ -733,7 +733,7 @@ namespace WelsaTro
 						}
 					}
 				}
-				Item = new WelsaTroItem(WelsaTroItem.Gif, Duration, Memory, DisplaySize);
+				Item = new WelsaTroItem(WelsaTroItem.File_Gif, Duration, Memory, DisplaySize);
 				if (Image != null)
 				{
 					Item.Image = Image;
@@ -871,19 +871,19 @@ namespace WelsaTro
 			// Any file type not listed here, including an unknown one, opens the window empty.
 			switch (Args.FileType)
 			{
-				case WelsaTroItem.Image:
+				case WelsaTroItem.File_Image:
 					this.InstallImage(Args);
 					break;
-				case WelsaTroItem.Video:
+				case WelsaTroItem.File_Video:
 					this.InstallVideo(Args);
 					break;
-				case WelsaTroItem.Sound:
+				case WelsaTroItem.File_Sound:
 					this.InstallSound(Args);
 					break;
-				case WelsaTroItem.Gif:
+				case WelsaTroItem.File_Gif:
 					this.InstallGif(Args);
 					break;
-				case WelsaTroItem.Animation:
+				case WelsaTroItem.File_Animation:
 					this.InstallAnimation(Args);
 					break;
 				default:
@@ -1003,10 +1003,10 @@ namespace WelsaTro
 			// feed the animation panel. Other types leave all of them empty.
 			switch (Item.FileType)
 			{
-				case WelsaTroItem.Image:
+				case WelsaTroItem.File_Image:
 					ImageItem = Item;
 					break;
-				case WelsaTroItem.Animation:
+				case WelsaTroItem.File_Animation:
 					AnimationItem = Item;
 					break;
 			}
@@ -1122,10 +1122,10 @@ namespace WelsaTro
 					FileType = this.MyPicture.PaintItem.FileType;
 					switch(FileType)
 					{
-						case WelsaTroItem.Image:
+						case WelsaTroItem.File_Image:
 							this.SetToolImageEnable();
 							break;
-						case WelsaTroItem.Animation:
+						case WelsaTroItem.File_Animation:
 							this.SetToolAnimationEnable();
 							break;
 						default:
@@ -1136,10 +1136,10 @@ namespace WelsaTro
 				case 2:
 					switch(this.MyPicture.PaintItem.FileType)
 					{
-						case WelsaTroItem.Image:
+						case WelsaTroItem.File_Image:
 							this.SetToolImageEnable();
 							break;
-						case WelsaTroItem.Animation:
+						case WelsaTroItem.File_Animation:
 							this.SetToolAnimationEnable();
 							break;
 						default:
@@ -1329,7 +1329,7 @@ namespace WelsaTro
 				this.Arguments.Extention = this.MyProjectPanel.WorkItem.FileExtention;
 				switch (MyProjectPanel.WorkItem.FileType)
 				{
-					case WelsaTroItem.Image:
+					case WelsaTroItem.File_Image:
 						this.Arguments.Image = this.MyProjectPanel.WorkItem.Image;
 						// UpdateItem runs after Image is taken but before ByteArray and
 						// ImageFormat are read. The handed-back bytes therefore come from the item
@@ -1338,7 +1338,7 @@ namespace WelsaTro
 						this.Arguments.ImageByteArray = this.MyProjectPanel.WorkItem.ByteArray;
 						this.Arguments.ImageFormat = this.MyProjectPanel.WorkItem.ImageFormat;
 						break;
-					case WelsaTroItem.Animation:
+					case WelsaTroItem.File_Animation:
 						this.Arguments.Image = this.MyProjectPanel.WorkItem.Image;
 						this.MyProjectPanel.UpdateItem();
 						this.Arguments.ImageByteArray = this.MyProjectPanel.WorkItem.ByteArray;
@@ -1619,13 +1619,13 @@ namespace WelsaTro
 			{
 				switch (this.MyPicture.PaintItem.FileType)
 				{
-					case WelsaTroItem.Image:
+					case WelsaTroItem.File_Image:
 						this.MyPaintPanel.InstallItem(MyPicture.PaintItem);
 						this.MyImagePanel.InstallItem(this.MyPicture.PaintItem);
 						this.MyTextPanel.InstallItem(this.MyPicture.PaintItem);
 						this.MyAnimationPanel.InstallItem(null);
 						break;
-					case WelsaTroItem.Animation:
+					case WelsaTroItem.File_Animation:
 						this.MyPaintPanel.InstallItem(null);
 						this.MyImagePanel.InstallItem(null);
 						this.MyTextPanel.InstallItem(null);
@@ -1756,13 +1756,13 @@ namespace WelsaTro
 					// event.
 					switch (this.MyPicture.PaintItem.FileType)
 					{
-						case WelsaTroItem.Image:
+						case WelsaTroItem.File_Image:
 							this.MyPaintPanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyImagePanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyTextPanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyAnimationPanel.InstallItem(null);
 							break;
-						case WelsaTroItem.Animation:
+						case WelsaTroItem.File_Animation:
 							this.MyPaintPanel.InstallItem(null);
 							this.MyImagePanel.InstallItem(null);
 							this.MyTextPanel.InstallItem(null);
@@ -1792,13 +1792,13 @@ namespace WelsaTro
 				case WelsaTroUpdate.ProjectPaintAdd:
 					switch (this.MyPicture.PaintItem.FileType)
 					{
-						case WelsaTroItem.Image:
+						case WelsaTroItem.File_Image:
 							this.MyPaintPanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyImagePanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyTextPanel.InstallItem(this.MyPicture.PaintItem);
 							this.MyAnimationPanel.InstallItem(null);
 							break;
-						case WelsaTroItem.Animation:
+						case WelsaTroItem.File_Animation:
 							this.MyPaintPanel.InstallItem(null);
 							this.MyImagePanel.InstallItem(null);
 							this.MyTextPanel.InstallItem(null);

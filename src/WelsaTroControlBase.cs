@@ -35,12 +35,12 @@ namespace WelsaTro
 			// that order; the row index is the format's position in this list.
 			MyProjectExtentionArray = new string[7][];
 			MyProjectExtentionArray[0] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Bitmap), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Bitmap), MyLanguage[69]/*비트맵*/ };
-			MyProjectExtentionArray[1] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Icon), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Icon), MyLanguage[167]/*아이콘*/ };
-			MyProjectExtentionArray[2] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Jpeg), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Jpeg), MyLanguage[AnimationIndex_ImageButtonItemNeg]/*JPEG*/ };
-			MyProjectExtentionArray[3] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Wmf), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Wmf), MyLanguage[AnimationIndex_ImageButtonItemApply]/*WMF*/ };
-			MyProjectExtentionArray[4] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Emf), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Emf), MyLanguage[AnimationIndex_ImageButtonItemEnd]/*EMF*/ };
-			MyProjectExtentionArray[5] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Tiff), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Tiff), MyLanguage[AnimationIndex_ImageButtonItemBegin]/*TIFF*/ };
-			MyProjectExtentionArray[6] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Gif), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Gif), MyLanguage[168]/*GIF*/ };
+			MyProjectExtentionArray[1] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Gif), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Gif), MyLanguage[168]/*GIF*/ };
+			MyProjectExtentionArray[2] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Jpeg), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Jpeg), MyLanguage[WelsaTroLanguage.PicturePaintControlImageFormatInfoJPG] };
+			MyProjectExtentionArray[3] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Png), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Png), MyLanguage[WelsaTroLanguage.PicturePaintControlImageFormatInfoPNG] };
+			MyProjectExtentionArray[4] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Tiff), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Tiff), MyLanguage[WelsaTroLanguage.PicturePaintControlImageFormatInfoTIF] };
+			MyProjectExtentionArray[5] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Pcp), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Pcp), MyLanguage[WelsaTroLanguage.PicturePaintControlImageFormatInfoTDP] };
+			MyProjectExtentionArray[6] = new string[3] { TDDrawImage.GetFormatExtentionName(TDDrawImageFormat.Icon), TDDrawImage.GetFormatExtention(TDDrawImageFormat.Icon), MyLanguage[167]/*아이콘*/ };
 
 			MyProjectInfoPadding = TDGlobalSetting.ZoomPadding(10, 5, 10, 5);
 			// Eleven slots: slot 0 is the clipboard field, 1 and 2 the tool rows, 3 to 10 the

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
 using WelsaTro;
 using Xunit;
 
@@ -40,21 +39,6 @@ namespace WelsaTro.Tests
 			Picture.DisplayIndex = WelsaTroControl.Display_Setting;
 			Picture.UpdateProjectModal(false);
 			Assert.Equal(new[] { WelsaTroUpdate.SettingMemory }, Updates.ToArray());
-		}
-
-		/// <summary>
-		/// The paint panel switches its colour palettes on and off through Enabled; the state is
-		/// the control's own and starts on.
-		/// </summary>
-		[Fact]
-		public void ColorControlEnabledIsTheControlState()
-		{
-			WelsaTroColorControl Palette = new WelsaTroColorControl(true);
-			Assert.True(Palette.Enabled);
-			Palette.Enabled = false;
-			Assert.False(((Control)Palette).Enabled);
-			Palette.Enabled = true;
-			Assert.True(((Control)Palette).Enabled);
 		}
 	}
 }

@@ -1,0 +1,136 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TDDraw;
+using TDDrawUser;
+using WelsaTro;
+using Xunit;
+
+namespace WelsaTro.Tests
+{
+	/// <summary>The editor's jobs in the main window, as the tool bar and the picture start them.</summary>
+	public class JobTests : IDisposable
+	{
+		private readonly string MyFolder = Path.Combine(Path.GetTempPath(), "job-" + Guid.NewGuid().ToString("N"));
+
+		public JobTests()
+		{
+			Directory.CreateDirectory(this.MyFolder);
+		}
+
+		public void Dispose()
+		{
+			TDThumbnailSaveWindow.ModalHandler = null;
+			Directory.Delete(this.MyFolder, true);
+		}
+
+		/// <summary>Sends a real WinForms mouse event through the protected OnMouseXxx(MouseEventArgs).</summary>
+		private static void Mouse(Control Control, string Name, MouseButtons Button, int X, int Y)
+		{
+			MethodInfo Method = typeof(Control).GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(MouseEventArgs) }, null);
+			Method.Invoke(Control, new object[] { new MouseEventArgs(Button, Button == MouseButtons.None ? 0 : 1, X, Y, 0) });
+		}
+
+		private static void Drag(Control Control, int X1, int Y1, int X2, int Y2)
+		{
+			Mouse(Control, "OnMouseMove", MouseButtons.None, X1, Y1);
+			Mouse(Control, "OnMouseDown", MouseButtons.Left, X1, Y1);
+			Mouse(Control, "OnMouseMove", MouseButtons.Left, (X1 + X2) / 2, (Y1 + Y2) / 2);
+			Mouse(Control, "OnMouseMove", MouseButtons.Left, X2, Y2);
+			Mouse(Control, "OnMouseUp", MouseButtons.Left, X2, Y2);
+		}
+
+		/// <summary>Clicks the middle of the picture's paint field with the given ID.</summary>
+		private static void ClickPaintField(WelsaTroControl Picture, int ID)
+		{
+			TDField[] Fields = (TDField[])typeof(WelsaTroControl).GetField("MyPaintFieldArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Picture);
+			TDField Field = Array.Find(Fields, Item => Item.ID == ID);
+			Assert.True(Field.Visible);
+			Drag(Picture, Field.PosX + Field.Width / 2, Field.PosY + Field.Height / 2, Field.PosX + Field.Width / 2, Field.PosY + Field.Height / 2);
+		}
+
+		[Fact]
+		public void NewImageIsPaintedSavedOpenedAgainAndUndone()
+		{
+			TestWindow Window = new TestWindow();
+			WelsaTroControl Picture = Window.Picture;
+			Picture.ProjectNewImageSize = new Size(40, 30);
+			Picture.ProjectNewImageColor = 0xFFFFFFFF;
+			TestWindow.Call(Picture, "MouseUpProjectNewImage");
+			Assert.NotNull(Picture.PaintItem);
+			TDDrawImage Image = Picture.PaintItem.Image;
+			Assert.Equal(new Size(40, 30), Image.Size);
+
+			TestWindow.Call(Window.Window, "ToolPaint", true);
+			Assert.Equal(WelsaTroControl.Display_Paint, Picture.DisplayIndex);
+			Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			// The rectangle tool draws a preview on the picture, centred in the control; the
+			// Insert button puts it into the image.
+			Assert.Equal(2, Picture.PaintToolIndex);
+			Drag(Picture, 190, 140, 210, 160);
+			ClickPaintField(Picture, 35);
+			uint Painted = Picture.PaintColor;
+			Assert.Equal(400, Count(Image, Painted));
+
+			TestWindow.Call(Window.Window, "ToolRestoreBackward");
+			Assert.Equal(0, Count(Image, Painted));
+			TestWindow.Call(Window.Window, "ToolRestoreForward");
+			Assert.Equal(400, Count(Image, Painted));
+
+			// Saved as a .tdp picture (format 5) and opened again.
+			string FilePath = Path.Combine(this.MyFolder, "picture.tdp");
+			TDThumbnailSaveWindow.ModalHandler = Save =>
+			{
+				Save.FilePath = FilePath;
+				Save.FormatIndex = 5;
+				return DialogResult.OK;
+			};
+			TestWindow.Call(Picture, "MouseUpProjectSaveFile");
+			TestWindow Opened = new TestWindow();
+			Assert.True(Opened.Load(FilePath));
+			Assert.True(Opened.Picture.PaintItem.Image.EqualImage(Image));
+		}
+
+		[Fact]
+		public void NewAnimationOpensInTheAnimationPanel()
+		{
+			TestWindow Window = new TestWindow();
+			WelsaTroControl Picture = Window.Picture;
+			Picture.ProjectNewImageSize = new Size(40, 30);
+			Picture.ProjectNewAnimationFrames = 12;
+			TestWindow.Call(Picture, "MouseUpProjectNewAnimation");
+			WelsaTroItem Item = Picture.PaintItem;
+			Assert.Equal(WelsaTroItem.File_Animation, Item.FileType);
+			Assert.Equal(12, Item.AnimationItem.Frames);
+			TestWindow.Call(Window.Window, "ToolAnimation", true);
+			Assert.Equal(WelsaTroControl.Display_Animation, Picture.DisplayIndex);
+			// The animation's memory reads back as the same animation.
+			TDAnimationMain Loaded = TDAnimationMain.FromFileMemory(Item.Memory);
+			Assert.Equal(12, Loaded.Frames);
+
+			// Saved as a .tda animation and opened again.
+			string FilePath = Path.Combine(this.MyFolder, "animation.tda");
+			TDThumbnailSaveWindow.ModalHandler = Save =>
+			{
+				Save.FilePath = FilePath;
+				return DialogResult.OK;
+			};
+			TestWindow.Call(Picture, "MouseUpProjectSaveFile");
+			TestWindow Opened = new TestWindow();
+			Assert.True(Opened.Load(FilePath));
+			Assert.Equal(12, Opened.Picture.PaintItem.AnimationItem.Frames);
+		}
+
+		private static int Count(TDDrawImage Image, uint Color)
+		{
+			int Count = 0;
+			foreach (uint Pixel in Image.Memory)
+			{
+				if (Pixel == Color) Count++;
+			}
+			return Count;
+		}
+	}
+}

@@ -19,7 +19,7 @@ namespace TDDrawUser
 		/// <summary>Raised after each run with the final ThreadObject; StateRun is false by then.</summary>
 		public event ResultHandle ResultEvent;
 
-		/// <summary>Receives the objects the work passes to SendMessage, on the caller's thread.</summary>
+		/// <summary>The message handler a worker installs for its caller.</summary>
 		protected MessageHandle MyMessageHandle;
 
 		private object MyLock = new object();
@@ -81,16 +81,6 @@ namespace TDDrawUser
 			Thread Worker = this.MyThread;
 			this.Close();
 			if (Worker != null && Worker != Thread.CurrentThread) Worker.Join();
-		}
-
-		/// <summary>Passes Object to MyMessageHandle on the caller's thread.</summary>
-		protected void SendMessage(object Object)
-		{
-			this.Post(delegate
-			{
-				MessageHandle Handle = this.MyMessageHandle;
-				if (Handle != null && this.MyClose == false) Handle(Object);
-			});
 		}
 
 		private void Post(Action Action)

@@ -26,11 +26,9 @@ namespace WelsaTro.Tests
 			Directory.Delete(this.MyFolder, true);
 		}
 
-		/// <summary>Sends a real WinForms mouse event through the protected OnMouseXxx(MouseEventArgs).</summary>
 		private static void Mouse(Control Control, string Name, MouseButtons Button, int X, int Y)
 		{
-			MethodInfo Method = typeof(Control).GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(MouseEventArgs) }, null);
-			Method.Invoke(Control, new object[] { new MouseEventArgs(Button, Button == MouseButtons.None ? 0 : 1, X, Y, 0) });
+			TestWindow.Mouse(Control, Name, Button, X, Y);
 		}
 
 		private static void Drag(Control Control, int X1, int Y1, int X2, int Y2)

@@ -1,4 +1,6 @@
+using System;
 using System.Reflection;
+using System.Windows.Forms;
 using WelsaTro;
 
 namespace WelsaTro.Tests
@@ -32,6 +34,13 @@ namespace WelsaTro.Tests
 		public bool Load(string FilePath)
 		{
 			return (bool)Call(this.Window, "LoadPaintItem", FilePath);
+		}
+
+		/// <summary>Sends a real WinForms mouse event through the protected OnMouseXxx(MouseEventArgs).</summary>
+		public static void Mouse(Control Control, string Name, MouseButtons Button, int X, int Y)
+		{
+			MethodInfo Method = typeof(Control).GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(MouseEventArgs) }, null);
+			Method.Invoke(Control, new object[] { new MouseEventArgs(Button, Button == MouseButtons.None ? 0 : 1, X, Y, 0) });
 		}
 
 		public static object Call(object Target, string Method, params object[] Args)

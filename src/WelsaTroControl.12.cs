@@ -971,7 +971,7 @@ namespace WelsaTro{
 					DataObject DataObj = new DataObject();
 
 					//画像と画像ファイルデータ
-					if(ClipImage.GetDrawMode() == TDDrawMode.Alpha){
+					if(ClipImage.GetDrawMode() == TDDrawMode.Normal){
 						DataObj.SetImage(ClipImage.ToBitmap(true));
 					}
 					else{

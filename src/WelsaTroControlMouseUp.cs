@@ -922,13 +922,13 @@ namespace WelsaTro
 			{
 				case 1:
 
-					args.PlayerType = TDPlayerType.Sound;
+					args.PlayerType = TDPlayerType.Movie;
 
 					break;
 
 				case 2:
 
-					args.PlayerType = TDPlayerType.Movie;
+					args.PlayerType = TDPlayerType.Sound;
 
 					break;
 

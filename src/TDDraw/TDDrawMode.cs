@@ -1,18 +1,18 @@
 namespace TDDraw
 {
 	/// <summary>
-	/// How an image is drawn: blending (Normal/Copy/Pixel/None/Image opaque, Transparent
-	/// skips fully transparent pixels or a colour key, Alpha blends) or placed (Zoom,
-	/// Middle, OperatorCenter).
+	/// How an image is drawn: opaque (None, Normal, Copy, Pixel and Image are one mode, the
+	/// callers name it each way), Transparent skips fully transparent pixels or a colour key,
+	/// Alpha blends; or how it is placed (Zoom, Middle, OperatorCenter).
 	/// </summary>
 	public enum TDDrawMode
 	{
 		Undefined,
-		None,
 		Normal,
-		Copy,
-		Pixel,
-		Image,
+		None = Normal,
+		Copy = Normal,
+		Pixel = Normal,
+		Image = Normal,
 		Transparent,
 		ColorKey,
 		Alpha,

@@ -201,13 +201,16 @@ namespace WelsaTro.Tests
 
 			bool Opened = false;
 			long Duration = 0;
+			string Player = null;
 			TDMediaPlayerWindow.ModalHandler = Window =>
 			{
+				Player = Window.Text;
 				Opened = Window.HasSource;
 				Duration = Window.Duration;
 				return DialogResult.OK;
 			};
 			Call(Picture, "MouseUpProjectPlay");
+			Assert.Equal(TDPlayerType.Sound.ToString(), Player);
 			Assert.True(Opened);
 			Assert.Equal(TimeSpan.TicksPerSecond, Duration);
 		}

@@ -150,6 +150,10 @@ namespace WelsaTro
 		{
 			IOBinaryWriter Writer = new IOBinaryWriter(1000000);
 
+			// Before Create the writer only counts: this first pass measures the image groups
+			// whose sizes the real pass writes, as MakeMemory does.
+			Save(Writer);
+
 			if (Writer.Create(FilePath) == false)
 				return false;
 

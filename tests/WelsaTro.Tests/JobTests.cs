@@ -108,7 +108,10 @@ namespace WelsaTro.Tests
 			TDAnimationMain Loaded = TDAnimationMain.FromFileMemory(Item.Memory);
 			Assert.Equal(12, Loaded.Frames);
 
-			// Saved as a .tda animation and opened again.
+			// A picture placed on the animation, as a paste and the animation panel do, then saved
+			// as a .tda animation and opened again.
+			TDAnimationMain Animation = Item.AnimationItem;
+			Animation.AddImageGroup(Animation.AddImage("Picture", new TDDrawImage(8, 6, 0xFF0000FF), 8, 1));
 			string FilePath = Path.Combine(this.MyFolder, "animation.tda");
 			TDThumbnailSaveWindow.ModalHandler = Save =>
 			{
@@ -119,6 +122,7 @@ namespace WelsaTro.Tests
 			TestWindow Opened = new TestWindow();
 			Assert.True(Opened.Load(FilePath));
 			Assert.Equal(12, Opened.Picture.PaintItem.AnimationItem.Frames);
+			Assert.Single(Opened.Picture.PaintItem.AnimationItem.ImageGroupList);
 		}
 
 		private static int Count(TDDrawImage Image, uint Color)

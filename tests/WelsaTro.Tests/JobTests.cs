@@ -125,6 +125,27 @@ namespace WelsaTro.Tests
 			Assert.Single(Opened.Picture.PaintItem.AnimationItem.ImageGroupList);
 		}
 
+		[Fact]
+		public void DialogHandsTheEditedPictureBackOnApply()
+		{
+			// Another program hands a picture to WelsaTroWindow.ShowDialog, which installs it.
+			WelsaTroArgs Args = new WelsaTroArgs();
+			Args.InstallImage(new TDDrawImage(40, 30, 0xFFFFFFFF).ToArrayImage(System.Drawing.Imaging.ImageFormat.Png));
+			WelsaTroWindow Dialog = new WelsaTroWindow(true);
+			TestWindow.Call(Dialog, "Install", Args);
+			WelsaTroControl Picture = (WelsaTroControl)typeof(WelsaTroWindow).GetField("MyPicture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Dialog);
+			TestWindow.Call(Dialog, "ToolPaint", true);
+			Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			Drag(Picture, 190, 140, 210, 160);
+			ClickPaintField(Picture, 35);
+
+			TestWindow.Call(Dialog, "ToolApply");
+			Assert.Equal(DialogResult.OK, Dialog.WindowUser.DialogResult);
+			Assert.Equal(WelsaTroItem.File_Image, Args.FileType);
+			Assert.Equal(400, Count(Args.Image, Picture.PaintColor));
+			Assert.True(TDDrawImage.FromByteArray(Args.ImageByteArray).EqualImage(Args.Image));
+		}
+
 		private static int Count(TDDrawImage Image, uint Color)
 		{
 			int Count = 0;

@@ -45,7 +45,8 @@ namespace WelsaTro.Tests
 
 		public static object Call(object Target, string Method, params object[] Args)
 		{
-			MethodInfo Info = Target.GetType().GetMethod(Method, Any);
+			// Overloads are told apart by the argument types.
+			MethodInfo Info = Target.GetType().GetMethod(Method, Any, null, Array.ConvertAll(Args, Arg => Arg.GetType()), null);
 			return Info.Invoke(Target, Args);
 		}
 	}

@@ -45,8 +45,9 @@ namespace WelsaTro.Tests
 
 		public static object Call(object Target, string Method, params object[] Args)
 		{
-			// Overloads are told apart by the argument types.
-			MethodInfo Info = Target.GetType().GetMethod(Method, Any, null, Array.ConvertAll(Args, Arg => Arg.GetType()), null);
+			// Overloads are told apart by the argument types; a null argument needs a single method.
+			MethodInfo Info = Array.IndexOf(Args, null) >= 0 ? Target.GetType().GetMethod(Method, Any)
+				: Target.GetType().GetMethod(Method, Any, null, Array.ConvertAll(Args, Arg => Arg.GetType()), null);
 			return Info.Invoke(Target, Args);
 		}
 	}

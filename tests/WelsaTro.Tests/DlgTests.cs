@@ -120,7 +120,7 @@ namespace WelsaTro.Tests
 		}
 
 		[Fact]
-		public void OpenedPictureIsSavedAsBitmapInTheChosenFormat()
+		public void OpenedPictureIsSavedInTheChosenFormat()
 		{
 			WelsaTroControl Picture = this.OpenWorkPicture();
 			Assert.NotNull(Picture.PaintItem);
@@ -141,6 +141,19 @@ namespace WelsaTro.Tests
 			Assert.Equal((byte)'B', Bytes[0]);
 			Assert.Equal((byte)'M', Bytes[1]);
 			Assert.NotNull(SizeText);
+
+			// Format 6 is the icon, written through TDDrawIcon.
+			TDThumbnailSaveWindow.ModalHandler = Window =>
+			{
+				Window.FilePath = Saved;
+				Window.FormatIndex = 6;
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectSaveFile");
+			using (Icon Icon = new Icon(Saved + ".ico"))
+			{
+				Assert.Equal(new Size(3, 2), Icon.Size);
+			}
 		}
 
 		[Fact]

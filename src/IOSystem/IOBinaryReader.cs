@@ -282,17 +282,16 @@ namespace IOSystem
 		}
 		public int[] GetInt32Array()
 		{
-			int Count = this.ReadCount(4);
-			if (Count < 0)
-				return null;
-			byte[] Bytes = this.ReadLittleEndian32(Count);
-			if (Bytes == null)
-				return null;
-			int[] Array = new int[Count];
-			System.Buffer.BlockCopy(Bytes, 0, Array, 0, Bytes.Length);
-			return Array;
+			return this.GetArray32<int>();
 		}
 		public uint[] GetUInt32Array()
+		{
+			return this.GetArray32<uint>();
+		}
+		/// <summary>
+		/// Int32 item count, then the 4-byte items.
+		/// </summary>
+		private T[] GetArray32<T>() where T : struct
 		{
 			int Count = this.ReadCount(4);
 			if (Count < 0)
@@ -300,7 +299,7 @@ namespace IOSystem
 			byte[] Bytes = this.ReadLittleEndian32(Count);
 			if (Bytes == null)
 				return null;
-			uint[] Array = new uint[Count];
+			T[] Array = new T[Count];
 			System.Buffer.BlockCopy(Bytes, 0, Array, 0, Bytes.Length);
 			return Array;
 		}

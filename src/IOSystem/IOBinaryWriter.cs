@@ -248,25 +248,18 @@ namespace IOSystem
 			this.SetInt32(Array.Length);
 			this.Write(Array, 0, Array.Length);
 		}
-		/// <summary>
-		/// Int32 item count, then the items; null is written as count 0.
-		/// </summary>
 		public void SetInt32Array(int[] Array)
 		{
-			if (Array == null)
-			{
-				this.SetInt32(0);
-				return;
-			}
-			this.SetInt32(Array.Length);
-			byte[] Bytes = new byte[Array.Length * 4];
-			System.Buffer.BlockCopy(Array, 0, Bytes, 0, Bytes.Length);
-			this.WriteLittleEndian32(Bytes);
+			this.SetArray32(Array);
+		}
+		public void SetUInt32Array(uint[] Array)
+		{
+			this.SetArray32(Array);
 		}
 		/// <summary>
-		/// Int32 item count, then the items; null is written as count 0.
+		/// Int32 item count, then the 4-byte items; null is written as count 0.
 		/// </summary>
-		public void SetUInt32Array(uint[] Array)
+		private void SetArray32(System.Array Array)
 		{
 			if (Array == null)
 			{

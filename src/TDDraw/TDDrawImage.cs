@@ -558,16 +558,6 @@ namespace TDDraw
 		}
 
 		/// <summary>
-		/// Loads an image file.
-		/// </summary>
-		public static TDDrawImage FromFile(string FilePath)
-		{
-			byte[] Data = null;
-			TDDrawImageFormat Format = TDDrawImageFormat.None;
-			return FromFile(FilePath, ref Data, ref Format);
-		}
-
-		/// <summary>
 		/// Decodes encoded bytes (any GDI+ format or .tdp); Format gets the detected format.
 		/// </summary>
 		public static TDDrawImage FromByteArray(byte[] ByteArray, ref TDDrawImageFormat Format)
@@ -582,15 +572,6 @@ namespace TDDraw
 				Format = GetFormat(ByteArray);
 			}
 			return Result;
-		}
-
-		/// <summary>
-		/// Decodes encoded bytes.
-		/// </summary>
-		public static TDDrawImage FromByteArray(byte[] ByteArray)
-		{
-			TDDrawImageFormat Format = TDDrawImageFormat.None;
-			return FromByteArray(ByteArray, ref Format);
 		}
 
 		/// <summary>

@@ -18,14 +18,6 @@ namespace TDDraw
 		}
 
 		/// <summary>
-		/// Wraps an existing pixel array.
-		/// </summary>
-		public TDDrawMemory(uint[] Array)
-		{
-			this.MyMemory = Array;
-		}
-
-		/// <summary>
 		/// Creates memory from bytes written by ToArray.
 		/// </summary>
 		public TDDrawMemory(byte[] ByteArray)

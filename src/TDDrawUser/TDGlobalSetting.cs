@@ -175,15 +175,6 @@ namespace TDDrawUser
 			}
 		}
 
-		/// <summary>Screen scale, 1 at 96 dpi.</summary>
-		public static float Zoom
-		{
-			get
-			{
-				return MyZoom;
-			}
-		}
-
 		private static float GetScreenZoom()
 		{
 			try

@@ -47,12 +47,6 @@ namespace TDDrawUser
 			this.CancelButton = Close;
 		}
 
-		/// <summary>The text shown.</summary>
-		public string HelpText
-		{
-			get { return this.MyText.Text; }
-		}
-
 		/// <summary>
 		/// Shows the section of the module's help file; a null or unknown section shows the whole file.
 		/// </summary>

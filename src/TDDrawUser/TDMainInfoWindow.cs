@@ -45,12 +45,6 @@ namespace TDDrawUser
 			this.CancelButton = Close;
 		}
 
-		/// <summary>The text shown.</summary>
-		public string InfoText
-		{
-			get { return this.MyText.Text; }
-		}
-
 		public static void ShowDialog(TDMainInfoArgs Args)
 		{
 			using (TDMainInfoWindow Window = new TDMainInfoWindow(Args))

@@ -75,18 +75,6 @@ namespace TDDrawUser
 		/// <summary>The memory could be opened by a player.</summary>
 		public bool HasSource { get; private set; }
 
-		/// <summary>The picture shown (null for a sound).</summary>
-		public Image FrameImage
-		{
-			get { return this.MyFrame; }
-		}
-
-		/// <summary>The play time in 100-ns units (0 when unknown).</summary>
-		public long Duration
-		{
-			get { return this.MyDuration; }
-		}
-
 		public bool IsPlaying
 		{
 			get { return this.MyTimer.Enabled; }

@@ -117,12 +117,6 @@ namespace TDDrawUser
 			set { this.MyBackupText.Text = value; }
 		}
 
-		/// <summary>The file size line shown for the selected format ("" when none is known).</summary>
-		public string SizeText
-		{
-			get { return this.MySize.Text; }
-		}
-
 		/// <summary>
 		/// Shows the window; on OK the args hold the chosen FilePath (with the format's extension),
 		/// FormatIndex and backup choice. An existing file is copied to the backup name first when

@@ -127,12 +127,10 @@ namespace WelsaTro.Tests
 			Assert.Equal(new Size(3, 2), Picture.PaintItem.Image.Size);
 
 			string Saved = Path.Combine(this.MyFolder, "saved");
-			string SizeText = null;
 			TDThumbnailSaveWindow.ModalHandler = Window =>
 			{
 				Window.FilePath = Saved;
 				Window.FormatIndex = 0;
-				SizeText = Window.SizeText;
 				return DialogResult.OK;
 			};
 			Call(Picture, "MouseUpProjectSaveFile");
@@ -140,7 +138,6 @@ namespace WelsaTro.Tests
 			byte[] Bytes = File.ReadAllBytes(Saved + ".bmp");
 			Assert.Equal((byte)'B', Bytes[0]);
 			Assert.Equal((byte)'M', Bytes[1]);
-			Assert.NotNull(SizeText);
 
 			// Format 6 is the icon, written through TDDrawIcon.
 			TDThumbnailSaveWindow.ModalHandler = Window =>
@@ -188,7 +185,7 @@ namespace WelsaTro.Tests
 			}
 			Assert.NotNull(FontGroup);
 			string Text = null;
-			TDHelpReaderWindow.ModalHandler = Window => { Text = Window.HelpText; return DialogResult.OK; };
+			TDHelpReaderWindow.ModalHandler = Window => { Text = TestWindow.FindText<TextBox>(Window, Shown => true); return DialogResult.OK; };
 			Call(Panel, "Group_ClickEvent", FontGroup);
 			Assert.StartsWith("Font", Text);
 			Assert.DoesNotContain("[", Text);
@@ -213,19 +210,20 @@ namespace WelsaTro.Tests
 			Assert.NotNull(Picture.PaintItem);
 
 			bool Opened = false;
-			long Duration = 0;
+			string Time = null;
 			string Player = null;
 			TDMediaPlayerWindow.ModalHandler = Window =>
 			{
 				Player = Window.Text;
 				Opened = Window.HasSource;
-				Duration = Window.Duration;
+				Time = TestWindow.FindText<Label>(Window, Shown => Shown.Contains(" / "));
 				return DialogResult.OK;
 			};
 			Call(Picture, "MouseUpProjectPlay");
 			Assert.Equal(TDPlayerType.Sound.ToString(), Player);
 			Assert.True(Opened);
-			Assert.Equal(TimeSpan.TicksPerSecond, Duration);
+			// Position and length of the one-second sound.
+			Assert.Equal("00:00.0 / 00:01.0", Time);
 		}
 	}
 }

@@ -143,7 +143,8 @@ namespace WelsaTro.Tests
 			Assert.Equal(DialogResult.OK, Dialog.WindowUser.DialogResult);
 			Assert.Equal(WelsaTroItem.File_Image, Args.FileType);
 			Assert.Equal(400, Count(Args.Image, Picture.PaintColor));
-			Assert.True(TDDrawImage.FromByteArray(Args.ImageByteArray).EqualImage(Args.Image));
+			TDDrawImageFormat Format = TDDrawImageFormat.None;
+			Assert.True(TDDrawImage.FromByteArray(Args.ImageByteArray, ref Format).EqualImage(Args.Image));
 		}
 
 		private static int Count(TDDrawImage Image, uint Color)

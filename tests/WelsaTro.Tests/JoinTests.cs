@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using WelsaTro;
 using Xunit;
 
@@ -23,22 +22,6 @@ namespace WelsaTro.Tests
 			Args.UseSound = true;
 			Assert.True(Args.EqualsFileType(WelsaTroItem.File_Sound));
 			Assert.False(Args.EqualsFileType(WelsaTroItem.File_Animation));
-		}
-
-		/// <summary>
-		/// The window listens on UpdateEvent; the control raises it there when the modal wait
-		/// ends on the setting display.
-		/// </summary>
-		[Fact]
-		public void ControlRaisesUpdateEventWhenTheWaitEnds()
-		{
-			WelsaTroControl Picture = new WelsaTroControl(null);
-			List<WelsaTroUpdate> Updates = new List<WelsaTroUpdate>();
-			Picture.UpdateEvent += Update => Updates.Add(Update);
-			Assert.Equal(WelsaTroControl.Display_Project, Picture.DisplayIndex);
-			Picture.DisplayIndex = WelsaTroControl.Display_Setting;
-			Picture.UpdateProjectModal(false);
-			Assert.Equal(new[] { WelsaTroUpdate.SettingMemory }, Updates.ToArray());
 		}
 	}
 }

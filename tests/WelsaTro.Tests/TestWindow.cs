@@ -43,6 +43,18 @@ namespace WelsaTro.Tests
 			Method.Invoke(Control, new object[] { new MouseEventArgs(Button, Button == MouseButtons.None ? 0 : 1, X, Y, 0) });
 		}
 
+		/// <summary>The text of the first control of type T inside Parent whose text passes Match.</summary>
+		public static string FindText<T>(Control Parent, Predicate<string> Match) where T : Control
+		{
+			foreach (Control Child in Parent.Controls)
+			{
+				if (Child is T && Match(Child.Text)) return Child.Text;
+				string Text = FindText<T>(Child, Match);
+				if (Text != null) return Text;
+			}
+			return null;
+		}
+
 		public static object Call(object Target, string Method, params object[] Args)
 		{
 			// Overloads are told apart by the argument types; a null argument needs a single method.

@@ -22,6 +22,7 @@ namespace TDDrawUser
 
 		private TDSoundPlayer MySound;
 		private Bitmap MyFrame;
+		private TDPictureAnimationPlayer MyAnimation;
 		private long MyDuration;
 		private Stopwatch MyClock;
 		private PictureBox MyPicture;
@@ -153,19 +154,29 @@ namespace TDDrawUser
 		{
 			TDPictureAnimationPlayer Player = new TDPictureAnimationPlayer(false);
 			if (!Player.OpenSource(Pointer)) { return false; }
-			try
-			{
-				Player.BackColor = 0xFFFFFFFF;
-				TDDrawImage Image = new TDDrawImage(Player.Width, Player.Height, 0xFFFFFFFF);
-				RectangleF Rect = new RectangleF(0, 0, Player.Width, Player.Height);
-				if (!Player.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect)) { return false; }
-				this.MyFrame = Image.ToBitmap();
-				return true;
-			}
-			finally
+			Player.BackColor = 0xFFFFFFFF;
+			this.MyAnimation = Player;
+			if (!this.DrawAnimationFrame())
 			{
 				Player.Release();
+				this.MyAnimation = null;
+				return false;
 			}
+			this.MyDuration = Player.Duration;
+			return true;
+		}
+
+		/// <summary>Shows the animation's frame at its FrameIndex.</summary>
+		private bool DrawAnimationFrame()
+		{
+			TDDrawImage Image = new TDDrawImage(this.MyAnimation.Width, this.MyAnimation.Height, 0xFFFFFFFF);
+			RectangleF Rect = new RectangleF(0, 0, Image.Width, Image.Height);
+			if (!this.MyAnimation.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect)) { return false; }
+			Bitmap Old = this.MyFrame;
+			this.MyFrame = Image.ToBitmap();
+			this.MyPicture.Image = this.MyFrame;
+			if (Old != null) { Old.Dispose(); }
+			return true;
 		}
 
 		private bool OpenGif(TDMemoryPointer Pointer)
@@ -220,6 +231,16 @@ namespace TDDrawUser
 			long Position = this.Position;
 			// A sound that reached its end stops by itself.
 			if (this.MySound != null && this.IsPlaying && Position >= this.MyDuration) { this.Stop(); return; }
+			// An animation shows the frame at the play position.
+			if (this.MyAnimation != null && this.MyDuration > 0)
+			{
+				int Frame = (int)(Position * this.MyAnimation.FrameCount / this.MyDuration);
+				if (Frame != this.MyAnimation.FrameIndex)
+				{
+					this.MyAnimation.FrameIndex = Frame;
+					this.DrawAnimationFrame();
+				}
+			}
 			this.MyTime.Text = GetTimeString(Position) + " / " + GetTimeString(this.MyDuration);
 			this.MyPlay.Text = this.IsPlaying ? "Stop" : "Play";
 		}
@@ -245,6 +266,11 @@ namespace TDDrawUser
 				{
 					this.MySound.Release();
 					this.MySound = null;
+				}
+				if (this.MyAnimation != null)
+				{
+					this.MyAnimation.Release();
+					this.MyAnimation = null;
 				}
 				this.MyPicture.Image = null;
 				if (this.MyFrame != null)

@@ -8,8 +8,8 @@ using WelsaTro;
 namespace TDMedia
 {
 	/// <summary>
-	/// Renders the first frame of an animation (.tda, TDAnimationMain) held in memory into a
-	/// caller's pixel buffer, for previews.
+	/// Renders a frame of an animation (.tda, TDAnimationMain) held in memory into a caller's
+	/// pixel buffer: the first one for previews, the one at the play position in the player.
 	/// </summary>
 	public class TDPictureAnimationPlayer
 	{
@@ -21,6 +21,9 @@ namespace TDMedia
 		/// used by MakeFrameImage.
 		/// </summary>
 		public uint BackColor;
+
+		/// <summary>The frame MakeFrameImage draws; previews keep 0.</summary>
+		public int FrameIndex;
 
 		/// <summary>
 		/// UseSound: open a sound player for every sound group of the animation (for playback);
@@ -65,6 +68,23 @@ namespace TDMedia
 				return this.MyAnimation == null ? 0 : this.MyAnimation.Height;
 			}
 		}
+		public int FrameCount
+		{
+			get
+			{
+				return this.MyAnimation == null ? 0 : this.MyAnimation.Frames;
+			}
+		}
+		/// <summary>
+		/// The running time in 100-ns units.
+		/// </summary>
+		public long Duration
+		{
+			get
+			{
+				return this.MyAnimation == null ? 0 : this.MyAnimation.Duration;
+			}
+		}
 		/// <summary>
 		/// True when the animation's background is not opaque, so its frames need blending.
 		/// </summary>
@@ -98,7 +118,7 @@ namespace TDMedia
 
 			TDMediaGraphics.StartUp();
 
-			using (Bitmap Frame = this.RenderFrame(0, Alpha))
+			using (Bitmap Frame = this.RenderFrame(Math.Max(0, Math.Min(this.FrameIndex, this.MyAnimation.Frames - 1)), Alpha))
 			{
 				return TDMediaGraphics.DrawMemory(Memory, Width, Height, delegate (Graphics Graphics)
 				{

@@ -225,5 +225,22 @@ namespace WelsaTro.Tests
 			// Position and length of the one-second sound.
 			Assert.Equal("00:00.0 / 00:01.0", Time);
 		}
+
+		[Fact]
+		public void PlayingAnAnimationItemRunsItsFrames()
+		{
+			// 12 frames of tick 4 run 12 x 4 x 15 ms = 0.72 s.
+			WelsaTroControl Picture = new TestWindow().Picture;
+			Picture.ProjectNewAnimationFrames = 12;
+			Call(Picture, "MouseUpProjectNewAnimation");
+			string Time = null;
+			TDMediaPlayerWindow.ModalHandler = Window =>
+			{
+				Time = TestWindow.FindText<Label>(Window, Shown => Shown.Contains(" / "));
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectPlay");
+			Assert.Equal("00:00.0 / 00:00.7", Time);
+		}
 	}
 }

@@ -23,6 +23,7 @@ namespace TDDrawUser
 		private TDSoundPlayer MySound;
 		private Bitmap MyFrame;
 		private TDPictureAnimationPlayer MyAnimation;
+		private TDGifPlayer MyGif;
 		private long MyDuration;
 		private Stopwatch MyClock;
 		private PictureBox MyPicture;
@@ -166,12 +167,13 @@ namespace TDDrawUser
 			return true;
 		}
 
-		/// <summary>Shows the animation's frame at its FrameIndex.</summary>
+		/// <summary>Shows the frame at the FrameIndex of the animation or GIF player.</summary>
 		private bool DrawAnimationFrame()
 		{
-			TDDrawImage Image = new TDDrawImage(this.MyAnimation.Width, this.MyAnimation.Height, 0xFFFFFFFF);
+			TDDrawImage Image = this.MyAnimation != null ? new TDDrawImage(this.MyAnimation.Width, this.MyAnimation.Height, 0xFFFFFFFF) : new TDDrawImage(this.MyGif.Width, this.MyGif.Height, 0xFFFFFFFF);
 			RectangleF Rect = new RectangleF(0, 0, Image.Width, Image.Height);
-			if (!this.MyAnimation.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect)) { return false; }
+			bool Made = this.MyAnimation != null ? this.MyAnimation.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect) : this.MyGif.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect);
+			if (!Made) { return false; }
 			Bitmap Old = this.MyFrame;
 			this.MyFrame = Image.ToBitmap();
 			this.MyPicture.Image = this.MyFrame;
@@ -184,20 +186,15 @@ namespace TDDrawUser
 			TDGifPlayer Player = new TDGifPlayer();
 			Player.BackColor = 0xFFFFFFFF;
 			if (!Player.OpenSource(Pointer)) { return false; }
-			try
-			{
-				if (Player.Width < 1 || Player.Height < 1) { return false; }
-				TDDrawImage Image = new TDDrawImage(Player.Width, Player.Height, 0xFFFFFFFF);
-				RectangleF Rect = new RectangleF(0, 0, Player.Width, Player.Height);
-				if (!Player.MakeFrameImage(Image.Memory, Image.Width, Image.Height, Rect, Rect)) { return false; }
-				this.MyFrame = Image.ToBitmap();
-				this.MyDuration = Player.Duration;
-				return true;
-			}
-			finally
+			this.MyGif = Player;
+			if (Player.Width < 1 || Player.Height < 1 || !this.DrawAnimationFrame())
 			{
 				Player.Release();
+				this.MyGif = null;
+				return false;
 			}
+			this.MyDuration = Player.Duration;
+			return true;
 		}
 
 		private bool OpenVideo(TDMemoryPointer Pointer)
@@ -231,13 +228,13 @@ namespace TDDrawUser
 			long Position = this.Position;
 			// A sound that reached its end stops by itself.
 			if (this.MySound != null && this.IsPlaying && Position >= this.MyDuration) { this.Stop(); return; }
-			// An animation shows the frame at the play position.
-			if (this.MyAnimation != null && this.MyDuration > 0)
+			// An animation or GIF shows the frame at the play position (GIF frames taken as even).
+			if ((this.MyAnimation != null || this.MyGif != null) && this.MyDuration > 0)
 			{
-				int Frame = (int)(Position * this.MyAnimation.FrameCount / this.MyDuration);
-				if (Frame != this.MyAnimation.FrameIndex)
+				int Frame = (int)(Position * (this.MyAnimation != null ? this.MyAnimation.FrameCount : this.MyGif.FrameCount) / this.MyDuration);
+				if (Frame != (this.MyAnimation != null ? this.MyAnimation.FrameIndex : this.MyGif.FrameIndex))
 				{
-					this.MyAnimation.FrameIndex = Frame;
+					if (this.MyAnimation != null) { this.MyAnimation.FrameIndex = Frame; } else { this.MyGif.FrameIndex = Frame; }
 					this.DrawAnimationFrame();
 				}
 			}
@@ -271,6 +268,11 @@ namespace TDDrawUser
 				{
 					this.MyAnimation.Release();
 					this.MyAnimation = null;
+				}
+				if (this.MyGif != null)
+				{
+					this.MyGif.Release();
+					this.MyGif = null;
 				}
 				this.MyPicture.Image = null;
 				if (this.MyFrame != null)

@@ -26,6 +26,9 @@ namespace TDMedia
 		/// </summary>
 		public uint BackColor;
 
+		/// <summary>The frame MakeFrameImage draws; previews keep 0.</summary>
+		public int FrameIndex;
+
 		/// <summary>
 		/// Opens a GIF file; false when it is not an image.
 		/// </summary>
@@ -115,7 +118,7 @@ namespace TDMedia
 			}
 		}
 		/// <summary>
-		/// Draws the current (first) frame's SourceRect over BackColor into DestRect of the
+		/// Draws the SourceRect of the frame FrameIndex names over BackColor into DestRect of the
 		/// Width x Height buffer Memory; the rest of the buffer is left as it is.
 		/// </summary>
 		public bool MakeFrameImage(uint[] Memory, int Width, int Height, RectangleF DestRect, RectangleF SourceRect)

@@ -134,11 +134,13 @@ namespace TDDrawUser
 			{
 				this.MyHover = true;
 				this.UpdatePaint();
+				TDTipWindow.ShowTip(this, this.TipText);
 			}
 		}
 
 		protected override void OnMouseLeave()
 		{
+			TDTipWindow.HideTip();
 			this.MyHover = false;
 			this.MyPress = false;
 			this.UpdatePaint();

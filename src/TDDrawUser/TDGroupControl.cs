@@ -49,6 +49,16 @@ namespace TDDrawUser
 			get { return this.MyBorderPadding; }
 		}
 
+		protected override void OnMouseMove(bool Activated)
+		{
+			if (Activated) TDTipWindow.ShowTip(this, this.TipText);
+		}
+
+		protected override void OnMouseLeave()
+		{
+			TDTipWindow.HideTip();
+		}
+
 		protected override void OnPaint()
 		{
 			int W = this.Width;

@@ -50,6 +50,16 @@ namespace TDDrawUser
 			set { this.MyImageIndex = value; }
 		}
 
+		protected override void OnMouseMove(bool Activated)
+		{
+			if (Activated) TDTipWindow.ShowTip(this, this.TipText);
+		}
+
+		protected override void OnMouseLeave()
+		{
+			TDTipWindow.HideTip();
+		}
+
 		protected override void OnPaint()
 		{
 			this.FillBackground(0xFFFFFFFF);

@@ -34,6 +34,16 @@ namespace TDDrawUser
 			MyTimer.Enabled = true;
 		}
 
+		/// <summary>Shows a panel control's TipText below it after a second.</summary>
+		internal static void ShowTip(Control Control, string Text)
+		{
+			TDTipItem Item = new TDTipItem();
+			Item.ScreenPoint = Control.PointToScreen(Point.Empty);
+			Item.ScreenSize = Control.Size;
+			Item.Text = Text;
+			ShowTip(Item, 1000);
+		}
+
 		public static void HideTip()
 		{
 			if (MyTimer != null) MyTimer.Enabled = false;

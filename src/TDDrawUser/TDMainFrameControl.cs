@@ -565,6 +565,8 @@ namespace TDDrawUser
 			if (this.OpenEvent != null)
 			{
 				this.OpenEvent();
+				// A window held modal until its open event ran (the info window) takes the mouse again.
+				this.MyDevice.UseModal = false;
 			}
 		}
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
+using TDDraw;
 using TDDrawUser;
 using WelsaTro;
 using Xunit;
@@ -80,6 +82,35 @@ namespace WelsaTro.Tests
 				{
 					File.Delete(FilePath);
 				}
+			}
+		}
+
+		[Fact]
+		public void FirstStartWithAFileShowsTheInfoWindowAndThenTakesTheMouse()
+		{
+			string FilePath = Path.Combine(Path.GetTempPath(), "first-" + Guid.NewGuid().ToString("N") + ".png");
+			File.WriteAllBytes(FilePath, new TDDrawImage(8, 6, 0xFFFFFFFF).ToArrayImage(System.Drawing.Imaging.ImageFormat.Png));
+			bool ShowWindow = TDGlobalSetting.ShowWindow;
+			int Shown = 0;
+			TDMainInfoWindow.ModalHandler = Info => { Shown++; return DialogResult.OK; };
+			WelsaTroWindow Window = new WelsaTroWindow(false);
+			try
+			{
+				// No Setting.txt yet: the first start with a file runs modally until the info window is closed.
+				TDGlobalSetting.ShowWindow = true;
+				TestWindow.Call(Window, "Install", new TDCommandLine(new string[] { "WelsaTro.exe", FilePath }, 1));
+				Assert.True(Window.WindowUser.Device.UseModal);
+				Window.WindowUser.Show();
+				Application.DoEvents();
+				Assert.Equal(1, Shown);
+				Assert.False(Window.WindowUser.Device.UseModal);
+			}
+			finally
+			{
+				Window.WindowUser.Dispose();
+				TDMainInfoWindow.ModalHandler = null;
+				TDGlobalSetting.ShowWindow = ShowWindow;
+				File.Delete(FilePath);
 			}
 		}
 

@@ -741,7 +741,7 @@ namespace WelsaTro
             InstallImageLine(0, 0, Symbol_SettingFrames, "", 5);
             InstallValueInt32Line(true, false, 0, 0, 100000, 0, 100000);
             InstallImageLine(0, 1, Symbol_SettingTick, "", 6);
-            InstallValueInt32Line(true, false, 0, 1, 100000, 0, 100000);
+            InstallValueInt32Line(true, false, 0, 1, 100000, 1, 100000);
             InstallLineEnd(true, true);
 
             InstallLine();

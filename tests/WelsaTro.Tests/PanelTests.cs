@@ -46,6 +46,21 @@ namespace WelsaTro.Tests
 		}
 
 		[Fact]
+		public void AnimationTickOfZeroIsRefused()
+		{
+			TestWindow Window = new TestWindow();
+			Window.Picture.ProjectNewImageSize = new System.Drawing.Size(40, 30);
+			TestWindow.Call(Window.Picture, "MouseUpProjectNewAnimation");
+			TestWindow.Call(Window.Window, "ToolAnimation", true);
+			TDValueControl Tick = FindAll<TDValueControl>(Window.Get<WelsaTroAnimationPanel>("MyAnimationPanel")).Find(Value => Value.Index == 1);
+			int Before = Window.Picture.AnimationMain.Tick;
+			FindAll<TextBox>(Tick)[0].Text = "0";
+			Assert.False(Tick.Commit());
+			Assert.Equal(Before, Tick.Value);
+			Assert.Equal(Before, Window.Picture.AnimationMain.Tick);
+		}
+
+		[Fact]
 		public void OutOfRangeTextIsRefused()
 		{
 			WelsaTroControl Picture;

@@ -69,7 +69,7 @@ namespace TDDrawUser
 		public uint ButtonColor
 		{
 			get { return this.MyButtonColor; }
-			set { this.MyButtonColor = value; }
+			set { this.MyButtonColor = value; this.UpdatePaint(); }
 		}
 
 		/// <summary>The colour button also shows its alpha as a grey bar.</summary>

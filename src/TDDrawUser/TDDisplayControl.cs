@@ -39,6 +39,7 @@ namespace TDDrawUser
 		{
 			this.MyPanel = new TDPanelControl();
 			this.Controls.Add(this.MyPanel);
+			this.MyChildList.Add(this.MyPanel);
 		}
 
 		/// <summary>Space around each row of controls inside a group.</summary>

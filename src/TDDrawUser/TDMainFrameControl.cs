@@ -295,12 +295,14 @@ namespace TDDrawUser
 				if (this.MySpliterControl != null)
 				{
 					this.MySpliterHost.Controls.Remove(this.MySpliterControl);
+					this.MyChildList.Remove(this.MySpliterControl as TDDrawControl);
 				}
 				this.MySpliterControl = value;
 				if (value != null)
 				{
 					value.Location = Point.Empty;
 					this.MySpliterHost.Controls.Add(value);
+					if (value is TDDrawControl) this.MyChildList.Add((TDDrawControl)value);
 				}
 				this.LayoutFrame();
 			}

@@ -60,6 +60,7 @@ namespace TDDrawUser
 			this.MyPlaceList.Add(Place);
 			this.MyAnchorList.Add(Anchor);
 			this.Controls.Add(Control);
+			if (Control is TDDrawControl) this.MyChildList.Add((TDDrawControl)Control);
 			this.Place(this.MyControlList.Count - 1);
 		}
 

@@ -28,6 +28,7 @@ namespace TDDrawUser
 			this.MyWidthList.Add(Width);
 			this.MySizeList.Add(UseSize);
 			this.Controls.Add(Control);
+			if (Control is TDDrawControl) this.MyChildList.Add((TDDrawControl)Control);
 			this.Width = this.Width + DistanceX + Width;
 			this.Height = Math.Max(this.Height, Control.Height);
 			this.LayoutLine();

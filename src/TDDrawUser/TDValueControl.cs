@@ -276,6 +276,7 @@ namespace TDDrawUser
 			this.MyTextBox.Text = Convert.ToString(this.MyValue);
 			this.MyUpdating = false;
 			this.MyError = false;
+			this.MyTextBox.ForeColor = Color.Black;
 		}
 
 		private void LayoutTextBox()

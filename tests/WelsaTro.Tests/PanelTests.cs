@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using TDDraw;
 using TDDrawUser;
 using WelsaTro;
 using Xunit;
@@ -45,6 +49,51 @@ namespace WelsaTro.Tests
 			Assert.Equal(17, Picture.PaintLineSize);
 		}
 
+		/// <summary>What the control shows on screen: its buffer as the WinForms Paint draws it.</summary>
+		private static Bitmap Shown(Control Control)
+		{
+			Bitmap Bitmap = new Bitmap(Math.Max(1, Control.Width), Math.Max(1, Control.Height));
+			using (Graphics Graphics = Graphics.FromImage(Bitmap))
+			{
+				typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(PaintEventArgs) }, null)
+					.Invoke(Control, new object[] { new PaintEventArgs(Graphics, new Rectangle(Point.Empty, Bitmap.Size)) });
+			}
+			return Bitmap;
+		}
+
+		[Fact]
+		public void SettingPanelShowsTheFiguresOfTheOpenedPicture()
+		{
+			string FilePath = Path.Combine(Path.GetTempPath(), "figures-" + Guid.NewGuid().ToString("N") + ".png");
+			File.WriteAllBytes(FilePath, new TDDrawImage(64, 48, 0xFF0080FF).ToArrayImage(System.Drawing.Imaging.ImageFormat.Png));
+			TestWindow Window = new TestWindow();
+			Window.Window.WindowUser.Show();
+			try
+			{
+				Assert.True(Window.Load(FilePath));
+				TestWindow.Call(Window.Window, "ToolSetting", true);
+				// Every figure, colour and value of the panel shows what Show() set, as a fresh draw does.
+				foreach (TDDrawControl Control in FindAll<TDDrawControl>(Window.Get<WelsaTroSettingPanel>("MySettingPanel")))
+				{
+					using (Bitmap Before = Shown(Control))
+					{
+						Control.UpdatePaint();
+						using (Bitmap After = Shown(Control))
+						{
+							for (int Y = 0; Y < After.Height; Y++)
+								for (int X = 0; X < After.Width; X++)
+									Assert.True(Before.GetPixel(X, Y) == After.GetPixel(X, Y), Control.GetType().Name + " " + Control.Text + " shows an old state");
+						}
+					}
+				}
+			}
+			finally
+			{
+				Window.Window.WindowUser.Dispose();
+				File.Delete(FilePath);
+			}
+		}
+
 		[Fact]
 		public void AnimationTickOfZeroIsRefused()
 		{
@@ -70,6 +119,7 @@ namespace WelsaTro.Tests
 			Box.Text = "300";
 			Assert.False(Alpha.Commit());
 			Assert.Equal(255, Alpha.Value);
+			Assert.Equal(Color.Black, Box.ForeColor);
 		}
 	}
 }

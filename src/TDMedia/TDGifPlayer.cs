@@ -12,7 +12,8 @@ namespace TDMedia
 	public class TDGifPlayer
 	{
 		/// <summary>
-		/// GIF property: the delay of every frame, one 32-bit value per frame in 1/100 s.
+		/// GIF property: frame delays in 1/100 s, 32 bits each. Under Mono it holds the active frame's
+		/// delay only; under .NET the delay of every frame.
 		/// </summary>
 		private const int PropertyTagFrameDelay = 0x5100;
 
@@ -76,15 +77,24 @@ namespace TDMedia
 			this.MyDuration = 0;
 			try
 			{
-				byte[] Delays = this.MyImage.GetPropertyItem(PropertyTagFrameDelay).Value;
-				for (int I = 0; I < this.MyFrameCount && I * 4 + 3 < Delays.Length; I++)
-					this.MyDuration += BitConverter.ToInt32(Delays, I * 4) * 100000L;
+				for (int I = 0; I < this.MyFrameCount; I++)
+				{
+					this.SelectFrame(I);
+					byte[] Delays = this.MyImage.GetPropertyItem(PropertyTagFrameDelay).Value;
+					this.MyDuration += BitConverter.ToInt32(Delays, Delays.Length >= I * 4 + 4 ? I * 4 : 0) * 100000L;
+				}
+				this.SelectFrame(0);
 			}
 			catch (Exception)
 			{
 				// No delay property (a still GIF): no running time.
 			}
 			return true;
+		}
+		private void SelectFrame(int Index)
+		{
+			if (this.MyFrameCount > 1)
+				this.MyImage.SelectActiveFrame(FrameDimension.Time, Index);
 		}
 		public int Width
 		{
@@ -126,6 +136,7 @@ namespace TDMedia
 			if (this.MyImage == null)
 				return false;
 
+			this.SelectFrame(this.FrameIndex);
 			return TDMediaGraphics.DrawMemory(Memory, Width, Height, delegate (Graphics Graphics)
 			{
 				Graphics.CompositingMode = CompositingMode.SourceCopy;

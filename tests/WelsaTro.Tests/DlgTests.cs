@@ -242,5 +242,33 @@ namespace WelsaTro.Tests
 			Call(Picture, "MouseUpProjectPlay");
 			Assert.Equal("00:00.0 / 00:00.7", Time);
 		}
+
+		[Fact]
+		public void PlayingAGifItemRunsEachOfItsFrames()
+		{
+			// 8 x 8, a red, a green and a blue frame of 200 ms each.
+			string FilePath = Path.Combine(this.MyFolder, "frames.gif");
+			File.WriteAllBytes(FilePath, Convert.FromBase64String("R0lGODlhCAAIAPAAAP8AAAAAACH5BAAUAAAAIf8LTkVUU0NBUEUyLjADAQAAACwAAAAACAAIAAACB4SPqcvtXQAAIfkEABQAAAAsAAAAAAgACACAAP8AAAAAAgeEj6nL7V0AACH5BAAUAAAALAAAAAAIAAgAgAAA/wAAAAIHhI+py+1dAAA7"));
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(FilePath));
+			string Time = null;
+			List<Color> Seen = new List<Color>();
+			TDMediaPlayerWindow.ModalHandler = Player =>
+			{
+				Time = TestWindow.FindText<Label>(Player, Shown => Shown.Contains(" / "));
+				PictureBox Box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<PictureBox>(Player.Controls));
+				Player.Play();
+				for (System.Diagnostics.Stopwatch Clock = System.Diagnostics.Stopwatch.StartNew(); Clock.ElapsedMilliseconds < 550; System.Threading.Thread.Sleep(10))
+				{
+					Call(Player, "UpdateTime");
+					Color Pixel = ((Bitmap)Box.Image).GetPixel(4, 4);
+					if (Seen.Count == 0 || Seen[Seen.Count - 1] != Pixel) Seen.Add(Pixel);
+				}
+				return DialogResult.OK;
+			};
+			Call(Window.Picture, "MouseUpProjectPlay");
+			Assert.Equal("00:00.0 / 00:00.6", Time);
+			Assert.Equal(new Color[] { Color.FromArgb(255, 0, 0), Color.FromArgb(0, 255, 0), Color.FromArgb(0, 0, 255) }, Seen);
+		}
 	}
 }

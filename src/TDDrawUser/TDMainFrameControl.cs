@@ -78,7 +78,7 @@ namespace TDDrawUser
 
 		private TDDrawFont MyFont;
 
-		private ToolTip MyToolTip;
+		private bool MyUseToolTip;
 
 		private Control MyMainControl;
 
@@ -136,10 +136,7 @@ namespace TDDrawUser
 			this.MyToolImageSize = TDGlobalSetting.ZoomSize(20, 20);
 			this.MyMainImageMode = TDDrawMode.Image;
 			this.MyFont = TDDrawFont.MenuFont;
-			if (UseToolTip)
-			{
-				this.MyToolTip = new ToolTip();
-			}
+			this.MyUseToolTip = UseToolTip;
 			this.MySpliterHost = new Panel();
 			this.MySpliterHost.AutoScroll = true;
 			this.MySpliterHost.Visible = UseSpliter;
@@ -676,9 +673,15 @@ namespace TDDrawUser
 				return;
 			}
 			this.MyHoverIndex = Index;
-			if (this.MyToolTip != null)
+			TDTipWindow.HideTip();
+			if (this.MyUseToolTip && Index >= 0)
 			{
-				this.MyToolTip.SetToolTip(this, (Index >= 0) ? this.MyToolList[Index].TipText : null);
+				// The tip shows below the tool button, as the panels show theirs.
+				TDTipItem Tip = new TDTipItem();
+				Tip.ScreenPoint = this.PointToScreen(this.MyToolList[Index].Rect.Location);
+				Tip.ScreenSize = this.MyToolList[Index].Rect.Size;
+				Tip.Text = this.MyToolList[Index].TipText;
+				TDTipWindow.ShowTip(Tip, 1000);
 			}
 			this.UpdatePaint();
 		}
@@ -690,6 +693,7 @@ namespace TDDrawUser
 				return;
 			}
 			this.MyHoverIndex = Field_None;
+			TDTipWindow.HideTip();
 			this.MyDevice.Cursor = Cursors.Default;
 			this.UpdatePaint();
 		}

@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using TDDraw;
@@ -112,6 +114,24 @@ namespace WelsaTro.Tests
 				TDGlobalSetting.ShowWindow = ShowWindow;
 				File.Delete(FilePath);
 			}
+		}
+
+		[Fact]
+		public void ToolBarButtonShowsItsTipAndLeavingHidesIt()
+		{
+			const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
+			TestWindow Window = new TestWindow();
+			TDMainFrameControl Frame = Window.Get<TDMainFrameControl>("MyMainControl");
+			TDMainToolItem Setting = ((System.Collections.Generic.List<TDMainToolItem>)typeof(TDMainFrameControl).GetField("MyToolList", Any).GetValue(Frame)).Find(Item => Item.ID == WelsaTroControl.Display_Setting);
+			Rectangle Rect = (Rectangle)typeof(TDMainToolItem).GetProperty("Rect", Any).GetValue(Setting);
+			FieldInfo Pending = typeof(TDTipWindow).GetField("MyItem", Any);
+
+			TestWindow.Mouse(Frame, "OnMouseMove", MouseButtons.None, Rect.X + Rect.Width / 2, Rect.Bottom - 1);
+			TDTipItem Tip = (TDTipItem)Pending.GetValue(null);
+			Assert.Equal(typeof(TDMainToolItem).GetProperty("TipText", Any).GetValue(Setting), Tip.Text);
+			Assert.Equal(Frame.PointToScreen(Rect.Location), Tip.ScreenPoint);
+			typeof(Control).GetMethod("OnMouseLeave", Any).Invoke(Frame, new object[] { EventArgs.Empty });
+			Assert.Null(Pending.GetValue(null));
 		}
 
 		[Fact]

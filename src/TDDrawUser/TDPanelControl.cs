@@ -69,7 +69,8 @@ namespace TDDrawUser
 			Rectangle Place = this.MyPlaceList[Index];
 			int Anchor = this.MyAnchorList[Index];
 			Control Item = this.MyControlList[Index];
-			int W = (Anchor & Anchor_Right) != 0 ? Math.Max(0, this.ClientSize.Width - Place.Width - Place.X) : Place.Width;
+			// While the panel has no width yet (it is being built), a stretched control keeps its own.
+			int W = (Anchor & Anchor_Right) == 0 ? Place.Width : this.ClientSize.Width > 0 ? Math.Max(0, this.ClientSize.Width - Place.Width - Place.X) : Item.Width;
 			int H = (Anchor & Anchor_Bottom) != 0 ? Math.Max(0, this.ClientSize.Height - Place.Height - Place.Y) : Place.Height;
 			Item.SetBounds(Place.X, Place.Y, W, H);
 		}

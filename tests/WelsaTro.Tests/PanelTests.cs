@@ -110,6 +110,19 @@ namespace WelsaTro.Tests
 		}
 
 		[Fact]
+		public void TextPanelIsWideEnoughForEveryLine()
+		{
+			WelsaTroTextPanel Panel = new TestWindow().Get<WelsaTroTextPanel>("MyTextPanel");
+			foreach (TDPanelLineControl Line in FindAll<TDPanelLineControl>(Panel))
+			{
+				foreach (Control Item in Line.Controls)
+				{
+					Assert.True(Line.Left + Item.Right <= Panel.MinimumSize.Width, Item.GetType().Name + " ends at " + (Line.Left + Item.Right) + " of " + Panel.MinimumSize.Width);
+				}
+			}
+		}
+
+		[Fact]
 		public void OutOfRangeTextIsRefused()
 		{
 			WelsaTroControl Picture;

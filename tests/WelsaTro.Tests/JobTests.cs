@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -145,6 +146,80 @@ namespace WelsaTro.Tests
 			Assert.Equal(400, Count(Args.Image, Picture.PaintColor));
 			TDDrawImageFormat Format = TDDrawImageFormat.None;
 			Assert.True(TDDrawImage.FromByteArray(Args.ImageByteArray, ref Format).EqualImage(Args.Image));
+		}
+
+		[Fact]
+		public void SettingPanelRotatesMirrorsAndResizesThePicture()
+		{
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(this.WriteMarked(4, 2)));
+			TestWindow.Call(Window.Window, "ToolSetting", true);
+			WelsaTroSettingPanel Panel = Window.Get<WelsaTroSettingPanel>("MySettingPanel");
+			List<TDButtonControl> Buttons = TestWindow.FindAll<TDButtonControl>(Panel);
+			Action<int> Click = Index => Buttons.Find(Button => Button.Index == Index).PerformClick();
+
+			// Rotated right, the marked top-left corner goes to the top right; mirrored, back.
+			Click(9);
+			Assert.Equal(new Size(2, 4), Window.Picture.PaintItem.Image.Size);
+			Assert.Equal(0xFFFF0000, Window.Picture.PaintItem.Image.Memory[1]);
+			Click(10);
+			Assert.Equal(0xFFFF0000, Window.Picture.PaintItem.Image.Memory[0]);
+
+			// Aspect ratio kept and fitted fast: width 4 gives height 8, the mark grows to 2 x 2.
+			Click(2);
+			Click(0);
+			Click(1);
+			TDValueControl Width = TestWindow.FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 0);
+			TestWindow.FindAll<TextBox>(Width)[0].Text = "4";
+			Width.Commit();
+			Click(3);
+			TDDrawImage Image = Window.Picture.PaintItem.Image;
+			Assert.Equal(new Size(4, 8), Image.Size);
+			Assert.Equal(0xFFFF0000, Image.Memory[Image.Width + 1]);
+			Assert.Equal(0xFFFFFFFF, Image.Memory[2 * Image.Width + 2]);
+		}
+
+		[Fact]
+		public void ZoomShowsThePictureLargerAndBack()
+		{
+			TestWindow Window = new TestWindow();
+			Window.Picture.ProjectNewImageSize = new Size(8, 6);
+			Window.Picture.ProjectNewImageColor = 0xFF25C971;
+			TestWindow.Call(Window.Picture, "MouseUpProjectNewImage");
+			TestWindow.Call(Window.Window, "ToolPaint", true);
+			Window.Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			int Before = Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71));
+			Assert.InRange(Before, 1, 8 * 6);
+			Window.ClickTool(6);
+			Assert.True(Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71)) > Before * 4);
+			Window.ClickTool(6);
+			Assert.Equal(Before, Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71)));
+		}
+
+		/// <summary>A white PNG with its top-left pixel red.</summary>
+		private string WriteMarked(int Width, int Height)
+		{
+			TDDrawImage Image = new TDDrawImage(Width, Height, 0xFFFFFFFF);
+			Image.Memory[0] = 0xFFFF0000;
+			string FilePath = Path.Combine(this.MyFolder, "marked.png");
+			File.WriteAllBytes(FilePath, Image.ToArrayImage(System.Drawing.Imaging.ImageFormat.Png));
+			return FilePath;
+		}
+
+		/// <summary>The pixels the control shows in about the given colour.</summary>
+		private static int Shows(Control Control, Color Color)
+		{
+			int Count = 0;
+			using (Bitmap Shown = TestWindow.Shown(Control))
+			{
+				for (int Y = 0; Y < Shown.Height; Y++)
+					for (int X = 0; X < Shown.Width; X++)
+					{
+						Color Pixel = Shown.GetPixel(X, Y);
+						if (Math.Abs(Pixel.R - Color.R) + Math.Abs(Pixel.G - Color.G) + Math.Abs(Pixel.B - Color.B) < 60) Count++;
+					}
+			}
+			return Count;
 		}
 
 		private static int Count(TDDrawImage Image, uint Color)

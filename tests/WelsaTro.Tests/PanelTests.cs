@@ -13,20 +13,6 @@ namespace WelsaTro.Tests
 {
 	public class PanelTests
 	{
-		private static List<T> FindAll<T>(Control Parent) where T : Control
-		{
-			List<T> List = new List<T>();
-			foreach (Control Child in Parent.Controls)
-			{
-				if (Child is T)
-				{
-					List.Add((T)Child);
-				}
-				List.AddRange(FindAll<T>(Child));
-			}
-			return List;
-		}
-
 		private static WelsaTroPanel NewPaintPanel(out WelsaTroControl Picture)
 		{
 			TestWindow Window = new TestWindow();
@@ -39,26 +25,14 @@ namespace WelsaTro.Tests
 		{
 			WelsaTroControl Picture;
 			WelsaTroPanel Panel = NewPaintPanel(out Picture);
-			TDValueControl Size = FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 0);
-			TextBox Box = FindAll<TextBox>(Size)[0];
+			TDValueControl Size = TestWindow.FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 0);
+			TextBox Box = TestWindow.FindAll<TextBox>(Size)[0];
 			Box.Text = "17";
 			// The user presses Enter in the field.
 			typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
 				.Invoke(Box, new object[] { new KeyEventArgs(Keys.Enter) });
 			Assert.Equal(17, Size.Value);
 			Assert.Equal(17, Picture.PaintLineSize);
-		}
-
-		/// <summary>What the control shows on screen: its buffer as the WinForms Paint draws it.</summary>
-		private static Bitmap Shown(Control Control)
-		{
-			Bitmap Bitmap = new Bitmap(Math.Max(1, Control.Width), Math.Max(1, Control.Height));
-			using (Graphics Graphics = Graphics.FromImage(Bitmap))
-			{
-				typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(PaintEventArgs) }, null)
-					.Invoke(Control, new object[] { new PaintEventArgs(Graphics, new Rectangle(Point.Empty, Bitmap.Size)) });
-			}
-			return Bitmap;
 		}
 
 		[Fact]
@@ -73,12 +47,12 @@ namespace WelsaTro.Tests
 				Assert.True(Window.Load(FilePath));
 				TestWindow.Call(Window.Window, "ToolSetting", true);
 				// Every figure, colour and value of the panel shows what Show() set, as a fresh draw does.
-				foreach (TDDrawControl Control in FindAll<TDDrawControl>(Window.Get<WelsaTroSettingPanel>("MySettingPanel")))
+				foreach (TDDrawControl Control in TestWindow.FindAll<TDDrawControl>(Window.Get<WelsaTroSettingPanel>("MySettingPanel")))
 				{
-					using (Bitmap Before = Shown(Control))
+					using (Bitmap Before = TestWindow.Shown(Control))
 					{
 						Control.UpdatePaint();
-						using (Bitmap After = Shown(Control))
+						using (Bitmap After = TestWindow.Shown(Control))
 						{
 							for (int Y = 0; Y < After.Height; Y++)
 								for (int X = 0; X < After.Width; X++)
@@ -101,9 +75,9 @@ namespace WelsaTro.Tests
 			Window.Picture.ProjectNewImageSize = new System.Drawing.Size(40, 30);
 			TestWindow.Call(Window.Picture, "MouseUpProjectNewAnimation");
 			TestWindow.Call(Window.Window, "ToolAnimation", true);
-			TDValueControl Tick = FindAll<TDValueControl>(Window.Get<WelsaTroAnimationPanel>("MyAnimationPanel")).Find(Value => Value.Index == 1);
+			TDValueControl Tick = TestWindow.FindAll<TDValueControl>(Window.Get<WelsaTroAnimationPanel>("MyAnimationPanel")).Find(Value => Value.Index == 1);
 			int Before = Window.Picture.AnimationMain.Tick;
-			FindAll<TextBox>(Tick)[0].Text = "0";
+			TestWindow.FindAll<TextBox>(Tick)[0].Text = "0";
 			Assert.False(Tick.Commit());
 			Assert.Equal(Before, Tick.Value);
 			Assert.Equal(Before, Window.Picture.AnimationMain.Tick);
@@ -113,7 +87,7 @@ namespace WelsaTro.Tests
 		public void TextPanelIsWideEnoughForEveryLine()
 		{
 			WelsaTroTextPanel Panel = new TestWindow().Get<WelsaTroTextPanel>("MyTextPanel");
-			foreach (TDPanelLineControl Line in FindAll<TDPanelLineControl>(Panel))
+			foreach (TDPanelLineControl Line in TestWindow.FindAll<TDPanelLineControl>(Panel))
 			{
 				foreach (Control Item in Line.Controls)
 				{
@@ -127,8 +101,8 @@ namespace WelsaTro.Tests
 		{
 			WelsaTroControl Picture;
 			WelsaTroPanel Panel = NewPaintPanel(out Picture);
-			TDValueControl Alpha = FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 5);
-			TextBox Box = FindAll<TextBox>(Alpha)[0];
+			TDValueControl Alpha = TestWindow.FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 5);
+			TextBox Box = TestWindow.FindAll<TextBox>(Alpha)[0];
 			Box.Text = "300";
 			Assert.False(Alpha.Commit());
 			Assert.Equal(255, Alpha.Value);

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
+using TDDrawUser;
 using WelsaTro;
 
 namespace WelsaTro.Tests
@@ -36,6 +39,17 @@ namespace WelsaTro.Tests
 			return (bool)Call(this.Window, "LoadPaintItem", FilePath);
 		}
 
+		/// <summary>Clicks the tool-bar button with the given ID, as the mouse does.</summary>
+		public void ClickTool(int ID)
+		{
+			TDMainFrameControl Frame = this.Get<TDMainFrameControl>("MyMainControl");
+			TDMainToolItem Item = ((List<TDMainToolItem>)typeof(TDMainFrameControl).GetField("MyToolList", Any).GetValue(Frame)).Find(Tool => Tool.ID == ID);
+			Rectangle Rect = (Rectangle)typeof(TDMainToolItem).GetProperty("Rect", Any).GetValue(Item);
+			Mouse(Frame, "OnMouseMove", MouseButtons.None, Rect.X + 2, Rect.Y + 2);
+			Mouse(Frame, "OnMouseDown", MouseButtons.Left, Rect.X + 2, Rect.Y + 2);
+			Mouse(Frame, "OnMouseUp", MouseButtons.Left, Rect.X + 2, Rect.Y + 2);
+		}
+
 		/// <summary>Sends a real WinForms mouse event through the protected OnMouseXxx(MouseEventArgs).</summary>
 		public static void Mouse(Control Control, string Name, MouseButtons Button, int X, int Y)
 		{
@@ -53,6 +67,32 @@ namespace WelsaTro.Tests
 				if (Text != null) return Text;
 			}
 			return null;
+		}
+
+		public static List<T> FindAll<T>(Control Parent) where T : Control
+		{
+			List<T> List = new List<T>();
+			foreach (Control Child in Parent.Controls)
+			{
+				if (Child is T)
+				{
+					List.Add((T)Child);
+				}
+				List.AddRange(FindAll<T>(Child));
+			}
+			return List;
+		}
+
+		/// <summary>What the control shows on screen: its buffer as the WinForms Paint draws it.</summary>
+		public static Bitmap Shown(Control Control)
+		{
+			Bitmap Bitmap = new Bitmap(Math.Max(1, Control.Width), Math.Max(1, Control.Height));
+			using (Graphics Graphics = Graphics.FromImage(Bitmap))
+			{
+				typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof(PaintEventArgs) }, null)
+					.Invoke(Control, new object[] { new PaintEventArgs(Graphics, new Rectangle(Point.Empty, Bitmap.Size)) });
+			}
+			return Bitmap;
 		}
 
 		public static object Call(object Target, string Method, params object[] Args)

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
 using TDDraw;
@@ -132,6 +133,38 @@ namespace WelsaTro.Tests
 			Assert.Equal(Frame.PointToScreen(Rect.Location), Tip.ScreenPoint);
 			typeof(Control).GetMethod("OnMouseLeave", Any).Invoke(Frame, new object[] { EventArgs.Empty });
 			Assert.Null(Pending.GetValue(null));
+		}
+
+		/// <summary>Mono's copy of the process's command line, which Environment.GetCommandLineArgs reads.</summary>
+		[DllImport("__Internal")]
+		private static extern int mono_runtime_set_main_args(int Count, string[] Arguments);
+
+		[Fact]
+		public void HelpOnTheCommandLineShowsTheUsageAndNotTheEditor()
+		{
+			string[] Before = Environment.GetCommandLineArgs();
+			string Usage = null;
+			bool EditorRan = false;
+			TDHelpMessageWindow.ModalHandler = Window => { Usage = TestWindow.FindText<TextBox>(Window, Text => true); return DialogResult.OK; };
+			mono_runtime_set_main_args(2, new string[] { "WelsaTro.exe", "Help" });
+			// Had the editor started, its message loop would end at the guard's first tick.
+			using (Timer Guard = new Timer())
+			{
+				Guard.Interval = 1;
+				Guard.Tick += delegate { EditorRan = true; Application.ExitThread(); };
+				Guard.Start();
+				try
+				{
+					WelsaTroWindow.Run();
+				}
+				finally
+				{
+					mono_runtime_set_main_args(Before.Length, Before);
+					TDHelpMessageWindow.ModalHandler = null;
+				}
+			}
+			Assert.Contains("Help", Usage);
+			Assert.False(EditorRan);
 		}
 
 		[Fact]

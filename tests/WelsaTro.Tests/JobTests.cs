@@ -24,6 +24,8 @@ namespace WelsaTro.Tests
 		public void Dispose()
 		{
 			TDThumbnailSaveWindow.ModalHandler = null;
+			TDColorWindow.ModalHandler = null;
+			TDFileThumbnailWindow.ModalHandler = null;
 			Directory.Delete(this.MyFolder, true);
 		}
 
@@ -41,13 +43,21 @@ namespace WelsaTro.Tests
 			Mouse(Control, "OnMouseUp", MouseButtons.Left, X2, Y2);
 		}
 
-		/// <summary>Clicks the middle of the picture's paint field with the given ID.</summary>
-		private static void ClickPaintField(WelsaTroControl Picture, int ID)
+		/// <summary>Drags the picture's field with the given ID (of the named field array) from its middle by DX, DY; 0, 0 clicks it.</summary>
+		private static void DragField(WelsaTroControl Picture, string Array, int ID, int DX, int DY)
 		{
-			TDField[] Fields = (TDField[])typeof(WelsaTroControl).GetField("MyPaintFieldArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Picture);
-			TDField Field = Array.Find(Fields, Item => Item.ID == ID);
-			Assert.True(Field.Visible);
-			Drag(Picture, Field.PosX + Field.Width / 2, Field.PosY + Field.Height / 2, Field.PosX + Field.Width / 2, Field.PosY + Field.Height / 2);
+			TDField[] Fields = (TDField[])typeof(WelsaTroControl).GetField(Array, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Picture);
+			TDField Field = System.Array.Find(Fields, Item => Item.ID == ID);
+			Assert.True(Field.Visible, Array + " shows no field " + ID);
+			int X = Field.PosX + Field.Width / 2;
+			int Y = Field.PosY + Field.Height / 2;
+			Drag(Picture, X, Y, X + DX, Y + DY);
+		}
+
+		/// <summary>Clicks the panel's button with the given index.</summary>
+		private static void Click(Control Panel, int Index)
+		{
+			TestWindow.FindAll<TDButtonControl>(Panel).Find(Button => Button.Index == Index).PerformClick();
 		}
 
 		[Fact]
@@ -69,7 +79,7 @@ namespace WelsaTro.Tests
 			// Insert button puts it into the image.
 			Assert.Equal(2, Picture.PaintToolIndex);
 			Drag(Picture, 190, 140, 210, 160);
-			ClickPaintField(Picture, 35);
+			DragField(Picture, "MyPaintFieldArray", 35, 0, 0);
 			uint Painted = Picture.PaintColor;
 			Assert.Equal(400, Count(Image, Painted));
 
@@ -138,7 +148,7 @@ namespace WelsaTro.Tests
 			TestWindow.Call(Dialog, "ToolPaint", true);
 			Picture.Bounds = new Rectangle(0, 0, 400, 300);
 			Drag(Picture, 190, 140, 210, 160);
-			ClickPaintField(Picture, 35);
+			DragField(Picture, "MyPaintFieldArray", 35, 0, 0);
 
 			TestWindow.Call(Dialog, "ToolApply");
 			Assert.Equal(DialogResult.OK, Dialog.WindowUser.DialogResult);
@@ -152,27 +162,25 @@ namespace WelsaTro.Tests
 		public void SettingPanelRotatesMirrorsAndResizesThePicture()
 		{
 			TestWindow Window = new TestWindow();
-			Assert.True(Window.Load(this.WriteMarked(4, 2)));
+			Assert.True(Window.Load(this.WritePng("marked.png", Marked(4, 2))));
 			TestWindow.Call(Window.Window, "ToolSetting", true);
 			WelsaTroSettingPanel Panel = Window.Get<WelsaTroSettingPanel>("MySettingPanel");
-			List<TDButtonControl> Buttons = TestWindow.FindAll<TDButtonControl>(Panel);
-			Action<int> Click = Index => Buttons.Find(Button => Button.Index == Index).PerformClick();
 
 			// Rotated right, the marked top-left corner goes to the top right; mirrored, back.
-			Click(9);
+			Click(Panel, 9);
 			Assert.Equal(new Size(2, 4), Window.Picture.PaintItem.Image.Size);
 			Assert.Equal(0xFFFF0000, Window.Picture.PaintItem.Image.Memory[1]);
-			Click(10);
+			Click(Panel, 10);
 			Assert.Equal(0xFFFF0000, Window.Picture.PaintItem.Image.Memory[0]);
 
 			// Aspect ratio kept and fitted fast: width 4 gives height 8, the mark grows to 2 x 2.
-			Click(2);
-			Click(0);
-			Click(1);
+			Click(Panel, 2);
+			Click(Panel, 0);
+			Click(Panel, 1);
 			TDValueControl Width = TestWindow.FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 0);
 			TestWindow.FindAll<TextBox>(Width)[0].Text = "4";
 			Width.Commit();
-			Click(3);
+			Click(Panel, 3);
 			TDDrawImage Image = Window.Picture.PaintItem.Image;
 			Assert.Equal(new Size(4, 8), Image.Size);
 			Assert.Equal(0xFFFF0000, Image.Memory[Image.Width + 1]);
@@ -196,12 +204,88 @@ namespace WelsaTro.Tests
 			Assert.Equal(Before, Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71)));
 		}
 
-		/// <summary>A white PNG with its top-left pixel red.</summary>
-		private string WriteMarked(int Width, int Height)
+		[Fact]
+		public void TextPanelInsertsTextInTheChosenColour()
+		{
+			const uint Blue = 0xFF2060C0;
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(this.WritePng("marked.png", Marked(200, 80))));
+			WelsaTroControl Picture = Window.Picture;
+			TestWindow.Call(Window.Window, "ToolText", true);
+			Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			WelsaTroTextPanel Panel = Window.Get<WelsaTroTextPanel>("MyTextPanel");
+
+			// The colour button opens the colour window, where the user picks blue; a line typed
+			// into the text field and applied shows on the picture, and its Insert field puts it
+			// into the image.
+			TDColorWindow.ModalHandler = Dialog => { Dialog.Color = Blue; return DialogResult.OK; };
+			Click(Panel, 6);
+			TDValueControl Line = TestWindow.FindAll<TDValueControl>(Panel).Find(Value => Value.Index == 2);
+			TestWindow.FindAll<TextBox>(Line)[0].Text = "WelsaTro";
+			Line.Commit();
+			Click(Panel, 2);
+			Rectangle Text = (Rectangle)typeof(WelsaTroControl).GetField("MyPreviewImageRect", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Picture);
+			Assert.Equal(0, Count(Picture.PaintItem.Image, Blue));
+			DragField(Picture, "MyTextFieldArray", 10, 0, 0);
+			TDDrawImage Image = Picture.PaintItem.Image;
+			int Inside = 0;
+			for (int Y = Text.Top; Y < Text.Bottom; Y++)
+				for (int X = Text.Left; X < Text.Right; X++)
+					Inside += Image.Memory[Y * Image.Width + X] == Blue ? 1 : 0;
+			Assert.True(Inside > 20, Inside + " blue pixels where the text is");
+			Assert.Equal(Inside, Count(Image, Blue));
+		}
+
+		[Fact]
+		public void ImagePanelInsertsAPictureOfTheProjectAtAPlace()
+		{
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(this.WritePng("work.png", Marked(40, 30))));
+			WelsaTroControl Picture = Window.Picture;
+
+			// Project panel: a new project (field 6 of the project view), the other picture opened
+			// into it (field 9 of the file view), then the work picture shown again.
+			WelsaTroProjectPanel Project = Window.Get<WelsaTroProjectPanel>("MyProjectPanel");
+			Click(Project, 2);
+			DragField(Picture, "MyProjectFieldArray", 6, 0, 0);
+			Click(Project, 4);
+			string Insert = this.WritePng("insert.png", new TDDrawImage(6, 4, 0xFF0000FF));
+			TDFileThumbnailWindow.ModalHandler = Dialog => { Dialog.FileName = Insert; return DialogResult.OK; };
+			DragField(Picture, "MyProjectFieldArray", 9, 0, 0);
+			Click(Project, 1);
+
+			// Image panel: the list holds the other picture. A row reads the screen's cursor, so its
+			// press (select) and release (report) are replayed; then Insert.
+			TestWindow.Call(Window.Window, "ToolImage", true);
+			Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			WelsaTroImagePanel Panel = Window.Get<WelsaTroImagePanel>("MyImagePanel");
+			TDColumnControl Column = TestWindow.FindAll<TDColumnControl>(Panel)[0];
+			TDRowItem Row = Assert.Single(Column);
+			Column.SelectRow(false, Row, TDVerticalAlignment.None);
+			TestWindow.Call(Panel, "Column_SelectEvent", Column, false, MouseButtons.Left, 0, Row, 1, Row.ItemList[1]);
+			Click(Panel, 3);
+
+			// Dragged by its body (field 9) 10 right and 12 down, and applied (field 24).
+			DragField(Picture, "MyFieldArray", 9, 10 * Picture.Zoom, 12 * Picture.Zoom);
+			DragField(Picture, "MyImageFieldArray", 24, 0, 0);
+			uint[] Expected = Marked(40, 30).Memory;
+			for (int Y = 12; Y < 16; Y++)
+				for (int X = 10; X < 16; X++)
+					Expected[Y * 40 + X] = 0xFF0000FF;
+			Assert.Equal(Expected, Picture.PaintItem.Image.Memory);
+		}
+
+		/// <summary>A white picture with its top-left pixel red.</summary>
+		private static TDDrawImage Marked(int Width, int Height)
 		{
 			TDDrawImage Image = new TDDrawImage(Width, Height, 0xFFFFFFFF);
 			Image.Memory[0] = 0xFFFF0000;
-			string FilePath = Path.Combine(this.MyFolder, "marked.png");
+			return Image;
+		}
+
+		private string WritePng(string Name, TDDrawImage Image)
+		{
+			string FilePath = Path.Combine(this.MyFolder, Name);
 			File.WriteAllBytes(FilePath, Image.ToArrayImage(System.Drawing.Imaging.ImageFormat.Png));
 			return FilePath;
 		}

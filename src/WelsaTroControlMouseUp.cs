@@ -788,6 +788,7 @@ namespace WelsaTro
 			item.FileType = 4;
 			item.FileExtention = ".tda";
 			item.AnimationItem = new TDAnimationMain(MyProjectNewAnimationFrames, MyProjectNewAnimationTick, MyProjectNewImageSize.Width, MyProjectNewImageSize.Height, MyProjectNewImageColor);
+			item.ImageColor = item.AnimationItem.Color;
 
 			// The item's duration is copied from the animation, so it reflects the frame count and
 			// tick given at creation.

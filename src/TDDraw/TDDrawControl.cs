@@ -464,7 +464,8 @@ namespace TDDraw
 		/// Draws the SrcWidth x SrcHeight part of Image at SrcX, SrcY enlarged Zoom times to X, Y,
 		/// limited to Clip. With UseBack each pixel is laid over BackColor and replaces the buffer;
 		/// otherwise it is blended over it and fully transparent pixels leave the buffer alone.
-		/// GridSize above 0 lays black lines of GridAlpha over the last GridSize pixels of each cell.
+		/// GridSize above 0 lays black lines of GridAlpha over the last GridSize pixels of each cell
+		/// larger than the line.
 		/// </summary>
 		private void DrawZoom(TDDrawImage Image, int SrcX, int SrcY, int SrcWidth, int SrcHeight, int X, int Y, int Zoom, Rectangle Clip, bool UseBack, uint BackColor, int GridSize, byte GridAlpha)
 		{
@@ -477,11 +478,12 @@ namespace TDDraw
 			uint[] Memory = Image.Memory;
 			int ImageWidth = Image.Width;
 			uint Grid = (uint)GridAlpha << 24;
+			bool UseGrid = GridSize > 0 && Zoom > GridSize;
 			for (int PosY = Rect.Top; PosY < Rect.Bottom; PosY++)
 			{
 				int CellY = PosY - Y;
 				int Row = (SrcY + CellY / Zoom) * ImageWidth + SrcX;
-				bool GridY = GridSize > 0 && CellY % Zoom >= Zoom - GridSize;
+				bool GridY = UseGrid && CellY % Zoom >= Zoom - GridSize;
 				int Index = PosY * this.MyBufferWidth + Rect.Left;
 				for (int PosX = Rect.Left; PosX < Rect.Right; PosX++, Index++)
 				{
@@ -490,7 +492,7 @@ namespace TDDraw
 					if (UseBack) Color = Blend(BackColor, Color);
 					else if ((Color >> 24) == 0) continue;
 					else Color = Blend((uint)Pixels[Index], Color);
-					if (GridY || (GridSize > 0 && CellX % Zoom >= Zoom - GridSize)) Color = Blend(Color, Grid);
+					if (GridY || (UseGrid && CellX % Zoom >= Zoom - GridSize)) Color = Blend(Color, Grid);
 					Pixels[Index] = (int)Color;
 				}
 			}

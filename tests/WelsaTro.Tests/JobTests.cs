@@ -107,14 +107,19 @@ namespace WelsaTro.Tests
 		{
 			TestWindow Window = new TestWindow();
 			WelsaTroControl Picture = Window.Picture;
-			Picture.ProjectNewImageSize = new Size(40, 30);
+			Picture.ProjectNewImageSize = new Size(200, 150);
 			Picture.ProjectNewAnimationFrames = 12;
+			Picture.ProjectNewImageColor = 0xFF0080FF;
 			TestWindow.Call(Picture, "MouseUpProjectNewAnimation");
+			Picture.Bounds = new Rectangle(0, 0, 400, 300);
+			// The new animation shows in its colour, as it is, at zoom 1.
+			Assert.True(Shows(Picture, Color.FromArgb(0, 128, 255)) > 0);
 			WelsaTroItem Item = Picture.PaintItem;
 			Assert.Equal(WelsaTroItem.File_Animation, Item.FileType);
 			Assert.Equal(12, Item.AnimationItem.Frames);
 			TestWindow.Call(Window.Window, "ToolAnimation", true);
 			Assert.Equal(WelsaTroControl.Display_Animation, Picture.DisplayIndex);
+			Assert.True(Shows(Picture, Color.FromArgb(0, 128, 255)) > 200 * 150 / 2);
 			// The animation's memory reads back as the same animation.
 			TDAnimationMain Loaded = TDAnimationMain.FromFileMemory(Item.Memory);
 			Assert.Equal(12, Loaded.Frames);
@@ -290,7 +295,7 @@ namespace WelsaTro.Tests
 			return FilePath;
 		}
 
-		/// <summary>The pixels the control shows in about the given colour.</summary>
+		/// <summary>The pixels the control shows in the given colour.</summary>
 		private static int Shows(Control Control, Color Color)
 		{
 			int Count = 0;
@@ -298,10 +303,7 @@ namespace WelsaTro.Tests
 			{
 				for (int Y = 0; Y < Shown.Height; Y++)
 					for (int X = 0; X < Shown.Width; X++)
-					{
-						Color Pixel = Shown.GetPixel(X, Y);
-						if (Math.Abs(Pixel.R - Color.R) + Math.Abs(Pixel.G - Color.G) + Math.Abs(Pixel.B - Color.B) < 60) Count++;
-					}
+						Count += Shown.GetPixel(X, Y).ToArgb() == Color.ToArgb() ? 1 : 0;
 			}
 			return Count;
 		}

@@ -72,7 +72,7 @@ namespace TDMedia
 			}
 			return false;
 		}
-		private static string ReadTag(byte[] Data, long Position)
+		internal static string ReadTag(byte[] Data, long Position)
 		{
 			if (Position + 4 > Data.LongLength)
 				return string.Empty;

@@ -227,6 +227,39 @@ namespace WelsaTro.Tests
 		}
 
 		[Fact]
+		public void AnAviFileOpensAsAVideoAndPlays()
+		{
+			// The header of a 160 x 120 AVI of 20 frames of 100 ms: RIFF 'AVI ', list 'hdrl', 'avih'.
+			string FilePath = Path.Combine(this.MyFolder, "clip.avi");
+			using (BinaryWriter Writer = new BinaryWriter(File.Create(FilePath)))
+			{
+				Writer.Write("RIFF".ToCharArray()); Writer.Write(4 + 12 + 64); Writer.Write("AVI LIST".ToCharArray()); Writer.Write(4 + 64);
+				Writer.Write("hdrlavih".ToCharArray()); Writer.Write(56);
+				Writer.Write(100000); Writer.Write(0); Writer.Write(0); Writer.Write(0); Writer.Write(20); Writer.Write(0); Writer.Write(1); Writer.Write(0);
+				Writer.Write(160); Writer.Write(120); Writer.Write(new byte[16]);
+			}
+			WelsaTroControl Picture = new TestWindow().Picture;
+			TDFileThumbnailWindow.ModalHandler = Dialog => { Dialog.FileName = FilePath; return DialogResult.OK; };
+			// A file no opener takes is reported in a message.
+			TDMessageLineWindow.ModalHandler = (Text, Caption, Buttons, Icon) => DialogResult.OK;
+			Call(Picture, "MouseUpProjectOpenWork");
+			Assert.Equal(WelsaTroItem.File_Video, Picture.PaintItem.FileType);
+			Assert.Equal(new Size(160, 120), Picture.PaintItem.ImageSize);
+
+			string Player = null;
+			string Time = null;
+			TDMediaPlayerWindow.ModalHandler = Window =>
+			{
+				Player = Window.Text;
+				Time = TestWindow.FindText<Label>(Window, Shown => Shown.Contains(" / "));
+				return DialogResult.OK;
+			};
+			Call(Picture, "MouseUpProjectPlay");
+			Assert.Equal(TDPlayerType.Movie.ToString(), Player);
+			Assert.Equal("00:00.0 / 00:02.0", Time);
+		}
+
+		[Fact]
 		public void PlayingAnAnimationItemRunsItsFrames()
 		{
 			// 12 frames of tick 4 run 12 x 4 x 15 ms = 0.72 s.

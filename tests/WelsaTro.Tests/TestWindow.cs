@@ -39,12 +39,19 @@ namespace WelsaTro.Tests
 			return (bool)Call(this.Window, "LoadPaintItem", FilePath);
 		}
 
+		/// <summary>Where the tool-bar button with the given ID stands in the main frame.</summary>
+		public Rectangle ToolRect(int ID)
+		{
+			TDMainFrameControl Frame = this.Get<TDMainFrameControl>("MyMainControl");
+			TDMainToolItem Item = ((List<TDMainToolItem>)typeof(TDMainFrameControl).GetField("MyToolList", Any).GetValue(Frame)).Find(Tool => Tool.ID == ID);
+			return (Rectangle)typeof(TDMainToolItem).GetProperty("Rect", Any).GetValue(Item);
+		}
+
 		/// <summary>Clicks the tool-bar button with the given ID, as the mouse does.</summary>
 		public void ClickTool(int ID)
 		{
 			TDMainFrameControl Frame = this.Get<TDMainFrameControl>("MyMainControl");
-			TDMainToolItem Item = ((List<TDMainToolItem>)typeof(TDMainFrameControl).GetField("MyToolList", Any).GetValue(Frame)).Find(Tool => Tool.ID == ID);
-			Rectangle Rect = (Rectangle)typeof(TDMainToolItem).GetProperty("Rect", Any).GetValue(Item);
+			Rectangle Rect = this.ToolRect(ID);
 			Mouse(Frame, "OnMouseMove", MouseButtons.None, Rect.X + 2, Rect.Y + 2);
 			Mouse(Frame, "OnMouseDown", MouseButtons.Left, Rect.X + 2, Rect.Y + 2);
 			Mouse(Frame, "OnMouseUp", MouseButtons.Left, Rect.X + 2, Rect.Y + 2);

@@ -123,13 +123,12 @@ namespace WelsaTro.Tests
 			const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic;
 			TestWindow Window = new TestWindow();
 			TDMainFrameControl Frame = Window.Get<TDMainFrameControl>("MyMainControl");
-			TDMainToolItem Setting = ((System.Collections.Generic.List<TDMainToolItem>)typeof(TDMainFrameControl).GetField("MyToolList", Any).GetValue(Frame)).Find(Item => Item.ID == WelsaTroControl.Display_Setting);
-			Rectangle Rect = (Rectangle)typeof(TDMainToolItem).GetProperty("Rect", Any).GetValue(Setting);
+			Rectangle Rect = Window.ToolRect(WelsaTroControl.Display_Setting);
 			FieldInfo Pending = typeof(TDTipWindow).GetField("MyItem", Any);
 
 			TestWindow.Mouse(Frame, "OnMouseMove", MouseButtons.None, Rect.X + Rect.Width / 2, Rect.Bottom - 1);
 			TDTipItem Tip = (TDTipItem)Pending.GetValue(null);
-			Assert.Equal(typeof(TDMainToolItem).GetProperty("TipText", Any).GetValue(Setting), Tip.Text);
+			Assert.Equal(WelsaTroLanguage.PicturePaintWindowText[4], Tip.Text);
 			Assert.Equal(Frame.PointToScreen(Rect.Location), Tip.ScreenPoint);
 			typeof(Control).GetMethod("OnMouseLeave", Any).Invoke(Frame, new object[] { EventArgs.Empty });
 			Assert.Null(Pending.GetValue(null));

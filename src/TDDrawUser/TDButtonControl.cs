@@ -148,6 +148,7 @@ namespace TDDrawUser
 
 		protected override void OnMouseDown(MouseButtons Button)
 		{
+			TDTipWindow.HideTip();
 			if (Button == MouseButtons.Left)
 			{
 				this.MyPress = true;

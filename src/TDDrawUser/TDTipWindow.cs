@@ -75,6 +75,7 @@ namespace TDDrawUser
 			public TipForm()
 			{
 				this.FormBorderStyle = FormBorderStyle.None;
+				this.Enabled = false;
 				this.ShowInTaskbar = false;
 				this.TopMost = true;
 				this.StartPosition = FormStartPosition.Manual;

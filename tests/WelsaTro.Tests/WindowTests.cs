@@ -134,6 +134,36 @@ namespace WelsaTro.Tests
 			Assert.Null(Pending.GetValue(null));
 		}
 
+		[Fact]
+		public void TipLeavesTheFocusWhereItWasAndAPressHidesIt()
+		{
+			using (Form Owner = new Form())
+			{
+				TextBox Box = new TextBox();
+				TDButtonControl Button = new TDButtonControl(true, "Play", 2);
+				Button.Bounds = new Rectangle(0, 40, 60, 24);
+				Button.TipText = "Play the music";
+				Owner.Controls.Add(Box);
+				Owner.Controls.Add(Button);
+				Owner.Show();
+				Box.Focus();
+				Application.DoEvents();
+
+				TDTipWindow.ShowTip(new TDTipItem { Text = "Tip" }, 0);
+				Application.DoEvents();
+				TDTipWindow.HideTip();
+				Application.DoEvents();
+				Assert.True(Box.Focused);
+
+				// A press on a button cancels its pending tip, as the press may open a modal window.
+				FieldInfo Pending = typeof(TDTipWindow).GetField("MyItem", BindingFlags.Static | BindingFlags.NonPublic);
+				TestWindow.Mouse(Button, "OnMouseMove", MouseButtons.None, 5, 5);
+				Assert.NotNull(Pending.GetValue(null));
+				TestWindow.Mouse(Button, "OnMouseDown", MouseButtons.Left, 5, 5);
+				Assert.Null(Pending.GetValue(null));
+			}
+		}
+
 		/// <summary>Mono's copy of the process's command line, which Environment.GetCommandLineArgs reads.</summary>
 		[DllImport("__Internal")]
 		private static extern int mono_runtime_set_main_args(int Count, string[] Arguments);

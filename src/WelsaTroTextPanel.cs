@@ -1061,6 +1061,8 @@ namespace WelsaTro
                 MyPicture.InsertText(MyFontTextArgs.FontArgs.Font, MyFontTextArgs.TextArray, MyFontTextArgs.ColorArgs.Color);
                 SetFontNameSize(true);
                 SetFontSelectRow(true);
+                SetTextColor(true, true, true, MyPicture.TextColor);
+                SetUserPaletteColor(true, MyPicture.TextColor);
                 // After a multi-line insert the single-line field is cleared.
                 SetTextLineEmpty(true);
             }

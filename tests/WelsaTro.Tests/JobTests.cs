@@ -26,6 +26,7 @@ namespace WelsaTro.Tests
 			TDThumbnailSaveWindow.ModalHandler = null;
 			TDColorWindow.ModalHandler = null;
 			TDFileThumbnailWindow.ModalHandler = null;
+			TDFontTextWindow.ModalHandler = null;
 			Directory.Delete(this.MyFolder, true);
 		}
 
@@ -278,6 +279,28 @@ namespace WelsaTro.Tests
 				for (int X = 10; X < 16; X++)
 					Expected[Y * 40 + X] = 0xFF0000FF;
 			Assert.Equal(Expected, Picture.PaintItem.Image.Memory);
+		}
+
+		[Fact]
+		public void TextWindowColourShowsOnThePanelsColourButton()
+		{
+			const uint Green = 0xFF00A000;
+			TestWindow Window = new TestWindow();
+			Assert.True(Window.Load(this.WritePng("marked.png", Marked(200, 80))));
+			TestWindow.Call(Window.Window, "ToolText", true);
+			WelsaTroTextPanel Panel = Window.Get<WelsaTroTextPanel>("MyTextPanel");
+
+			// The text window's Color button picks green, two lines are typed, OK.
+			TDColorWindow.ModalHandler = Dialog => { Dialog.Color = Green; return DialogResult.OK; };
+			TDFontTextWindow.ModalHandler = Dialog =>
+			{
+				TestWindow.Call(TestWindow.FindAll<Button>(Dialog).Find(Button => Button.Text == "Color"), "OnClick", EventArgs.Empty);
+				Dialog.Lines = new string[] { "Two", "lines" };
+				return DialogResult.OK;
+			};
+			Click(Panel, 1);
+			Assert.Equal(Green, Window.Picture.TextColor);
+			Assert.Equal(Green, TestWindow.FindAll<TDButtonControl>(Panel).Find(Button => Button.Index == 6).ButtonColor);
 		}
 
 		/// <summary>A white picture with its top-left pixel red.</summary>

@@ -390,33 +390,12 @@ namespace TDDraw
 
 		private void LineSelect(int X1, int Y1, int X2, int Y2, int Size, uint Light, uint Dark)
 		{
-			int DX = Math.Abs(X2 - X1);
-			int DY = -Math.Abs(Y2 - Y1);
-			int StepX = X1 < X2 ? 1 : -1;
-			int StepY = Y1 < Y2 ? 1 : -1;
-			int Error = DX + DY;
 			int Half = (Size - 1) / 2;
-			while (true)
+			TDDrawSurface.WalkLine(X1, Y1, X2, Y2, (X, Y) =>
 			{
-				if (Size <= 1)
-				{
-					int[] Pixels = this.LockPixels();
-					this.PutPixel(Pixels, X1, Y1, ((X1 + Y1) & 1) == 0 ? Light : Dark, true);
-				}
-				else this.FillSelect(X1 - Half, Y1 - Half, Size, Size, Light, Dark);
-				if (X1 == X2 && Y1 == Y2) break;
-				int Error2 = Error * 2;
-				if (Error2 >= DY)
-				{
-					Error += DY;
-					X1 += StepX;
-				}
-				if (Error2 <= DX)
-				{
-					Error += DX;
-					Y1 += StepY;
-				}
-			}
+				if (Size <= 1) this.PutPixel(this.LockPixels(), X, Y, ((X + Y) & 1) == 0 ? Light : Dark, true);
+				else this.FillSelect(X - Half, Y - Half, Size, Size, Light, Dark);
+			});
 		}
 
 		private static uint SelectLight(byte Alpha)

@@ -597,7 +597,14 @@ namespace TDDraw
 
 		private void LinePixels(int X1, int Y1, int X2, int Y2, Func<uint, uint> Change)
 		{
-			// Bresenham.
+			WalkLine(X1, Y1, X2, Y2, (X, Y) => this.FillRect(X, Y, 1, 1, Change));
+		}
+
+		/// <summary>
+		/// Calls Point for each pixel of the line between two points (both included), by Bresenham.
+		/// </summary>
+		internal static void WalkLine(int X1, int Y1, int X2, int Y2, Action<int, int> Point)
+		{
 			int dx = Math.Abs(X2 - X1);
 			int dy = -Math.Abs(Y2 - Y1);
 			int sx = X1 < X2 ? 1 : -1;
@@ -605,7 +612,7 @@ namespace TDDraw
 			int Error = dx + dy;
 			while (true)
 			{
-				this.FillRect(X1, Y1, 1, 1, Change);
+				Point(X1, Y1);
 				if (X1 == X2 && Y1 == Y2)
 				{
 					break;

@@ -882,11 +882,16 @@ namespace WelsaTro
 
 			if (Reader.GetMemory(MediaMemory.Memory, 0, Item.FileSize) == false)
 			{
+				MediaMemory.Release();
 				Reader.LastID = TDAnimationMain.Error_Read;
 				return null;
 			}
 
-			if (Item.Memory.SetMemory(MediaMemory.Memory, Item.FileSize) == false)
+			bool SetResult = Item.Memory.SetMemory(MediaMemory.Memory, Item.FileSize);
+
+			MediaMemory.Release();
+
+			if (SetResult == false)
 			{
 				Reader.LastID = TDAnimationMain.Error_System;
 				return null;

@@ -405,7 +405,7 @@ namespace WelsaTro
                                 this.MyPaintSurface.DrawImageQuality(TDDrawMode.Normal, (int)Value.PosX, (int)Value.PosY, (int)Value.Width, (int)Value.Height, Image.Image, Image.ItemWidth * Value.Index, 0, Image.ItemWidth, Image.Image.Height);
                                 break;
                             case TDDrawMode.Transparent:
-                                this.MyPaintSurface.DrawImageQualityAlpha((int)Value.PosX, (int)Value.PosY, (int)Value.Width, (int)Value.Height, Image.Image, Image.ItemWidth * Value.Index, 0, Image.ItemWidth, Image.Image.Height);
+                                this.MyPaintSurface.DrawImageQuality(TDDrawMode.Transparent, (int)Value.PosX, (int)Value.PosY, (int)Value.Width, (int)Value.Height, Image.Image, Image.ItemWidth * Value.Index, 0, Image.ItemWidth, Image.Image.Height);
                                 break;
                             case TDDrawMode.Alpha:
                                 this.MyPaintSurface.DrawImageQualityAlpha((int)Value.PosX, (int)Value.PosY, (int)Value.Width, (int)Value.Height, Image.Image, Image.ItemWidth * Value.Index, 0, Image.ItemWidth, Image.Image.Height);

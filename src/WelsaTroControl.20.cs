@@ -430,7 +430,7 @@ namespace WelsaTro
             // int.MaxValue marks that no earlier point exists yet. The first point therefore draws
             // no line, only its marker.
             Point OldMove = new Point(int.MaxValue, int.MaxValue);
-            int ZoomMax = MyZoomMax;
+            int ZoomMax = ZoomSize;
             // HoverIndex is compared with the frame index, not with a position in the path. That
             // is why index is only advanced after the comparison in the zoomed loops.
             int HoverIndex = MyAnimationHoverIndex;

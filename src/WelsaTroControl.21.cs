@@ -25,9 +25,9 @@ namespace WelsaTro
             // int.MaxValue marks "no previous point", so the first frame draws only its marker and
             // never a line from a bogus origin.
             Point P1 = new Point(int.MaxValue, int.MaxValue);
-            // MyZoomMax sets the marker box size when grid lines are shown; it is widened by one
+            // The current zoom sets the marker box size when grid lines are shown; it is widened by one
             // below to cover the shared grid line.
-            int GridSize = MyZoomMax;
+            int GridSize = MyZoom;
             int HoverIndex = MyAnimationHoverIndex;
 
             // At zoom 1 a cell is one pixel, so only the path lines are drawn and no per-frame
@@ -85,7 +85,7 @@ namespace WelsaTro
                 if (MyShowGridLines)
                 {
                     // With grid lines each cell plus one grid line spans GridSize pixels. For
-                    // example, MyZoomMax 8 gives a 9-pixel box that starts one pixel left of and
+                    // example, zoom 8 gives a 9-pixel box that starts one pixel left of and
                     // above the cell.
                     GridSize++;
                     MyGridWidth = MyLeft - 1;
@@ -374,7 +374,7 @@ namespace WelsaTro
             Point P1 = new Point(int.MaxValue, int.MaxValue);
             if (MyShowGridLines && (MyZoom > 1))
             {
-                int GridSize = MyZoomMax;
+                int GridSize = MyZoom;
                 int HoverIndex = MyAnimationHoverIndex;
                 int MyGridWidth;
                 int MyGridHeight;
@@ -387,7 +387,7 @@ namespace WelsaTro
                 int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
                 if (MyShowGridLines)
                 {
-                    // GridSize includes one grid line. For example, MyZoomMax 8 gives a 9-pixel
+                    // GridSize includes one grid line. For example, zoom 8 gives a 9-pixel
                     // marker box.
                     GridSize++;
                     MyGridWidth = MyLeft - 1;

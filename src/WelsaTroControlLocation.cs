@@ -79,8 +79,12 @@ namespace WelsaTro
 				ViewDrawHeight = DrawHeight;
 			}
 
-			// If DrawHeight ends up as zero, the division below throws.
+			// If DrawHeight ends up as zero, it is taken as one so the division below can run.
 			DrawHeight -= BHeight + PadV;
+			if (DrawHeight == 0)
+			{
+				DrawHeight = 1;
+			}
 
 			int LinePosX, LinePosY;
 			// This is the number of columns needed to hold the whole line at this height, plus one

@@ -206,6 +206,10 @@ namespace WelsaTro.Tests
 			Assert.InRange(Before, 1, 8 * 6);
 			Window.ClickTool(6);
 			Assert.True(Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71)) > Before * 4);
+			// Zoomed in, a window too short for the thumbnail still lays out the picture's colours.
+			Window.Picture.PaintItem.ColorList.Add(0xFF000000);
+			Window.Picture.Bounds = new Rectangle(0, 0, 400, 20);
+			Window.Picture.Bounds = new Rectangle(0, 0, 400, 300);
 			Window.ClickTool(6);
 			Assert.Equal(Before, Shows(Window.Picture, Color.FromArgb(0x25, 0xC9, 0x71)));
 		}

@@ -221,7 +221,7 @@ namespace WelsaTro
 					// With the same format the stored original bytes are copied unchanged, which
 					// avoids a lossy re-encode, for example of a JPEG. FileMode.Create truncates
 					// any existing file.
-					if (selectindex == formatindex) /* 同じ形式 */
+					if (selectindex == formatindex && MyPaintItem.ByteArray != null) /* 同じ形式 */
 					{
 						try
 						{

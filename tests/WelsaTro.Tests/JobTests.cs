@@ -27,6 +27,7 @@ namespace WelsaTro.Tests
 			TDColorWindow.ModalHandler = null;
 			TDFileThumbnailWindow.ModalHandler = null;
 			TDFontTextWindow.ModalHandler = null;
+			TDMessageLineWindow.ModalHandler = null;
 			Directory.Delete(this.MyFolder, true);
 		}
 
@@ -99,6 +100,21 @@ namespace WelsaTro.Tests
 			};
 			TestWindow.Call(Picture, "MouseUpProjectSaveFile");
 			TestWindow Opened = new TestWindow();
+			Assert.True(Opened.Load(FilePath));
+			Assert.True(Opened.Picture.PaintItem.Image.EqualImage(Image));
+
+			// Saved in its own format, PNG (format 3), which has no stored bytes to copy after the
+			// painting, and opened again.
+			FilePath = Path.Combine(this.MyFolder, "picture.png");
+			TDMessageLineWindow.ModalHandler = (Text, Caption, Buttons, Icon) => DialogResult.OK;
+			TDThumbnailSaveWindow.ModalHandler = Save =>
+			{
+				Save.FilePath = FilePath;
+				Save.FormatIndex = 3;
+				return DialogResult.OK;
+			};
+			TestWindow.Call(Picture, "MouseUpProjectSaveFile");
+			Opened = new TestWindow();
 			Assert.True(Opened.Load(FilePath));
 			Assert.True(Opened.Picture.PaintItem.Image.EqualImage(Image));
 		}

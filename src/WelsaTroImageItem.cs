@@ -54,6 +54,7 @@ namespace WelsaTro
 				return null;
 			}
 			ii.Item = Project.ImageList [i];
+			ii.ImageID = ii.Item.ImageID;
 			// Each placing holds one reference on its image, matching the constructor; load counts
 			// only once the index is valid.
 			ii.Item.Reference++;

@@ -339,6 +339,14 @@ namespace WelsaTro
                     // 0.
                     if (Palette.ColorArray == null || Palette.ColorArray.Length == 0) return null;
                     Palette.ColorBegin = Palette.ColorArray[0];
+                    foreach (uint Color in Palette.ColorArray)
+                    {
+                        if (Color < 0xff000000)
+                        {
+                            Palette.HasAlpha = true;
+                            break;
+                        }
+                    }
                     Palette.AlphaMath = Reader.GetString();
                     Palette.RedMath = Reader.GetString();
                     Palette.GreenMath = Reader.GetString();

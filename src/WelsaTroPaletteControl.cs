@@ -1365,7 +1365,7 @@ namespace WelsaTro{
                 MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xff808080);
             //*****
             if(MyUseMultiSelect){
-                if(temp_data.Select){
+                if(MyUseUserSelect?temp_data.UserSelect:temp_data.Select){
                     DrawImageAlpha(PosX+MyButtonArraySelectLocation.X,PosY+MyButtonArraySelectLocation.Y,
                         MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                 }
@@ -1477,7 +1477,7 @@ namespace WelsaTro{
                 MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xff808080);
             //*****
             if(MyUseMultiSelect){
-                if(temp_data.Select){
+                if(MyUseUserSelect?temp_data.UserSelect:temp_data.Select){
                     DrawImageAlpha(PosX+MyButtonArraySelectLocation.X,PosY+MyButtonArraySelectLocation.Y,
                         MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                 }
@@ -2058,8 +2058,8 @@ namespace WelsaTro{
             MySelectIndex=temp_data2;
             if(Visible){
                 int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonSize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int temp_int2=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=temp_int1*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-temp_int2;
             }
             if(Paint){
                 UpdatePaint(false);
@@ -2104,8 +2104,8 @@ namespace WelsaTro{
             MySelectIndex=temp_data2;
             if(Visible){
                 int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonSize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int temp_int2=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=temp_int1*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-temp_int2;
             }
             if(Paint){
                 UpdatePaint(false);

@@ -68,6 +68,7 @@ namespace WelsaTro
         private Size MyImageSize;
         private int MySpliterSize;
         private TDSetting MySetting = null;
+        private Dictionary<TDThread, WelsaTroItem> MyPngItems = new Dictionary<TDThread, WelsaTroItem>(); // PNG変換スレッドの対象
 
         // プロパティ
         public int SpliterSize
@@ -1180,12 +1181,20 @@ namespace WelsaTro
             }
         }
         /// <summary>
-        /// This is the PNG-encode worker callback, and it acts on MyPicture.PaintItem as it is now.
-        /// If the displayed item changed while encoding, the bytes go to that item.
+        /// This is the PNG-encode worker callback. It acts on the item the worker was started for,
+        /// or on MyPicture.PaintItem as it is now when no item was recorded.
         /// </summary>
         void ImagePngThread_ResultEvent(TDThread Sender, object Object)
         {
-            WelsaTroItem Item = MyPicture.PaintItem;
+            WelsaTroItem Item;
+            if (MyPngItems.TryGetValue(Sender, out Item))
+            {
+                MyPngItems.Remove(Sender);
+            }
+            else
+            {
+                Item = MyPicture.PaintItem;
+            }
             Item.ByteArray = (byte[])Object;
             Item.FileExtention = ".png";
             Item.ImageFormat = TDDrawImageFormat.Png;
@@ -1281,7 +1290,15 @@ namespace WelsaTro
         /// </summary>
         void AnimationPngThread_ResultEvent(TDThread Sender, object Object)
         {
-            WelsaTroItem Item = MyPicture.PaintItem;
+            WelsaTroItem Item;
+            if (MyPngItems.TryGetValue(Sender, out Item))
+            {
+                MyPngItems.Remove(Sender);
+            }
+            else
+            {
+                Item = MyPicture.PaintItem;
+            }
             Item.ByteArray = (byte[])Object;
             Item.Update = false;
             Item.MustSave = true;
@@ -1574,6 +1591,7 @@ namespace WelsaTro
                                 MyWorkItem.MustSave = true;
                                 WelsaTroPNGThread thread = new WelsaTroPNGThread();
                                 thread.ResultEvent += ImagePngThread_ResultEvent;
+                                MyPngItems[thread] = MyWorkItem;
                                 thread.Run(MyWorkItem.Image);
                                 MyPicture.UpdateProjectModal(true);
                             }
@@ -1605,6 +1623,7 @@ namespace WelsaTro
                             }
                             WelsaTroPNGThread thread = new WelsaTroPNGThread();
                             thread.ResultEvent += ImagePngThread_ResultEvent;
+                            MyPngItems[thread] = MyPaintItem;
                             thread.Run(MyPaintItem.Image);
                             MyPicture.UpdateProjectModal(true);
                         }
@@ -1644,11 +1663,12 @@ namespace WelsaTro
                     case WelsaTroItem.File_Animation:
                         if (PaintItem.Update)
                         {
-                            // An updated animation gets a new PNG preview. This is encoded from
-                            // MyPaintItem.Image, not from the row's own item.
+                            // An updated animation gets a new PNG preview, encoded from the row's
+                            // own item.
                             WelsaTroPNGThread thread = new WelsaTroPNGThread();
                             thread.ResultEvent += AnimationPngThread_ResultEvent;
-                            thread.Run(MyPaintItem.Image);
+                            MyPngItems[thread] = PaintItem;
+                            thread.Run(PaintItem.Image);
                         }
                         break;
                 }

@@ -504,7 +504,7 @@ namespace WelsaTro
             Size = MyProject == null ? 0 : MyProject.GetRestoreSize(MyPicture.PaintItem);
             if (MyWorkItem != null)
             {
-                if ((MyWorkItem != MyPicture.PaintItem)) Size += MyWorkItem.Restore.Size;
+                if ((MyWorkItem != MyPicture.PaintItem) && (MyWorkItem.Restore != null)) Size += MyWorkItem.Restore.Size;
             }
             SetLabelText(UpdatePaint, Label_MainRestore, GetByteString(Size), GetFullByteString(Size));
             SetButtonEnabled(UpdatePaint, Button_MainRestoreDelete, Size != 0);

@@ -872,7 +872,8 @@ namespace WelsaTro
 			
 			//ÁĽėŚą∂šŅ°śĀĮśĖáśú¨
 			bool tHave = MyFieldArray != null;
-			// Texts 0 and 1 go with the colour readout, and texts 2 and 3 go with the selection.
+			// Texts 0 and 1 hold X and Y, of the cursor beside the colour readout or of the
+			// selection, and texts 2 and 3 hold the selection's size.
 			// Each DrawInfoText returns the width it used, and that width moves tX on.
 			if(MyShowInfoColor || MyShowInfoRect)
 			{

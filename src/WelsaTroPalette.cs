@@ -190,8 +190,8 @@ namespace WelsaTro
 
         /// <summary>
         /// The length must match. The last entry is compared first as a quick reject, then indices
-        /// 1 up to last-1. Index 0 is never compared, so arrays that differ only in their first
-        /// entry count as equal.
+        /// 1 up to last-1. Index 0 is not compared, because callers only compare arrays filed under
+        /// the same first entry.
         /// </summary>
         public bool IsEqual(uint[] ColorArray)
         {

@@ -13,8 +13,8 @@ using Xunit;
 namespace WelsaTro.Tests
 {
 	/// <summary>
-	/// The dialogs of issue 8, each through the first-commit job that opens it. The user's answer
-	/// is supplied through the dialog's static ModalHandler (set for one call, reset after).
+	/// The dialogs, each through the job that opens it. The user's answer is supplied through the
+	/// dialog's static ModalHandler (set for one call, reset after).
 	/// </summary>
 	[Collection("Dialogs")]
 	public class DlgTests : IDisposable

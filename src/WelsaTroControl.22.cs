@@ -408,8 +408,8 @@ namespace WelsaTro
 
         #region Setting Update Function
         /// <summary>
-        /// Nothing is done if the size is unchanged. FileType 0 resamples or copies the image, and
-        /// FileType 4 only resizes the animation canvas. Other file types just repaint.
+        /// Nothing is done if the size is unchanged. An image item resamples or copies the image,
+        /// and an animation only resizes its canvas. Other file types just repaint.
         /// </summary>
         public void UpdateSettingSize(bool UseSizing, bool UseFast, int Width, int Height)
         {
@@ -417,7 +417,7 @@ namespace WelsaTro
                 return;
             switch (MyPaintItem.FileType)
             {
-                case 0: //Image
+                case WelsaTroItem.File_Image: //Image
                     MakeSettingRestore();
                     var TempImage = new TDDrawImage(Width, Height, MyImageColor);
                     // If the new buffer could not be allocated, the method stops before the clip
@@ -449,7 +449,7 @@ namespace WelsaTro
                         if (UpdateEvent != null)
                             UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
-                case 4: //Animation
+                case WelsaTroItem.File_Animation: //Animation
                     var TempMemory = new TDDrawImage(Width, Height, MyImageColor);
                     if (!TempMemory.HasMemory) { return; }
                     MyPaintSurface.SetClip(TempMemory);
@@ -475,7 +475,7 @@ namespace WelsaTro
                 return;
             switch (MyPaintItem.FileType)
             {
-                case 0: //Image
+                case WelsaTroItem.File_Image: //Image
                     MakeSettingRestore();
                     var TempImage = new TDDrawImage(W + Size, H, MyImageColor);
                     if (!TempImage.HasMemory) { return; }
@@ -485,7 +485,7 @@ namespace WelsaTro
                     if (UpdateEvent != null)
                         UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
-                case 4: //Animation
+                case WelsaTroItem.File_Animation: //Animation
                     var TempMemory = new TDDrawImage(W + Size, H, MyImageColor);
                     if (!TempMemory.HasMemory) { return; }
                     MyPaintSurface.SetClip(TempMemory);
@@ -512,7 +512,7 @@ namespace WelsaTro
                 return;
             switch (MyPaintItem.FileType)
             {
-                case 0: //Image
+                case WelsaTroItem.File_Image: //Image
                     MakeSettingRestore();
                     var TempImage = new TDDrawImage(W + Size, H, MyImageColor);
                     if (!TempImage.HasMemory) { return; }
@@ -522,7 +522,7 @@ namespace WelsaTro
                     if (UpdateEvent != null)
                         UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
-                case 4: //Animation
+                case WelsaTroItem.File_Animation: //Animation
                     var TempMemory = new TDDrawImage(W + Size, H, MyImageColor);
                     if (!TempMemory.HasMemory) { return; }
                     MyPaintSurface.SetClip(TempMemory);
@@ -547,7 +547,7 @@ namespace WelsaTro
                 return;
             switch (MyPaintItem.FileType)
             {
-                case 0: //Image
+                case WelsaTroItem.File_Image: //Image
                     MakeSettingRestore();
                     var TempImage = new TDDrawImage(W, H + Size, MyImageColor);
                     if (!TempImage.HasMemory) { return; }
@@ -557,7 +557,7 @@ namespace WelsaTro
                     if (UpdateEvent != null)
                         UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
-                case 4: //Animation
+                case WelsaTroItem.File_Animation: //Animation
                     var TempMemory = new TDDrawImage(W, H + Size, MyImageColor);
                     if (!TempMemory.HasMemory) { return; }
                     MyPaintSurface.SetClip(TempMemory);
@@ -581,7 +581,7 @@ namespace WelsaTro
                 return;
             switch (MyPaintItem.FileType)
             {
-                case 0: //Image
+                case WelsaTroItem.File_Image: //Image
                     MakeSettingRestore();
                     var TempImage = new TDDrawImage(W, H + Size, MyImageColor);
                     if (!TempImage.HasMemory) { return; }
@@ -591,7 +591,7 @@ namespace WelsaTro
                     if (UpdateEvent != null)
                         UpdateEvent(WelsaTroUpdate.ProjectImage);
                     break;
-                case 4: //Animation
+                case WelsaTroItem.File_Animation: //Animation
                     var TempMemory = new TDDrawImage(W, H + Size, MyImageColor);
                     if (!TempMemory.HasMemory) { return; }
                     MyPaintSurface.SetClip(TempMemory);
@@ -639,7 +639,7 @@ namespace WelsaTro
         {
             ImageColor = Color;
             if (MyPaintItem == null) return;
-            if (MyPaintItem.FileType != 4) return;
+            if (MyPaintItem.FileType != WelsaTroItem.File_Animation) return;
             MyAnimationMain.Color = Color;
             MyPaintItem.ImageID++;
             MyPaintItem.Update = true;

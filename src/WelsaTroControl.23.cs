@@ -608,14 +608,14 @@ namespace WelsaTro
 				SetItemEmpty();
 				return;
 			}
-			// File type 0 is a paint image and 4 an animation; any other type is shown as a plain
-			// image.
+			// An image item is painted and an animation animated; any other type is shown as a
+			// plain image.
 			switch (Item.FileType)
 			{
-			case 0:
+			case WelsaTroItem.File_Image:
 				SetItemPaint(Item);
 				break;
-			case 4:
+			case WelsaTroItem.File_Animation:
 				SetItemAnimation(Item);
 				break;
 			default:

@@ -176,7 +176,7 @@ namespace WelsaTro
             MyPaintItem.ByteArray = null;
             MyPaintItem.Memory = null;
             // File type 4 needs its animation frame drawn again after the image is swapped.
-            if (MyPaintItem.FileType == 4)
+            if (MyPaintItem.FileType == WelsaTroItem.File_Animation)
             {
                 DrawAnimationImage();
             }

@@ -306,8 +306,8 @@ namespace WelsaTro
 		}
 		private bool MouseUpSettingClipboardImagePNG()
 		{
-			// PNG paste is only allowed for FileType 0.
-			if(MyPaintItem.FileType != 0)
+			// PNG paste is only allowed for image items.
+			if(MyPaintItem.FileType != WelsaTroItem.File_Image)
 			{
 				return false;
 			}
@@ -372,37 +372,37 @@ namespace WelsaTro
 				m = 21;
 				// m picks the message shown when the paste fails or the file type is not 0. Cases
 				// not listed show nothing.
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardImage())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardImage())
 					return;
 				break;
 				
 			case 2:
 				m = 22;
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardText())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardText())
 					return;
 				break;
 				
 			case 3:
 				m = 21;
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardImagePNG())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardImagePNG())
 					return;
 				break;
 				
 			case 4:
 				m = 20;
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardPaintObject())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardPaintObject())
 					return;
 				break;
 				
 			case 5:
 				m = 21;
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardImageObject())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardImageObject())
 					return;
 				break;
 				
 			case 6:
 				m = 22;
-				if(MyPaintItem != null && MyPaintItem.FileType == 0 && MouseUpSettingClipboardTextObject())
+				if(MyPaintItem != null && MyPaintItem.FileType == WelsaTroItem.File_Image && MouseUpSettingClipboardTextObject())
 					return;
 				break;
 			}
@@ -422,7 +422,7 @@ namespace WelsaTro
 			SetSettingButtonVisible(true);
 			
 			// One settings button is hidden for file types other than 0 and 4.
-			if(MyPaintItem.FileType != 0 && MyPaintItem.FileType != 4)
+			if(MyPaintItem.FileType != WelsaTroItem.File_Image && MyPaintItem.FileType != WelsaTroItem.File_Animation)
 			{
 				MySettingFieldArray[2].Visible = false;
 			}
@@ -435,7 +435,7 @@ namespace WelsaTro
 		{
 			switch(MyPaintItem.FileType)
 			{
-			case 0:
+			case WelsaTroItem.File_Image:
 				MakeSettingRestore();
 				
 				// The selection is clipped to the image. A width of 0 means it lies fully outside,
@@ -466,7 +466,7 @@ namespace WelsaTro
 
 				break;
 			
-			case 4:
+			case WelsaTroItem.File_Animation:
 				MySelectRect = MyPaintSurface.GetImageRect(MySelectRect);
 
 				if(MySelectRect.Width == 0)

@@ -65,7 +65,7 @@ namespace WelsaTro
 			{
 				default: /* 無し */ break;
 
-				case 0: /* 画像 */
+				case WelsaTroItem.File_Image: /* 画像 */
 				{
 					// Entries 0 to 6 of MyProjectExtentionArray must be in the order Bmp, Gif,
 					// Jpg, Png, Tif, Pcp, Ico. Both the formatindex cases below and the
@@ -96,7 +96,7 @@ namespace WelsaTro
 
 				// Non-image types offer exactly one format, their own extension, so formatindex is
 				// 0 and the user's choice always matches it.
-				case 1:
+				case WelsaTroItem.File_Video:
 				{
 					formatindex = 0;
 
@@ -104,7 +104,7 @@ namespace WelsaTro
 				}
 				break;
 
-				case 2:
+				case WelsaTroItem.File_Sound:
 				{
 					formatindex = 0;
 
@@ -112,7 +112,7 @@ namespace WelsaTro
 				}
 				break;
 
-				case 3:
+				case WelsaTroItem.File_Gif:
 				{
 					formatindex = 0;
 
@@ -120,7 +120,7 @@ namespace WelsaTro
 				}
 				break;
 
-				case 4:
+				case WelsaTroItem.File_Animation:
 				{
 					formatindex = 0;
 
@@ -128,7 +128,7 @@ namespace WelsaTro
 				}
 				break;
 
-				case 5:
+				case WelsaTroItem.File_Various:
 				{
 					formatindex = 0;
 
@@ -141,7 +141,7 @@ namespace WelsaTro
 
 			// The two branches differ only in the default passed to the dialog: Tool for images
 			// and Project for everything else.
-			if (MyPaintItem.FileType == 0)
+			if (MyPaintItem.FileType == WelsaTroItem.File_Image)
 			{
 				MyProjectSaveArgs.Install(false, true, false, MyProjectSaveOverrideName, TDThumbnailSaveDefault.Tool, MyPaintItem.Name, formatindex, IODirectory.GetDirectoryName(MyProjectFilePath));
 
@@ -170,7 +170,7 @@ namespace WelsaTro
 
 			switch (MyPaintItem.FileType)
 			{
-				case 0: /* 画像 */
+				case WelsaTroItem.File_Image: /* 画像 */
 				{
 					ImageFormat imageformat = ImageFormat.Png;
 
@@ -257,7 +257,7 @@ namespace WelsaTro
 				}
 				return;
 
-				case 4: /* アニメーション */
+				case WelsaTroItem.File_Animation: /* アニメーション */
 				{
 					if (MyPaintItem.AnimationItem.SaveToFile(filepath, projectthumbnail) == true)
 					{
@@ -785,7 +785,7 @@ namespace WelsaTro
 			WelsaTroItem item = new WelsaTroItem(new TDDrawImage(MyProjectNewImageSize.Width, MyProjectNewImageSize.Height, MyProjectNewImageColor), MyProjectNewImageSize, TDDrawImageFormat.Pcp, null);
 
 			item.MustSave = true;
-			item.FileType = 4;
+			item.FileType = WelsaTroItem.File_Animation;
 			item.FileExtention = ".tda";
 			item.AnimationItem = new TDAnimationMain(MyProjectNewAnimationFrames, MyProjectNewAnimationTick, MyProjectNewImageSize.Width, MyProjectNewImageSize.Height, MyProjectNewImageColor);
 			item.ImageColor = item.AnimationItem.Color;
@@ -921,19 +921,19 @@ namespace WelsaTro
 			// File types other than 1, 2 and 4 leave PlayerType at its default.
 			switch (MyPaintItem.FileType)
 			{
-				case 1:
+				case WelsaTroItem.File_Video:
 
 					args.PlayerType = TDPlayerType.Movie;
 
 					break;
 
-				case 2:
+				case WelsaTroItem.File_Sound:
 
 					args.PlayerType = TDPlayerType.Sound;
 
 					break;
 
-				case 4:
+				case WelsaTroItem.File_Animation:
 
 					args.PlayerType = TDPlayerType.Animation;
 

@@ -21,7 +21,7 @@ namespace WelsaTro
 			bw.SetString (this.Name);
 			// The count written here drives the read loop; a negative count on load fails.
 			bw.SetInt32 (this.ItemList.Count);
-			if (bw.HasError) return Project.SaveError (2);
+			if (bw.HasError) return Project.SaveError (WelsaTroProject.SaveError_Write);
 			foreach (WelsaTroImageItem ii in this.ItemList) if (!ii.Save (Project)) return false;
 			return true;
 		}

@@ -35,7 +35,7 @@ namespace WelsaTro
 			i = this.Item.Index;
 			bw.SetInt32 (i);
 			if (!bw.HasError) return true;
-			return Project.SaveError (2);
+			return Project.SaveError (WelsaTroProject.SaveError_Write);
 		}
 		public static WelsaTroImageItem Load (WelsaTroProject Project)
 		{

@@ -119,7 +119,7 @@ namespace WelsaTro
         }
 
         /// <summary>
-        /// Sums undo-restore sizes of image items (FileType 0) only; other file types carry no
+        /// Sums undo-restore sizes of image items (File_Image) only; other file types carry no
         /// Restore data here.
         /// </summary>
         public long GetRestoreSize()
@@ -128,7 +128,7 @@ namespace WelsaTro
                 return 0;
             long ByteSize = 0;
             foreach (WelsaTroItem PaintItem in ItemDictionary.Values)
-                if (PaintItem.FileType == 0)
+                if (PaintItem.FileType == WelsaTroItem.File_Image)
                     ByteSize += PaintItem.Restore.Size;
             return ByteSize;
         }
@@ -143,7 +143,7 @@ namespace WelsaTro
                 return 0;
             long ByteSize = 0;
             foreach (WelsaTroItem PaintItemValue in ItemDictionary.Values)
-                if ((PaintItemValue != PaintItem) && (PaintItemValue.FileType == 0))
+                if ((PaintItemValue != PaintItem) && (PaintItemValue.FileType == WelsaTroItem.File_Image))
                     ByteSize += PaintItemValue.Restore.Size;
             return ByteSize;
         }
@@ -157,7 +157,7 @@ namespace WelsaTro
             if ((ByteArray != null) && (ByteArray.Length > 0))
             {
                 foreach (WelsaTroItem PaintItem in ItemDictionary.Values)
-                    if ((PaintItem.FileType == 0) && PaintItem.IsEqualByteArray(ByteArray))
+                    if ((PaintItem.FileType == WelsaTroItem.File_Image) && PaintItem.IsEqualByteArray(ByteArray))
                         return PaintItem;
                 return null;
             }
@@ -165,7 +165,7 @@ namespace WelsaTro
                 if (Image == null)
                     return null;
             foreach (WelsaTroItem PaintItem in ItemDictionary.Values)
-                if ((PaintItem.FileType == 0) && (PaintItem.Image != null) && PaintItem.Image.EqualImage(Image))
+                if ((PaintItem.FileType == WelsaTroItem.File_Image) && (PaintItem.Image != null) && PaintItem.Image.EqualImage(Image))
                     return PaintItem;
             return null;
         }
@@ -187,7 +187,7 @@ namespace WelsaTro
             if (ItemDictionary.Count == 0)
                 return;
             foreach (WelsaTroItem PaintItemValue in ItemDictionary.Values)
-                if ((PaintItemValue != PaintItem) && (PaintItemValue.FileType == 0))
+                if ((PaintItemValue != PaintItem) && (PaintItemValue.FileType == WelsaTroItem.File_Image))
                     PaintItemValue.Restore.Clear();
         }
 
@@ -225,7 +225,7 @@ namespace WelsaTro
                 return;
             MustSave = true;
             ItemDictionary.Remove(Item.Name);
-            if (Item.FileType != 0)
+            if (Item.FileType != WelsaTroItem.File_Image)
             {
                 Item.Memory = null;
                 return;
@@ -490,7 +490,7 @@ namespace WelsaTro
                 WelsaTroItem PaintItem;
                 switch (FileType)
                 {
-                    case 0:
+                    case WelsaTroItem.File_Image:
                         byte[] FileRead = Reader.GetByteArray();
                         if (Reader.HasError)
                             return LoadError(LoadError_Read);

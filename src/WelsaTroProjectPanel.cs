@@ -699,7 +699,7 @@ namespace WelsaTro
                     {
                         SetValueObject(true, Value_PaintName, Name);
                     }
-                    MyColumn.UpdateSubItemText(RowItem, 1, Name);
+                    MyColumn.UpdateSubItemText(RowItem, ColumnIndex_Name, Name);
                     MyColumn.UpdateAutoSize();
                     MyColumn.UpdateList();
                     MyColumn.UpdateSort();
@@ -739,7 +739,7 @@ namespace WelsaTro
             MyProjectItem.ItemDictionary[Name] = MyPaintItem;
             MyPaintItem.Name = Name;
             TDRowItem RowItem = MyColumn.GetRowItemByTag(MyPaintItem);
-            MyColumn.UpdateSubItemText(RowItem, 1, Name);
+            MyColumn.UpdateSubItemText(RowItem, ColumnIndex_Name, Name);
             MyColumn.UpdateAutoSize();
             MyColumn.UpdateList();
             MyColumn.UpdateSort();
@@ -1141,8 +1141,8 @@ namespace WelsaTro
                 // thumbnail-sized image, so every row shows the same size of picture.
                 if (Image.Image.Size == MyImageSize)
                 {
-                    Row.ItemList[0].Image = Image.Image;
-                    Row.ItemList[0].ImageIndex = -1;
+                    Row.ItemList[ColumnIndex_Thumbnail].Image = Image.Image;
+                    Row.ItemList[ColumnIndex_Thumbnail].ImageIndex = ColumnImage_Nothing;
                     Item.ThumbnailImage = Image.Image;
                 }
                 else
@@ -1151,8 +1151,8 @@ namespace WelsaTro
                     int DrawOffsetX = (MyImageSize.Width - Image.Image.Width) / 2;
                     int DrawOffsetY = (MyImageSize.Height - Image.Image.Height) / 2;
                     ThumbnailImage.DrawImage(Image.Image, DrawOffsetX, DrawOffsetY);
-                    Row.ItemList[0].Image = ThumbnailImage;
-                    Row.ItemList[0].ImageIndex = -1;
+                    Row.ItemList[ColumnIndex_Thumbnail].Image = ThumbnailImage;
+                    Row.ItemList[ColumnIndex_Thumbnail].ImageIndex = ColumnImage_Nothing;
                     Item.ThumbnailImage = ThumbnailImage;
                 }
                 // RunNext is called before the redraw, so the next conversion starts while this
@@ -1263,7 +1263,7 @@ namespace WelsaTro
                 // still image.
                 if (Animation.Image.Size == MyImageSize)
                 {
-                    Row.ItemList[0].Image = Animation.Image;
+                    Row.ItemList[ColumnIndex_Thumbnail].Image = Animation.Image;
                     Item.ThumbnailImage = Animation.Image;
                 }
                 else
@@ -1272,7 +1272,7 @@ namespace WelsaTro
                     int DrawOffsetX = (MyImageSize.Width - Animation.Image.Width) / 2;
                     int DrawOffsetY = (MyImageSize.Height - Animation.Image.Height) / 2;
                     ThumbnailImage.DrawImage(Animation.Image, DrawOffsetX, DrawOffsetY);
-                    Row.ItemList[0].Image = ThumbnailImage;
+                    Row.ItemList[ColumnIndex_Thumbnail].Image = ThumbnailImage;
                     Item.ThumbnailImage = ThumbnailImage;
                 }
                 MyAnimationImageThread.RunNext();
@@ -1515,7 +1515,7 @@ namespace WelsaTro
                             {
                                 MyProjectItem.MustSave = true;
                                 PaintItem.ThumbnailImage = MakeThumbnailImage(PaintItem.Image);
-                                RowItem.ItemList[0].Image = PaintItem.ThumbnailImage;
+                                RowItem.ItemList[ColumnIndex_Thumbnail].Image = PaintItem.ThumbnailImage;
                                 UpdateColumnImage(RowItem, PaintItem);
                                 MyColumn.UpdateAutoSize();
                                 MyColumn.UpdateList();
@@ -1545,7 +1545,7 @@ namespace WelsaTro
                             {
                                 MyProjectItem.MustSave = true;
                                 PaintItem.ThumbnailImage = MakeThumbnailImage(PaintItem.Image);
-                                RowItem.ItemList[0].Image = PaintItem.ThumbnailImage;
+                                RowItem.ItemList[ColumnIndex_Thumbnail].Image = PaintItem.ThumbnailImage;
                                 UpdateColumnAnimation(RowItem, PaintItem);
                                 MyColumn.UpdateAutoSize();
                                 MyColumn.UpdateList();
@@ -1649,11 +1649,10 @@ namespace WelsaTro
                 switch (PaintItem.FileType)
                 {
                     case WelsaTroItem.File_Image:
-                        // Index 7 is ColumnIndex_RestoreSize.
-                        MyColumn.UpdateSubItemText(Row, 7, GetByteString(PaintItem.Restore.Size));
+                        MyColumn.UpdateSubItemText(Row, ColumnIndex_RestoreSize, GetByteString(PaintItem.Restore.Size));
                         if (PaintItem.Reference == 0)
                         {
-                            Row.ItemList[ColumnIndex_Reference].ImageIndex = -1;
+                            Row.ItemList[ColumnIndex_Reference].ImageIndex = ColumnImage_Nothing;
                         }
                         else
                         {

@@ -622,7 +622,7 @@ namespace WelsaTro
             InstallGroup(true, Group_Setting, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupSetting, 0);
 
             InstallLine();
-            InstallImageLine(0, Value_SettingRotateAngle, Symbol_RotationAngle, null, WelsaTroLanguage.PicturePaintTextPanelImageTipRotation);
+            InstallImageLine(0, Image_SettingRotateAngle, Symbol_RotationAngle, null, WelsaTroLanguage.PicturePaintTextPanelImageTipRotation);
             // The angle allows 0 to 360 in steps of 0.1. The starting 359 and the other sample
             // values only size the field before real values are loaded.
             InstallValueDecimalLine(true, true, 0, Value_SettingRotateAngle, 359m, 0m, 360.0m, 0.1m);
@@ -635,13 +635,13 @@ namespace WelsaTro
 
             InstallGroup(false, Group_Text, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupText, 0);
 
-            InstallButtonImage(false, true, 0, Value_SettingRotateLever, Symbol_MultiText, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextEdit);
+            InstallButtonImage(false, true, 0, Button_TextMulti, Symbol_MultiText, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextEdit);
 
             InstallLine();
             // The sample text sizes the field. Typed text may reach 1000 characters, and empty
             // text is allowed.
             InstallValueTextLine(true, true, 0, Value_TextLine, "12345678901234567890", 1000);
-            InstallButtonImageLine(0, Value_TextLine, Symbol_Apply, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextApply);
+            InstallButtonImageLine(0, Button_TextApply, Symbol_Apply, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipTextApply);
             InstallLineEnd(true, true);
 
             InstallGroupEnd(PreSpace);
@@ -649,8 +649,8 @@ namespace WelsaTro
             InstallGroup(false, Group_Font, null, null, WelsaTroLanguage.PicturePaintTextPanelGroupFont, 0);
 
             InstallLine();
-            InstallButtonImageLine(0, Value_FontSize, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontInsert);
-            InstallButtonImageLine(ZoomSpace, Value_FontSize + 1, Symbol_Font, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontChoose);
+            InstallButtonImageLine(0, Button_FontInsert, Symbol_Insert, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontInsert);
+            InstallButtonImageLine(ZoomSpace, Button_FontChoose, Symbol_Font, null, WelsaTroLanguage.PicturePaintTextPanelButtonTipFontChoose);
             // The font size is limited to 1 to 999.
             InstallValueInt32Line(true, true, 0, Value_FontSize, 999, 1, 999);
             InstallLineEnd(false, true);

@@ -430,7 +430,7 @@ namespace WelsaTro
             // int.MaxValue marks that no earlier point exists yet. The first point therefore draws
             // no line, only its marker.
             Point OldMove = new Point(int.MaxValue, int.MaxValue);
-            int ZoomMax = ZoomSize;
+            int GridSize = ZoomSize;
             // HoverIndex is compared with the frame index, not with a position in the path. That
             // is why index is only advanced after the comparison in the zoomed loops.
             int HoverIndex = MyAnimationHoverIndex;
@@ -488,13 +488,13 @@ namespace WelsaTro
                     // With grid lines, each marker is one pixel larger and starts one pixel up and
                     // left, so it covers the grid line around the cell. Its centre is used as the
                     // end point for path lines.
-                    ZoomMax += 1;
+                    GridSize += 1;
                     int PosX1 = PosX - 1;
                     int PosY1 = PosY - 1;
                     // Path lines join marker centres. Every point adds the same offset, so only
                     // the cell position times ZoomSize varies.
-                    int Point1X = PosX1 + ZoomMax / 2;
-                    int Point1Y = PosY1 + ZoomMax / 2;
+                    int Point1X = PosX1 + GridSize / 2;
+                    int Point1Y = PosY1 + GridSize / 2;
                     if (MyGridLineSize == 1)
                     {
                         while (index < EndIndex)
@@ -513,12 +513,12 @@ namespace WelsaTro
                                 if (HoverIndex == index)
                                 {
                                     DrawRectangleSelectColorAlpha(PosX1 + Move.X * ZoomSize, PosY1 + Move.Y * ZoomSize, 
-                                        ZoomMax, ZoomMax, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                        GridSize, GridSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                 }
                                 else
                                 {
                                     DrawRectangleSelectColorAlpha(PosX1 + Move.X * ZoomSize, PosY1 + Move.Y * ZoomSize, 
-                                        ZoomMax, ZoomMax, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                        GridSize, GridSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 OldMove = Move;
                             }

@@ -25,8 +25,8 @@ namespace WelsaTro
             // int.MaxValue marks "no previous point", so the first frame draws only its marker and
             // never a line from a bogus origin.
             Point P1 = new Point(int.MaxValue, int.MaxValue);
-            // The current zoom sets the marker box size when grid lines are shown; it is widened by one
-            // below to cover the shared grid line.
+            // The current zoom sets the marker box size when grid lines are shown; it is widened by
+            // one below to cover the shared grid line.
             int GridSize = MyZoom;
             int HoverIndex = MyAnimationHoverIndex;
 

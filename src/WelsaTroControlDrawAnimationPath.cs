@@ -31,13 +31,13 @@ namespace WelsaTro
             {
                 // Each selected piece is outlined where it sits in the current frame. Only its
                 // position and size for this frame are used.
-                foreach (TDAnimationImageGroup obj in MyAnimationSelectList)
+                foreach (TDAnimationImageGroup Group in MyAnimationSelectList)
                 {
                     // The value type decides which width is used. Small uses ItemWidth only when
                     // the image has items. BigUp always uses ItemWidth. Big uses the full Width.
                     // Any other type uses the size stored in the frame value.
-                    TDAnimateMemoryValue v = obj.Memory.GetValue(FrameIndex);
-                    TDAnimationImage StyleItem = obj.ImageItem;
+                    TDAnimateMemoryValue v = Group.Memory.GetValue(FrameIndex);
+                    TDAnimationImage StyleItem = Group.ImageItem;
                     switch (v.Type)
                     {
                         case TDAnimationType.Small:
@@ -147,10 +147,10 @@ namespace WelsaTro
             {
                 // Without grid lines, or at zoom 1, there is no grid line to share, so each ring
                 // lies wholly outside the item.
-                foreach (TDAnimationImageGroup obj in MyAnimationSelectList)
+                foreach (TDAnimationImageGroup Group in MyAnimationSelectList)
                 {
-                    TDAnimateMemoryValue v = obj.Memory.GetValue(FrameIndex);
-                    TDAnimationImage StyleItem = obj.ImageItem;
+                    TDAnimateMemoryValue v = Group.Memory.GetValue(FrameIndex);
+                    TDAnimationImage StyleItem = Group.ImageItem;
                     switch (v.Type)
                     {
                         case TDAnimationType.Small:

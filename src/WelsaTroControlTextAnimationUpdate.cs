@@ -58,17 +58,17 @@ namespace WelsaTro
 					// Keeps the preview at the source image's aspect ratio: for a 200x100 image
 					// and a width of 50 the height is 50*100/200 = 25. Results below 1 are raised
 					// to 1 so a very narrow width never yields an empty preview.
-					int num = Width * MyImage.Height / MyImage.Width;
-					if (num < 1)
+					int height = Width * MyImage.Height / MyImage.Width;
+					if (height < 1)
 					{
-						num = 1;
+						height = 1;
 					}
-					if (Fast && MyPreviewImageRect.Width == Width && MyPreviewImageRect.Height == num)
+					if (Fast && MyPreviewImageRect.Width == Width && MyPreviewImageRect.Height == height)
 					{
-						return num;
+						return height;
 					}
 					MyPreviewImageRect.Width = Width;
-					MyPreviewImageRect.Height = num;
+					MyPreviewImageRect.Height = height;
 				}
 				else
 				{
@@ -118,16 +118,16 @@ namespace WelsaTro
 				{
 					// Same ratio the other way: for a 200x100 image and a height of 30 the width
 					// is 30*200/100 = 60, raised to at least 1.
-					int num = Height * MyImage.Width / MyImage.Height;
-					if (num < 1)
+					int width = Height * MyImage.Width / MyImage.Height;
+					if (width < 1)
 					{
-						num = 1;
+						width = 1;
 					}
-					if (Fast && MyPreviewImageRect.Width == num && MyPreviewImageRect.Height == Height)
+					if (Fast && MyPreviewImageRect.Width == width && MyPreviewImageRect.Height == Height)
 					{
-						return num;
+						return width;
 					}
-					MyPreviewImageRect.Width = num;
+					MyPreviewImageRect.Width = width;
 					MyPreviewImageRect.Height = Height;
 				}
 				else
@@ -157,35 +157,35 @@ namespace WelsaTro
 			RemoveClipboard();
 			// Copies the item's rectangle from its source image into a new image, which becomes
 			// both the image to place and the clipboard image.
-			TDDrawImage tDDrawImage = new TDDrawImage(Item.Rect.Width, Item.Rect.Height, true);
+			TDDrawImage image = new TDDrawImage(Item.Rect.Width, Item.Rect.Height, true);
 			// The preview surface is first clipped to the source image for the copy, then
 			// re-clipped to the new preview image further down; both clips are needed in this
 			// order.
 			MyPreviewSurface.SetClip(Item.Item.Image);
-			MyPreviewSurface.CopyToImage(tDDrawImage, Item.Rect.X, Item.Rect.Y);
-			MyImage = tDDrawImage;
-			MyImageClipboard = tDDrawImage;
-			int num = MyZoomSize;
-			int num2 = MyClipboardButtonSize.Width + MyFieldPadding.Horizontal;
-			int num3 = MyClipboardButtonSize.Height + MyFieldPadding.Vertical;
+			MyPreviewSurface.CopyToImage(image, Item.Rect.X, Item.Rect.Y);
+			MyImage = image;
+			MyImageClipboard = image;
+			int zoom = MyZoomSize;
+			int clipboardWidth = MyClipboardButtonSize.Width + MyFieldPadding.Horizontal;
+			int clipboardHeight = MyClipboardButtonSize.Height + MyFieldPadding.Vertical;
 			Size size = Item.Rect.Size;
 			if (MyUseImageSize)
 			{
 				// Limits the inserted image to the control area minus the clipboard buttons and
 				// padding on both sides, in unzoomed pixels. Both limits are kept at 100 / zoom or
 				// more, so at zoom 2 neither drops below 50.
-				int num4 = (MyWidth - num2 * 2) / num;
-				int maxSize = (MyHeight - num3 * 2) / num;
-				int num5 = 100 / num;
-				if (num4 < num5)
+				int maxWidth = (MyWidth - clipboardWidth * 2) / zoom;
+				int maxHeight = (MyHeight - clipboardHeight * 2) / zoom;
+				int minSize = 100 / zoom;
+				if (maxWidth < minSize)
 				{
-					num4 = num5;
+					maxWidth = minSize;
 				}
-				if (maxSize < num5)
+				if (maxHeight < minSize)
 				{
-					maxSize = num5;
+					maxHeight = minSize;
 				}
-				size = GetImageSize(Item.Rect.Width, Item.Rect.Height, num4, maxSize);
+				size = GetImageSize(Item.Rect.Width, Item.Rect.Height, maxWidth, maxHeight);
 			}
 			MyPreviewImageRect.Location = GetStartLocation();
 			MyPreviewImageRect.Size = size;
@@ -217,24 +217,24 @@ namespace WelsaTro
 			MyImagePaintItem = Item;
 			MyImage = Item.Image;
 			MyImageClipboard = Item.Image;
-			int num = MyZoomSize;
-			int num2 = MyClipboardButtonSize.Width + MyFieldPadding.Horizontal;
-			int num3 = MyClipboardButtonSize.Height + MyFieldPadding.Vertical;
+			int zoom = MyZoomSize;
+			int clipboardWidth = MyClipboardButtonSize.Width + MyFieldPadding.Horizontal;
+			int clipboardHeight = MyClipboardButtonSize.Height + MyFieldPadding.Vertical;
 			Size size = Item.Image.Size;
 			if (MyUseImageSize)
 			{
-				int num4 = (MyWidth - num2 * 2) / num;
-				int maxSize = (MyHeight - num3 * 2) / num;
-				int num5 = 100 / num;
-				if (num4 < num5)
+				int maxWidth = (MyWidth - clipboardWidth * 2) / zoom;
+				int maxHeight = (MyHeight - clipboardHeight * 2) / zoom;
+				int minSize = 100 / zoom;
+				if (maxWidth < minSize)
 				{
-					num4 = num5;
+					maxWidth = minSize;
 				}
-				if (maxSize < num5)
+				if (maxHeight < minSize)
 				{
-					maxSize = num5;
+					maxHeight = minSize;
 				}
-				size = GetImageSize(Item.Image.Width, Item.Image.Height, num4, maxSize);
+				size = GetImageSize(Item.Image.Width, Item.Image.Height, maxWidth, maxHeight);
 			}
 			MyPreviewImageRect.Location = GetStartLocation();
 			MyPreviewImageRect.Size = size;
@@ -367,9 +367,7 @@ namespace WelsaTro
 		{
 			// Wraps the single string as a one-line text array and then runs the same setup as the
 			// multi-line overload.
-			WelsaTroControl welsaTroControl = this;
-			string[] array = (welsaTroControl.MyTextArray = new string[1]);
-			array[0] = Text;
+			MyTextArray = new string[] { Text };
 			// The size and mask must be built before MakeTextPreview and the field rectangles,
 			// which depend on them.
 			MakeTextSize();
@@ -424,12 +422,12 @@ namespace WelsaTro
 		{
 			// Walks the groups from last to first and appends each selected one, so the list holds
 			// them in reverse order. Existing entries are not cleared first.
-			for (int num = MyAnimationMain.ImageGroupList.Count - 1; num >= 0; num--)
+			for (int index = MyAnimationMain.ImageGroupList.Count - 1; index >= 0; index--)
 			{
-				TDAnimationImageGroup tDAnimationImageGroup = MyAnimationMain.ImageGroupList[num];
-				if (tDAnimationImageGroup.Select)
+				TDAnimationImageGroup group = MyAnimationMain.ImageGroupList[index];
+				if (group.Select)
 				{
-					MyAnimationSelectList.Add(tDAnimationImageGroup);
+					MyAnimationSelectList.Add(group);
 				}
 			}
 			// Switches to the image tool (index 2) if another tool is active; otherwise resets its
@@ -667,7 +665,7 @@ namespace WelsaTro
 			}
 			int width = MyPaintImageRect.Width;
 			int height = MyPaintImageRect.Height;
-			int num = MyZoomSize;
+			int zoom = MyZoomSize;
 			// Display 5 reserves space at the bottom for the animation position strip. Other
 			// displays reserve thumbnail space at zoom above 1, but never less than the minimum
 			// borders.
@@ -683,7 +681,7 @@ namespace WelsaTro
 				{
 					borderMin = MyBorderRight;
 				}
-				if (num > 1)
+				if (zoom > 1)
 				{
 					MyBorderPadding.Right = MyThumbnailRect.Width + MyFieldPadding.Horizontal;
 					MyBorderPadding.Bottom = MyThumbnailRect.Height + MyFieldPadding.Vertical;
@@ -702,8 +700,8 @@ namespace WelsaTro
 					MyBorderPadding.Bottom = MyBorderMin;
 				}
 			}
-			MyScroll.MaxX = MyBorderPadding.Horizontal + width * num;
-			MyScroll.MaxY = MyBorderPadding.Vertical + height * num;
+			MyScroll.MaxX = MyBorderPadding.Horizontal + width * zoom;
+			MyScroll.MaxY = MyBorderPadding.Vertical + height * zoom;
 			// An image larger than the view starts at the left or top padding so it can be
 			// scrolled. A smaller one is centred: width 300 at zoom 2 in a 1000-wide view with 100
 			// padding gives Left + (1000-100-600)/2 = Left + 150.
@@ -713,7 +711,7 @@ namespace WelsaTro
 			}
 			else
 			{
-				MyPaintImageLocation.X = MyBorderPadding.Left + (MyWidth - MyBorderPadding.Horizontal - width * num) / 2;
+				MyPaintImageLocation.X = MyBorderPadding.Left + (MyWidth - MyBorderPadding.Horizontal - width * zoom) / 2;
 			}
 			if (MyScroll.MaxY > MyHeight)
 			{
@@ -721,7 +719,7 @@ namespace WelsaTro
 			}
 			else
 			{
-				MyPaintImageLocation.Y = MyBorderPadding.Top + (MyHeight - MyBorderPadding.Vertical - height * num) / 2;
+				MyPaintImageLocation.Y = MyBorderPadding.Top + (MyHeight - MyBorderPadding.Vertical - height * zoom) / 2;
 			}
 		}
 
@@ -796,42 +794,42 @@ namespace WelsaTro
 				RemoveClipboard();
 				break;
 			}
-			byte[] array = null;
+			byte[] currentArray = null;
 			if (Item.UseFullImage)
 			{
 				// The new image is decoded and checked before anything is changed, so a failed
 				// decode leaves the item untouched.
-				TDDrawImage tDDrawImage = TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false));
-				if (tDDrawImage == null || !((TDDrawMemory)tDDrawImage).HasMemory)
+				TDDrawImage image = TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false));
+				if (image == null || !image.HasMemory)
 				{
 					return false;
 				}
 				if (MyPaintItem.ByteArray == null)
 				{
-					array = MyPaintItem.Image.ToArrayImage(ImageFormat.Png);
+					currentArray = MyPaintItem.Image.ToArrayImage(ImageFormat.Png);
 				}
 				else
 				{
-					array = MyPaintItem.ByteArray;
+					currentArray = MyPaintItem.ByteArray;
 				}
-				if (array == null || array.Length == 0)
+				if (currentArray == null || currentArray.Length == 0)
 				{
 					return false;
 				}
 				MyPaintItem.ByteArray = Item.ByteArray;
-				Item.ByteArray = array;
+				Item.ByteArray = currentArray;
 				// X = -1 marks this entry as a full-image restore and records the size before the
 				// swap.
 				Item.Rect = new Rectangle(-1, 0, MyPaintItem.ImageSize.Width, MyPaintItem.ImageSize.Height);
-				MyPaintItem.Image = tDDrawImage;
-				MyPaintItem.ImageRect = new Rectangle(default(Point), tDDrawImage.Size);
-				MyPaintItem.ImageSize = tDDrawImage.Size;
+				MyPaintItem.Image = image;
+				MyPaintItem.ImageRect = new Rectangle(default(Point), image.Size);
+				MyPaintItem.ImageSize = image.Size;
 				MyPaintItem.ImageID++;
 				MyPaintItem.Update = true;
 				MyPaintItem.Restore.AddSize(Item);
 				MyPaintImageRect = MyPaintItem.ImageRect;
-				MyPaintImage = tDDrawImage;
-				MyPaintSurface.SetClip(tDDrawImage);
+				MyPaintImage = image;
+				MyPaintSurface.SetClip(image);
 				OnResize();
 				if (UpdateEvent != null && MyDisplayIndex != 0)
 				{
@@ -842,26 +840,25 @@ namespace WelsaTro
 			{
 				if (Item.UseCompress)
 				{
-					array = MyPaintSurface.ToArrayImage(ImageFormat.Png, Item.Rect);
+					currentArray = MyPaintSurface.ToArrayImage(ImageFormat.Png, Item.Rect);
 				}
 				else
 				{
-					array = MyPaintSurface.ToByteArray(Item.Rect);
+					currentArray = MyPaintSurface.ToByteArray(Item.Rect);
 				}
-				if (array == null || array.Length == 0)
+				if (currentArray == null || currentArray.Length == 0)
 				{
 					return false;
 				}
-				TDDrawImage tDDrawImage = null;
 				// A compressed region is stored as an encoded stream, an uncompressed one as raw
 				// pixels of the rectangle's size.
-				tDDrawImage = ((!Item.UseCompress) ? new TDDrawImage(Item.Rect.Width, Item.Rect.Height, Item.ByteArray) : TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false)));
-				if (tDDrawImage == null || !((TDDrawMemory)tDDrawImage).HasMemory)
+				TDDrawImage image = ((!Item.UseCompress) ? new TDDrawImage(Item.Rect.Width, Item.Rect.Height, Item.ByteArray) : TDDrawImage.FromStream(new MemoryStream(Item.ByteArray, false)));
+				if (image == null || !image.HasMemory)
 				{
 					return false;
 				}
-				Item.ByteArray = array;
-				MyPaintSurface.DrawImage(tDDrawImage, Item.Rect.X, Item.Rect.Y);
+				Item.ByteArray = currentArray;
+				MyPaintSurface.DrawImage(image, Item.Rect.X, Item.Rect.Y);
 				MyPaintItem.ImageID++;
 				MyPaintItem.Update = true;
 				// The cached byte array no longer matches the painted pixels, so it is cleared.

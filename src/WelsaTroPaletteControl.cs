@@ -665,19 +665,19 @@ namespace WelsaTro{
                 case Index_Nothing:
                     return;
                 case Index_Insert://insert
-                    uint[] temp_uint4;
-                    uint temp_uint5;
-                    WelsaTroPaletteColor temp_data5;
+                    uint[] colors;
+                    uint color;
+                    WelsaTroPaletteColor newItem;
                     try{
-                        temp_uint4=(uint[])Clipboard.GetData("TDPaletteColor");
-                        foreach(uint data in temp_uint4){
-                            temp_uint5=data;
-                            if(MyColorDictionary.ContainsKey(temp_uint5)){
+                        colors=(uint[])Clipboard.GetData("TDPaletteColor");
+                        foreach(uint data in colors){
+                            color=data;
+                            if(MyColorDictionary.ContainsKey(color)){
                                 continue;
                             }
-                            temp_data5=new WelsaTroPaletteColor(false,temp_uint5);
-                            MyColorDictionary[temp_uint5]=temp_data5;
-                            MyColorList.Add(temp_data5);
+                            newItem=new WelsaTroPaletteColor(false,color);
+                            MyColorDictionary[color]=newItem;
+                            MyColorList.Add(newItem);
                         }
                     }catch(Exception){
                         break;
@@ -686,28 +686,28 @@ namespace WelsaTro{
                     ScrollPosY=ScrollMaxY;
                     break;
                 case Index_Copy://copy
-                    WelsaTroPaletteColor temp_data4;
-                    uint[] temp_uint2;
-                    int temp_int1;
+                    WelsaTroPaletteColor copyItem;
+                    uint[] copyColors;
+                    int i;
                     try{
-                        temp_uint2=new uint[MySelectList.Count];
-                        for(temp_int1=0;temp_int1<MySelectList.Count;temp_int1++){
-                            temp_data4=(WelsaTroPaletteColor)MySelectList[temp_int1];
-                            temp_uint2[temp_int1]=temp_data4.Color;
+                        copyColors=new uint[MySelectList.Count];
+                        for(i=0;i<MySelectList.Count;i++){
+                            copyItem=(WelsaTroPaletteColor)MySelectList[i];
+                            copyColors[i]=copyItem.Color;
                         }
-                        Clipboard.SetData("TDPaletteColor",temp_uint2);
+                        Clipboard.SetData("TDPaletteColor",copyColors);
                     }catch(Exception){
                     }
                     break;
                 case Index_Remove://remove
                     if(MyUseMultiSelect){
-                        uint temp_uint3;
-                        WelsaTroPaletteColor temp_data0;
-                        foreach(WelsaTroPaletteItem temp_data1 in MySelectList){
-                            temp_data0=(WelsaTroPaletteColor)temp_data1;
-                            temp_uint3=temp_data0.Color;
-                            MyColorDictionary.Remove(temp_uint3);
-                            MyColorList.Remove(temp_data0);
+                        uint key;
+                        WelsaTroPaletteColor removeItem;
+                        foreach(WelsaTroPaletteItem selItem in MySelectList){
+                            removeItem=(WelsaTroPaletteColor)selItem;
+                            key=removeItem.Color;
+                            MyColorDictionary.Remove(key);
+                            MyColorList.Remove(removeItem);
                         }
                         UpdateListColor();
                         if(RemoveEvent!=null){
@@ -715,28 +715,28 @@ namespace WelsaTro{
                         }
                         MySelectList.Clear();
                     }else{
-                        WelsaTroPaletteColor temp_data2;
-                        temp_data2=MyColorList[MySelectIndex];
-                        MyColorDictionary.Remove(temp_data2.Color);
-                        MyColorList.Remove(temp_data2);
+                        WelsaTroPaletteColor removeItem;
+                        removeItem=MyColorList[MySelectIndex];
+                        MyColorDictionary.Remove(removeItem.Color);
+                        MyColorList.Remove(removeItem);
                         MySelectIndex=Index_Nothing;
                         UpdateListColor();
                         if(RemoveEvent!=null){
-                            RemoveEvent(temp_data2,null);
+                            RemoveEvent(removeItem,null);
                         }
                     }
                     break;
                 default:
-                    WelsaTroPaletteColor temp_data3;
-                    temp_data3=MyColorList[MyHoverIndex];
+                    WelsaTroPaletteColor hoverItem;
+                    hoverItem=MyColorList[MyHoverIndex];
                     if(MyMoveBegin){
                         if(MyMoveIndex==Index_Nothing){
                             MyColorList.RemoveAt(MyHoverIndex);
-                            MyColorList.Add(temp_data3);
+                            MyColorList.Add(hoverItem);
                         }else{
                             if(MyMoveIndex!=MyHoverIndex){
                                 MyColorList.RemoveAt(MyHoverIndex);
-                                MyColorList.Insert(MyMoveIndex,temp_data3);
+                                MyColorList.Insert(MyMoveIndex,hoverItem);
                             }
                         }
                         //*****
@@ -745,30 +745,30 @@ namespace WelsaTro{
                         MyShowToolButton=MyMoveToolButton;
                         AutoScrollTimer(false);
                         if(MoveEvent!=null){
-                            MoveEvent(MyUseUserSelect?temp_data3.UserSelect:temp_data3.Select,temp_data3);
+                            MoveEvent(MyUseUserSelect?hoverItem.UserSelect:hoverItem.Select,hoverItem);
                         }
                     }else{
                         if(MyUseMultiSelect){
                             if(MyUseUserSelect){
-                                temp_data3.UserSelect=!temp_data3.UserSelect;
+                                hoverItem.UserSelect=!hoverItem.UserSelect;
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data3.UserSelect,temp_data3);
+                                    SelectEvent(hoverItem.UserSelect,hoverItem);
                                 }
                             }else{
-                                temp_data3.Select=!temp_data3.Select;
-                                if(temp_data3.Select){
-                                    MySelectList.Add(temp_data3);
+                                hoverItem.Select=!hoverItem.Select;
+                                if(hoverItem.Select){
+                                    MySelectList.Add(hoverItem);
                                 }else{
-                                    MySelectList.Remove(temp_data3);
+                                    MySelectList.Remove(hoverItem);
                                 }
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data3.Select,temp_data3);
+                                    SelectEvent(hoverItem.Select,hoverItem);
                                 }
                             }
                         }else{
                             MySelectIndex=MyHoverIndex;
                             if(SelectEvent!=null){
-                                SelectEvent(true,temp_data3);
+                                SelectEvent(true,hoverItem);
                             }
                         }
                     }
@@ -781,66 +781,66 @@ namespace WelsaTro{
                 case Index_Nothing:
                     return;
                 case Index_Insert://insert
-                    bool temp_bool1=false;
-                    WelsaTroPaletteColorArray[] temp_array0;
-                    WelsaTroPaletteColorArray temp_data8;
-                    bool temp_bool2;
-                    List<WelsaTroPaletteColorArray> temp_list0;
+                    bool added=false;
+                    WelsaTroPaletteColorArray[] arrays;
+                    WelsaTroPaletteColorArray pasted;
+                    bool isNew;
+                    List<WelsaTroPaletteColorArray> list;
                     try{
-                        temp_array0=(WelsaTroPaletteColorArray[])Clipboard.GetData("TDPaletteColorArray");
-                        foreach(WelsaTroPaletteColorArray data in temp_array0){
-                            temp_data8=data;
-                            temp_bool2=true;
-                            if(!MyColorArrayDictionary.TryGetValue(temp_data8.ColorBegin,out temp_list0)){
-                                temp_list0=new List<WelsaTroPaletteColorArray>();
-                                MyColorArrayDictionary[temp_data8.ColorBegin]=temp_list0;
+                        arrays=(WelsaTroPaletteColorArray[])Clipboard.GetData("TDPaletteColorArray");
+                        foreach(WelsaTroPaletteColorArray data in arrays){
+                            pasted=data;
+                            isNew=true;
+                            if(!MyColorArrayDictionary.TryGetValue(pasted.ColorBegin,out list)){
+                                list=new List<WelsaTroPaletteColorArray>();
+                                MyColorArrayDictionary[pasted.ColorBegin]=list;
                             }else{
-                                foreach(WelsaTroPaletteColorArray temp_data9 in temp_list0){
-                                    if(temp_data9.IsEqual(temp_data8.ColorArray)){
-                                        temp_bool2=false;
+                                foreach(WelsaTroPaletteColorArray existing in list){
+                                    if(existing.IsEqual(pasted.ColorArray)){
+                                        isNew=false;
                                         break;
                                     }
                                 }
                             }
-                            if(!temp_bool2){
+                            if(!isNew){
                                 continue;
                             }
-                            MyColorArrayList.Add(temp_data8);
-                            temp_list0.Add(temp_data8);
-                            temp_bool1=true;
+                            MyColorArrayList.Add(pasted);
+                            list.Add(pasted);
+                            added=true;
                         }
                     }catch(Exception){
                         break;
                     }
-                    if(temp_bool1){
+                    if(added){
                         UpdateListColorArray();
                         ScrollPosY=ScrollMaxY;
                     }
                     break;
                 case Index_Copy://copy
-                    WelsaTroPaletteColorArray[] temp_array1;
-                    int temp_int2;
+                    WelsaTroPaletteColorArray[] copyArrays;
+                    int i;
                     try{
-                        temp_array1=new WelsaTroPaletteColorArray[MySelectList.Count];
-                        for(temp_int2=0;temp_int2<MySelectList.Count;temp_int2++){
-                            temp_array1[temp_int2]=(WelsaTroPaletteColorArray)MySelectList[temp_int2];
+                        copyArrays=new WelsaTroPaletteColorArray[MySelectList.Count];
+                        for(i=0;i<MySelectList.Count;i++){
+                            copyArrays[i]=(WelsaTroPaletteColorArray)MySelectList[i];
                         }
-                        Clipboard.SetData("TDPaletteColorArray",temp_array1);
+                        Clipboard.SetData("TDPaletteColorArray",copyArrays);
                     }catch(Exception){
                     }
                     break;
                 case Index_Remove://remove
                     if(MyUseMultiSelect){
-                        WelsaTroPaletteColorArray temp_data4;
-                        List<WelsaTroPaletteColorArray> temp_list4;
-                        foreach(WelsaTroPaletteItem temp_data3 in MySelectList){
-                            temp_data4=(WelsaTroPaletteColorArray)temp_data3;
-                            temp_list4=MyColorArrayDictionary[temp_data4.ColorBegin];
-                            temp_list4.Remove(temp_data4);
-                            if(temp_list4.Count==0){
-                                MyColorArrayDictionary.Remove(temp_data4.ColorBegin);
+                        WelsaTroPaletteColorArray removeItem;
+                        List<WelsaTroPaletteColorArray> ownerList;
+                        foreach(WelsaTroPaletteItem selItem in MySelectList){
+                            removeItem=(WelsaTroPaletteColorArray)selItem;
+                            ownerList=MyColorArrayDictionary[removeItem.ColorBegin];
+                            ownerList.Remove(removeItem);
+                            if(ownerList.Count==0){
+                                MyColorArrayDictionary.Remove(removeItem.ColorBegin);
                             }
-                            MyColorArrayList.Remove(temp_data4);
+                            MyColorArrayList.Remove(removeItem);
                         }
                         UpdateListColorArray();
                         if(RemoveEvent!=null){
@@ -848,33 +848,33 @@ namespace WelsaTro{
                         }
                         MySelectList.Clear();
                     }else{
-                        WelsaTroPaletteColorArray temp_data5;
-                        List<WelsaTroPaletteColorArray> temp_list5;
-                        temp_data5=MyColorArrayList[MySelectIndex];
-                        temp_list5=MyColorArrayDictionary[temp_data5.ColorBegin];
-                        temp_list5.Remove(temp_data5);
-                        if(temp_list5.Count==0){
-                            MyColorArrayDictionary.Remove(temp_data5.ColorBegin);
+                        WelsaTroPaletteColorArray removeItem;
+                        List<WelsaTroPaletteColorArray> ownerList;
+                        removeItem=MyColorArrayList[MySelectIndex];
+                        ownerList=MyColorArrayDictionary[removeItem.ColorBegin];
+                        ownerList.Remove(removeItem);
+                        if(ownerList.Count==0){
+                            MyColorArrayDictionary.Remove(removeItem.ColorBegin);
                         }
-                        MyColorArrayList.Remove(temp_data5);
+                        MyColorArrayList.Remove(removeItem);
                         MySelectIndex=Index_Nothing;
                         UpdateListColorArray();
                         if(RemoveEvent!=null){
-                            RemoveEvent(temp_data5,null);
+                            RemoveEvent(removeItem,null);
                         }
                     }
                     break;
                 default:
-                    WelsaTroPaletteColorArray temp_data6;
-                    temp_data6=MyColorArrayList[MyHoverIndex];
+                    WelsaTroPaletteColorArray hoverItem;
+                    hoverItem=MyColorArrayList[MyHoverIndex];
                     if(MyMoveBegin){
                         if(MyMoveIndex==Index_Nothing){
                             MyColorArrayList.RemoveAt(MyHoverIndex);
-                            MyColorArrayList.Add(temp_data6);
+                            MyColorArrayList.Add(hoverItem);
                         }else{
                             if(MyMoveIndex!=MyHoverIndex){
                                 MyColorArrayList.RemoveAt(MyHoverIndex);
-                                MyColorArrayList.Insert(MyMoveIndex,temp_data6);
+                                MyColorArrayList.Insert(MyMoveIndex,hoverItem);
                             }
                         }
                         //*****
@@ -883,30 +883,30 @@ namespace WelsaTro{
                         MyShowToolButton=MyMoveToolButton;
                         AutoScrollTimer(false);
                         if(MoveEvent!=null){
-                            MoveEvent(MyUseUserSelect?temp_data6.UserSelect:temp_data6.Select,temp_data6);
+                            MoveEvent(MyUseUserSelect?hoverItem.UserSelect:hoverItem.Select,hoverItem);
                         }
                     }else{
                         if(MyUseMultiSelect){
                             if(MyUseUserSelect){
-                                temp_data6.UserSelect=!temp_data6.UserSelect;
+                                hoverItem.UserSelect=!hoverItem.UserSelect;
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data6.UserSelect,temp_data6);
+                                    SelectEvent(hoverItem.UserSelect,hoverItem);
                                 }
                             }else{
-                                temp_data6.Select=!temp_data6.Select;
-                                if(temp_data6.Select){
-                                    MySelectList.Add(temp_data6);
+                                hoverItem.Select=!hoverItem.Select;
+                                if(hoverItem.Select){
+                                    MySelectList.Add(hoverItem);
                                 }else{
-                                    MySelectList.Remove(temp_data6);
+                                    MySelectList.Remove(hoverItem);
                                 }
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data6.Select,temp_data6);
+                                    SelectEvent(hoverItem.Select,hoverItem);
                                 }
                             }
                         }else{
                             MySelectIndex=MyHoverIndex;
                             if(SelectEvent!=null){
-                                SelectEvent(true,temp_data6);
+                                SelectEvent(true,hoverItem);
                             }
                         }
                     }
@@ -919,19 +919,19 @@ namespace WelsaTro{
                 case Index_Nothing:
                     return;
                 case Index_Insert://insert
-                    byte[] temp_array2;
-                    byte temp_byte1;
-                    WelsaTroPaletteAlpha temp_data13;
+                    byte[] alphas;
+                    byte alpha;
+                    WelsaTroPaletteAlpha newItem;
                     try{
-                        temp_array2=(byte[])Clipboard.GetData("TDPaletteAlpha");
-                        foreach(byte data in temp_array2){
-                            temp_byte1=data;
-                            if(MyAlphaDictionary.ContainsKey(temp_byte1)){
+                        alphas=(byte[])Clipboard.GetData("TDPaletteAlpha");
+                        foreach(byte data in alphas){
+                            alpha=data;
+                            if(MyAlphaDictionary.ContainsKey(alpha)){
                                 continue;
                             }
-                            temp_data13=new WelsaTroPaletteAlpha(false,temp_byte1);
-                            MyAlphaDictionary[temp_byte1]=temp_data13;
-                            MyAlphaList.Add(temp_data13);
+                            newItem=new WelsaTroPaletteAlpha(false,alpha);
+                            MyAlphaDictionary[alpha]=newItem;
+                            MyAlphaList.Add(newItem);
                         }
                     }catch(Exception){
                         break;
@@ -940,26 +940,26 @@ namespace WelsaTro{
                     ScrollPosY=ScrollMaxY;
                     break;
                 case Index_Copy://copy
-                    byte[] temp_array3;
-                    int temp_int3;
+                    byte[] copyAlphas;
+                    int i;
                     try{
-                        temp_array3=new byte[MySelectList.Count];
-                        for(temp_int3=0;temp_int3<MySelectList.Count;temp_int3++){
-                            temp_array3[temp_int3]=((WelsaTroPaletteAlpha)MySelectList[temp_int3]).Alpha;
+                        copyAlphas=new byte[MySelectList.Count];
+                        for(i=0;i<MySelectList.Count;i++){
+                            copyAlphas[i]=((WelsaTroPaletteAlpha)MySelectList[i]).Alpha;
                         }
-                        Clipboard.SetData("TDPaletteAlpha",temp_array3);
+                        Clipboard.SetData("TDPaletteAlpha",copyAlphas);
                     }catch(Exception){
                     }
                     break;
                 case Index_Remove://remove
                     if(MyUseMultiSelect){
-                        byte temp_byte2;
-                        WelsaTroPaletteAlpha temp_data12;
-                        foreach(WelsaTroPaletteItem temp_data10 in MySelectList){
-                            temp_data12=(WelsaTroPaletteAlpha)temp_data10;
-                            temp_byte2=temp_data12.Alpha;
-                            MyAlphaDictionary.Remove(temp_byte2);
-                            MyAlphaList.Remove(temp_data12);
+                        byte key;
+                        WelsaTroPaletteAlpha removeItem;
+                        foreach(WelsaTroPaletteItem selItem in MySelectList){
+                            removeItem=(WelsaTroPaletteAlpha)selItem;
+                            key=removeItem.Alpha;
+                            MyAlphaDictionary.Remove(key);
+                            MyAlphaList.Remove(removeItem);
                         }
                         UpdateListAlpha();
                         if(RemoveEvent!=null){
@@ -967,28 +967,28 @@ namespace WelsaTro{
                         }
                         MySelectList.Clear();
                     }else{
-                        WelsaTroPaletteAlpha temp_data11;
-                        temp_data11=MyAlphaList[MySelectIndex];
-                        MyAlphaDictionary.Remove(temp_data11.Alpha);
-                        MyAlphaList.Remove(temp_data11);
+                        WelsaTroPaletteAlpha removeItem;
+                        removeItem=MyAlphaList[MySelectIndex];
+                        MyAlphaDictionary.Remove(removeItem.Alpha);
+                        MyAlphaList.Remove(removeItem);
                         MySelectIndex=Index_Nothing;
                         UpdateListAlpha();
                         if(RemoveEvent!=null){
-                            RemoveEvent(temp_data11,null);
+                            RemoveEvent(removeItem,null);
                         }
                     }
                     break;
                 default:
-                    WelsaTroPaletteAlpha temp_data14;
-                    temp_data14=MyAlphaList[MyHoverIndex];
+                    WelsaTroPaletteAlpha hoverItem;
+                    hoverItem=MyAlphaList[MyHoverIndex];
                     if(MyMoveBegin){
                         if(MyMoveIndex==Index_Nothing){
                             MyAlphaList.RemoveAt(MyHoverIndex);
-                            MyAlphaList.Add(temp_data14);
+                            MyAlphaList.Add(hoverItem);
                         }else{
                             if(MyMoveIndex!=MyHoverIndex){
                                 MyAlphaList.RemoveAt(MyHoverIndex);
-                                MyAlphaList.Insert(MyMoveIndex,temp_data14);
+                                MyAlphaList.Insert(MyMoveIndex,hoverItem);
                             }
                         }
                         //*****
@@ -997,30 +997,30 @@ namespace WelsaTro{
                         MyShowToolButton=MyMoveToolButton;
                         AutoScrollTimer(false);
                         if(MoveEvent!=null){
-                            MoveEvent(MyUseUserSelect?temp_data14.UserSelect:temp_data14.Select,temp_data14);
+                            MoveEvent(MyUseUserSelect?hoverItem.UserSelect:hoverItem.Select,hoverItem);
                         }
                     }else{
                         if(MyUseMultiSelect){
                             if(MyUseUserSelect){
-                                temp_data14.UserSelect=!temp_data14.UserSelect;
+                                hoverItem.UserSelect=!hoverItem.UserSelect;
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data14.UserSelect,temp_data14);
+                                    SelectEvent(hoverItem.UserSelect,hoverItem);
                                 }
                             }else{
-                                temp_data14.Select=!temp_data14.Select;
-                                if(temp_data14.Select){
-                                    MySelectList.Add(temp_data14);
+                                hoverItem.Select=!hoverItem.Select;
+                                if(hoverItem.Select){
+                                    MySelectList.Add(hoverItem);
                                 }else{
-                                    MySelectList.Remove(temp_data14);
+                                    MySelectList.Remove(hoverItem);
                                 }
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data14.Select,temp_data14);
+                                    SelectEvent(hoverItem.Select,hoverItem);
                                 }
                             }
                         }else{
                             MySelectIndex=MyHoverIndex;
                             if(SelectEvent!=null){
-                                SelectEvent(true,temp_data14);
+                                SelectEvent(true,hoverItem);
                             }
                         }
                     }
@@ -1033,66 +1033,66 @@ namespace WelsaTro{
                 case Index_Nothing:
                     return;
                 case Index_Insert://insert
-                    bool temp_bool3=false;
-                    WelsaTroPaletteAlphaArray[] temp_array4;
-                    WelsaTroPaletteAlphaArray temp_data17;
-                    bool temp_bool4;
-                    List<WelsaTroPaletteAlphaArray> temp_list1;
+                    bool added=false;
+                    WelsaTroPaletteAlphaArray[] arrays;
+                    WelsaTroPaletteAlphaArray pasted;
+                    bool isNew;
+                    List<WelsaTroPaletteAlphaArray> list;
                     try{
-                        temp_array4=(WelsaTroPaletteAlphaArray[])Clipboard.GetData("TDPaletteAlphaArray");
-                        foreach(WelsaTroPaletteAlphaArray data in temp_array4){
-                            temp_data17=data;
-                            temp_bool4=true;
-                            if(!MyAlphaArrayDictionary.TryGetValue(temp_data17.AlphaBegin,out temp_list1)){
-                                temp_list1=new List<WelsaTroPaletteAlphaArray>();
-                                MyAlphaArrayDictionary[temp_data17.AlphaBegin]=temp_list1;
+                        arrays=(WelsaTroPaletteAlphaArray[])Clipboard.GetData("TDPaletteAlphaArray");
+                        foreach(WelsaTroPaletteAlphaArray data in arrays){
+                            pasted=data;
+                            isNew=true;
+                            if(!MyAlphaArrayDictionary.TryGetValue(pasted.AlphaBegin,out list)){
+                                list=new List<WelsaTroPaletteAlphaArray>();
+                                MyAlphaArrayDictionary[pasted.AlphaBegin]=list;
                             }else{
-                                foreach(WelsaTroPaletteAlphaArray temp_data18 in temp_list1){
-                                    if(temp_data18.IsEqual(temp_data17.AlphaArray)){
-                                        temp_bool4=false;
+                                foreach(WelsaTroPaletteAlphaArray existing in list){
+                                    if(existing.IsEqual(pasted.AlphaArray)){
+                                        isNew=false;
                                         break;
                                     }
                                 }
                             }
-                            if(!temp_bool4){
+                            if(!isNew){
                                 continue;
                             }
-                            MyAlphaArrayList.Add(temp_data17);
-                            temp_list1.Add(temp_data17);
-                            temp_bool3=true;
+                            MyAlphaArrayList.Add(pasted);
+                            list.Add(pasted);
+                            added=true;
                         }
                     }catch(Exception){
                         break;
                     }
-                    if(temp_bool3){
+                    if(added){
                         UpdateListAlphaArray();
                         ScrollPosY=ScrollMaxY;
                     }
                     break;
                 case Index_Copy://copy
-                    WelsaTroPaletteAlphaArray[] temp_array5;
-                    int temp_int4;
+                    WelsaTroPaletteAlphaArray[] copyArrays;
+                    int i;
                     try{
-                        temp_array5=new WelsaTroPaletteAlphaArray[MySelectList.Count];
-                        for(temp_int4=0;temp_int4<MySelectList.Count;temp_int4++){
-                            temp_array5[temp_int4]=(WelsaTroPaletteAlphaArray)MySelectList[temp_int4];
+                        copyArrays=new WelsaTroPaletteAlphaArray[MySelectList.Count];
+                        for(i=0;i<MySelectList.Count;i++){
+                            copyArrays[i]=(WelsaTroPaletteAlphaArray)MySelectList[i];
                         }
-                        Clipboard.SetData("TDPaletteAlphaArray",temp_array5);
+                        Clipboard.SetData("TDPaletteAlphaArray",copyArrays);
                     }catch(Exception){
                     }
                     break;
                 case Index_Remove://remove
                     if(MyUseMultiSelect){
-                        WelsaTroPaletteAlphaArray temp_data16;
-                        List<WelsaTroPaletteAlphaArray> temp_list3;
-                        foreach(WelsaTroPaletteItem temp_data15 in MySelectList){
-                            temp_data16=(WelsaTroPaletteAlphaArray)temp_data15;
-                            temp_list3=MyAlphaArrayDictionary[temp_data16.AlphaBegin];
-                            temp_list3.Remove(temp_data16);
-                            if(temp_list3.Count==0){
-                                MyAlphaArrayDictionary.Remove(temp_data16.AlphaBegin);
+                        WelsaTroPaletteAlphaArray removeItem;
+                        List<WelsaTroPaletteAlphaArray> ownerList;
+                        foreach(WelsaTroPaletteItem selItem in MySelectList){
+                            removeItem=(WelsaTroPaletteAlphaArray)selItem;
+                            ownerList=MyAlphaArrayDictionary[removeItem.AlphaBegin];
+                            ownerList.Remove(removeItem);
+                            if(ownerList.Count==0){
+                                MyAlphaArrayDictionary.Remove(removeItem.AlphaBegin);
                             }
-                            MyAlphaArrayList.Remove(temp_data16);
+                            MyAlphaArrayList.Remove(removeItem);
                         }
                         UpdateListAlphaArray();
                         if(RemoveEvent!=null){
@@ -1100,33 +1100,33 @@ namespace WelsaTro{
                         }
                         MySelectList.Clear();
                     }else{
-                        WelsaTroPaletteAlphaArray temp_data19;
-                        List<WelsaTroPaletteAlphaArray> temp_list2;
-                        temp_data19=MyAlphaArrayList[MySelectIndex];
-                        temp_list2=MyAlphaArrayDictionary[temp_data19.AlphaBegin];
-                        temp_list2.Remove(temp_data19);
-                        if(temp_list2.Count==0){
-                            MyAlphaArrayDictionary.Remove(temp_data19.AlphaBegin);
+                        WelsaTroPaletteAlphaArray removeItem;
+                        List<WelsaTroPaletteAlphaArray> ownerList;
+                        removeItem=MyAlphaArrayList[MySelectIndex];
+                        ownerList=MyAlphaArrayDictionary[removeItem.AlphaBegin];
+                        ownerList.Remove(removeItem);
+                        if(ownerList.Count==0){
+                            MyAlphaArrayDictionary.Remove(removeItem.AlphaBegin);
                         }
-                        MyAlphaArrayList.Remove(temp_data19);
+                        MyAlphaArrayList.Remove(removeItem);
                         MySelectIndex=Index_Nothing;
                         UpdateListAlphaArray();
                         if(RemoveEvent!=null){
-                            RemoveEvent(temp_data19,null);
+                            RemoveEvent(removeItem,null);
                         }
                     }
                     break;
                 default:
-                    WelsaTroPaletteAlphaArray temp_data20;
-                    temp_data20=MyAlphaArrayList[MyHoverIndex];
+                    WelsaTroPaletteAlphaArray hoverItem;
+                    hoverItem=MyAlphaArrayList[MyHoverIndex];
                     if(MyMoveBegin){
                         if(MyMoveIndex==Index_Nothing){
                             MyAlphaArrayList.RemoveAt(MyHoverIndex);
-                            MyAlphaArrayList.Add(temp_data20);
+                            MyAlphaArrayList.Add(hoverItem);
                         }else{
                             if(MyMoveIndex!=MyHoverIndex){
                                 MyAlphaArrayList.RemoveAt(MyHoverIndex);
-                                MyAlphaArrayList.Insert(MyMoveIndex,temp_data20);
+                                MyAlphaArrayList.Insert(MyMoveIndex,hoverItem);
                             }
                         }
                         //*****
@@ -1135,30 +1135,30 @@ namespace WelsaTro{
                         MyShowToolButton=MyMoveToolButton;
                         AutoScrollTimer(false);
                         if(MoveEvent!=null){
-                            MoveEvent(MyUseUserSelect?temp_data20.UserSelect:temp_data20.Select,temp_data20);
+                            MoveEvent(MyUseUserSelect?hoverItem.UserSelect:hoverItem.Select,hoverItem);
                         }
                     }else{
                         if(MyUseMultiSelect){
                             if(MyUseUserSelect){
-                                temp_data20.UserSelect=!temp_data20.UserSelect;
+                                hoverItem.UserSelect=!hoverItem.UserSelect;
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data20.UserSelect,temp_data20);
+                                    SelectEvent(hoverItem.UserSelect,hoverItem);
                                 }
                             }else{
-                                temp_data20.Select=!temp_data20.Select;
-                                if(temp_data20.Select){
-                                    MySelectList.Add(temp_data20);
+                                hoverItem.Select=!hoverItem.Select;
+                                if(hoverItem.Select){
+                                    MySelectList.Add(hoverItem);
                                 }else{
-                                    MySelectList.Remove(temp_data20);
+                                    MySelectList.Remove(hoverItem);
                                 }
                                 if(SelectEvent!=null){
-                                    SelectEvent(temp_data20.Select,temp_data20);
+                                    SelectEvent(hoverItem.Select,hoverItem);
                                 }
                             }
                         }else{
                             MySelectIndex=MyHoverIndex;
                             if(SelectEvent!=null){
-                                SelectEvent(true,temp_data20);
+                                SelectEvent(true,hoverItem);
                             }
                         }
                     }
@@ -1247,7 +1247,7 @@ namespace WelsaTro{
                     MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xffc0d0ff);
                 return;
             }
-            WelsaTroPaletteColor temp_data=MyColorList[Index];
+            WelsaTroPaletteColor item=MyColorList[Index];
             PosX+=MyButtonPadding.Left;
             PosY+=MyButtonPadding.Top;
             int sizex=MyButtonSize.Width;
@@ -1267,7 +1267,7 @@ namespace WelsaTro{
                     posy+=MyHoverLocation.Y;
                 }
             }
-            uint data_uint=GetColorUAlpha(255,temp_data.Color);
+            uint data_uint=GetColorUAlpha(255,item.Color);
             int data_posx=PosX+MyButtonAlphaRect.X;
             int data_posy=PosY+MyButtonAlphaRect.Y;
             int data_width=MyButtonAlphaRect.Width;
@@ -1285,7 +1285,7 @@ namespace WelsaTro{
                         posy+MyButtonAlphaRect.Y+MyShadowLocation.Y,data_width,data_height,MyShadowColor);
                 }
             }
-            uint data_uint2=GetColorChangedAlpha(temp_data.Color,255);
+            uint data_uint2=GetColorChangedAlpha(item.Color,255);
             FillRectangle(PosX,PosY,sizex,sizey,data_uint2);
             DrawBorderLine(PosX,PosY,sizex,sizey,MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,
                 GetColorReferenceAlways(data_uint2,-16));
@@ -1295,12 +1295,12 @@ namespace WelsaTro{
             }
             if(MyUseMultiSelect){
                 if(MyUseUserSelect){
-                    if(temp_data.UserSelect){
+                    if(item.UserSelect){
                         DrawImageAlpha(PosX+MyButtonSelectLocation.X,PosY+MyButtonSelectLocation.Y,
                             MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                     }
                 }else{
-                    if(temp_data.Select){
+                    if(item.Select){
                         DrawImageAlpha(PosX+MyButtonSelectLocation.X,PosY+MyButtonSelectLocation.Y,
                             MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                     }
@@ -1321,7 +1321,7 @@ namespace WelsaTro{
                     MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xffc0d0ff);
                 return;
             }
-            WelsaTroPaletteColorArray temp_data=MyColorArrayList[Index];
+            WelsaTroPaletteColorArray item=MyColorArrayList[Index];
             PosX+=MyButtonPadding.Left;
             PosY+=MyButtonPadding.Top;
             int sizex=MyButtonArraySize.Width;
@@ -1346,26 +1346,26 @@ namespace WelsaTro{
             }else{
                 FillRectangle(posx+MyShadowLocation.X,posy+MyShadowLocation.Y,sizex,sizey,MyShadowColor);
             }
-            int temp_int1=temp_data.ColorArray.Length-1;
-            int temp_int2=sizex-1;
-            if(temp_data.HasAlpha){
-                for(int i=0;i<=temp_int2;i++){
-                    uint data_uint=temp_data.ColorArray[i*temp_int1/temp_int2];
+            int lastIndex=item.ColorArray.Length-1;
+            int lastX=sizex-1;
+            if(item.HasAlpha){
+                for(int i=0;i<=lastX;i++){
+                    uint data_uint=item.ColorArray[i*lastIndex/lastX];
                     uint data_uint2=GetColorUAlpha(255,data_uint);
                     DrawLineY(PosX+i,PosY,MyAlphaHeight,data_uint2);
                     data_uint=GetColorChangedAlpha(data_uint,255);
                     DrawLineY(PosX+i,PosY+MyAlphaHeight,sizey-MyAlphaHeight,data_uint);
                 }
             }else{
-                for(int i=0;i<=temp_int2;i++){
-                    DrawLineY(PosX+i,PosY,sizey,temp_data.ColorArray[i*temp_int1/temp_int2]);
+                for(int i=0;i<=lastX;i++){
+                    DrawLineY(PosX+i,PosY,sizey,item.ColorArray[i*lastIndex/lastX]);
                 }
             }
             DrawBorderLine(PosX-MyBorderSize,PosY-MyBorderSize,sizex+MyBorderSize*2,sizey+MyBorderSize*2,
                 MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xff808080);
             //*****
             if(MyUseMultiSelect){
-                if(MyUseUserSelect?temp_data.UserSelect:temp_data.Select){
+                if(MyUseUserSelect?item.UserSelect:item.Select){
                     DrawImageAlpha(PosX+MyButtonArraySelectLocation.X,PosY+MyButtonArraySelectLocation.Y,
                         MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                 }
@@ -1385,7 +1385,7 @@ namespace WelsaTro{
                     MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xffc0d0ff);
                 return;
             }
-            WelsaTroPaletteAlpha temp_data=MyAlphaList[Index];
+            WelsaTroPaletteAlpha item=MyAlphaList[Index];
             PosX+=MyButtonPadding.Left;
             PosY+=MyButtonPadding.Top;
             int sizex=MyButtonSize.Width;
@@ -1410,18 +1410,18 @@ namespace WelsaTro{
             }else{
                 FillRectangle(posx+MyShadowLocation.X,posy+MyShadowLocation.Y,sizex,sizey,MyShadowColor);
             }
-            uint data_uint=GetColorUFromAlpha(255,temp_data.Alpha);
+            uint data_uint=GetColorUFromAlpha(255,item.Alpha);
             FillRectangle(PosX,PosY,sizex,sizey,data_uint);
             DrawBorderLine(PosX,PosY,sizex,sizey,MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,GetColorReferenceAlways(data_uint,-16));
             //*****
             if(MyUseMultiSelect){
                 if(MyUseUserSelect){
-                    if(temp_data.UserSelect){
+                    if(item.UserSelect){
                         DrawImageAlpha(PosX+MyButtonSelectLocation.X,PosY+MyButtonSelectLocation.Y,
                             MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                     }
                 }else{
-                    if(temp_data.Select){
+                    if(item.Select){
                         DrawImageAlpha(PosX+MyButtonSelectLocation.X,PosY+MyButtonSelectLocation.Y,
                             MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                     }
@@ -1442,7 +1442,7 @@ namespace WelsaTro{
                     MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xffc0d0ff);
                 return;
             }
-            WelsaTroPaletteAlphaArray temp_data=MyAlphaArrayList[Index];
+            WelsaTroPaletteAlphaArray item=MyAlphaArrayList[Index];
             PosX+=MyButtonPadding.Left;
             PosY+=MyButtonPadding.Top;
             int sizex=MyButtonArraySize.Width;
@@ -1467,17 +1467,17 @@ namespace WelsaTro{
             }else{
                 FillRectangle(posx+MyShadowLocation.X,posy+MyShadowLocation.Y,sizex,sizey,MyShadowColor);
             }
-            int temp_int1=temp_data.AlphaArray.Length-1;
-            int temp_int2=sizex-1;
-            for(int i=0;i<=temp_int2;i++){
-                uint data_uint=GetColorUFromAlpha(255,temp_data.AlphaArray[i*temp_int1/temp_int2]);
+            int lastIndex=item.AlphaArray.Length-1;
+            int lastX=sizex-1;
+            for(int i=0;i<=lastX;i++){
+                uint data_uint=GetColorUFromAlpha(255,item.AlphaArray[i*lastIndex/lastX]);
                 DrawLineY(PosX+i,PosY,sizey,data_uint);
             }
             DrawBorderLine(PosX-MyBorderSize,PosY-MyBorderSize,sizex+MyBorderSize*2,sizey+MyBorderSize*2,
                 MyBorderSize,MyBorderSize,MyBorderSize,MyBorderSize,0xff808080);
             //*****
             if(MyUseMultiSelect){
-                if(MyUseUserSelect?temp_data.UserSelect:temp_data.Select){
+                if(MyUseUserSelect?item.UserSelect:item.Select){
                     DrawImageAlpha(PosX+MyButtonArraySelectLocation.X,PosY+MyButtonArraySelectLocation.Y,
                         MySymbolImageSize.Width,MySymbolImageSize.Height,MySymbolImage,0,0);
                 }
@@ -1676,8 +1676,8 @@ namespace WelsaTro{
             }
         }
         protected override void OnClientMouseMove(bool Activated){
-            int temp_int=GetHoverIndex();
-            if(MyHoverIndex==temp_int){
+            int index=GetHoverIndex();
+            if(MyHoverIndex==index){
                 if(!Activated){
                     return;
                 }
@@ -1685,14 +1685,14 @@ namespace WelsaTro{
                 MyDevice.Cursor=Cursors.Default;
                 return;
             }
-            MyHoverIndex=temp_int;
+            MyHoverIndex=index;
             if(Activated){
                 TDTipWindow.HideTip();
             }
-            if(temp_int==Index_Nothing){
+            if(index==Index_Nothing){
                 MyDevice.Cursor=Cursors.Default;
             }else{
-                switch(temp_int){
+                switch(index){
                     case Index_Insert:
                         ShowButtonTip(0);
                         break;
@@ -1965,8 +1965,8 @@ namespace WelsaTro{
             if(MyShowAlpha||MyShowArray){
                 return;
             }
-            WelsaTroPaletteColor temp_data;
-            if(!MyColorDictionary.TryGetValue(Color,out temp_data)){
+            WelsaTroPaletteColor item;
+            if(!MyColorDictionary.TryGetValue(Color,out item)){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -1976,15 +1976,15 @@ namespace WelsaTro{
                 }
                 return;
             }
-            int temp_data2=MyColorList.IndexOf(temp_data);
-            if(MySelectIndex==temp_data2){
+            int index=MyColorList.IndexOf(item);
+            if(MySelectIndex==index){
                 return;
             }
-            MySelectIndex=temp_data2;
+            MySelectIndex=index;
             if(Visible){
-                int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonSize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int row=MySelectIndex/MyColumnCount;
+                int offset=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=row*(MyButtonSize.Height+MyButtonPadding.Vertical)-offset;
             }
             if(Paint){
                 UpdatePaint(false);
@@ -1994,8 +1994,8 @@ namespace WelsaTro{
             if(!MyShowAlpha||MyShowArray){
                 return;
             }
-            WelsaTroPaletteAlpha temp_data;
-            if(!MyAlphaDictionary.TryGetValue(Alpha,out temp_data)){
+            WelsaTroPaletteAlpha item;
+            if(!MyAlphaDictionary.TryGetValue(Alpha,out item)){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -2005,15 +2005,15 @@ namespace WelsaTro{
                 }
                 return;
             }
-            int temp_data2=MyAlphaList.IndexOf(temp_data);
-            if(MySelectIndex==temp_data2){
+            int index=MyAlphaList.IndexOf(item);
+            if(MySelectIndex==index){
                 return;
             }
-            MySelectIndex=temp_data2;
+            MySelectIndex=index;
             if(Visible){
-                int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonSize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int row=MySelectIndex/MyColumnCount;
+                int offset=(ClientHeight-MyButtonSize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=row*(MyButtonSize.Height+MyButtonPadding.Vertical)-offset;
             }
             if(Paint){
                 UpdatePaint(false);
@@ -2023,8 +2023,8 @@ namespace WelsaTro{
             if(MyShowAlpha||!MyShowArray){
                 return;
             }
-            List<WelsaTroPaletteColorArray> temp_list;
-            if(!MyColorArrayDictionary.TryGetValue(ColorArray[0],out temp_list)){
+            List<WelsaTroPaletteColorArray> list;
+            if(!MyColorArrayDictionary.TryGetValue(ColorArray[0],out list)){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -2034,14 +2034,14 @@ namespace WelsaTro{
                 }
                 return;
             }
-            WelsaTroPaletteColorArray temp_data=null;
-            foreach(WelsaTroPaletteColorArray data in temp_list){
+            WelsaTroPaletteColorArray item=null;
+            foreach(WelsaTroPaletteColorArray data in list){
                 if(data.IsEqual(ColorArray)){
-                    temp_data=data;
+                    item=data;
                     break;
                 }
             }
-            if(temp_data==null){
+            if(item==null){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -2051,15 +2051,15 @@ namespace WelsaTro{
                 }
                 return;
             }
-            int temp_data2=MyColorArrayList.IndexOf(temp_data);
-            if(MySelectIndex==temp_data2){
+            int index=MyColorArrayList.IndexOf(item);
+            if(MySelectIndex==index){
                 return;
             }
-            MySelectIndex=temp_data2;
+            MySelectIndex=index;
             if(Visible){
-                int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int row=MySelectIndex/MyColumnCount;
+                int offset=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=row*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-offset;
             }
             if(Paint){
                 UpdatePaint(false);
@@ -2069,8 +2069,8 @@ namespace WelsaTro{
             if(!MyShowAlpha||!MyShowArray){
                 return;
             }
-            List<WelsaTroPaletteAlphaArray> temp_list;
-            if(!MyAlphaArrayDictionary.TryGetValue(AlphaArray[0],out temp_list)){
+            List<WelsaTroPaletteAlphaArray> list;
+            if(!MyAlphaArrayDictionary.TryGetValue(AlphaArray[0],out list)){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -2080,14 +2080,14 @@ namespace WelsaTro{
                 }
                 return;
             }
-            WelsaTroPaletteAlphaArray temp_data=null;
-            foreach(WelsaTroPaletteAlphaArray data in temp_list){
+            WelsaTroPaletteAlphaArray item=null;
+            foreach(WelsaTroPaletteAlphaArray data in list){
                 if(data.IsEqual(AlphaArray)){
-                    temp_data=data;
+                    item=data;
                     break;
                 }
             }
-            if(temp_data==null){
+            if(item==null){
                 if(MySelectIndex==Index_Nothing){
                     return;
                 }
@@ -2097,15 +2097,15 @@ namespace WelsaTro{
                 }
                 return;
             }
-            int temp_data2=MyAlphaArrayList.IndexOf(temp_data);
-            if(MySelectIndex==temp_data2){
+            int index=MyAlphaArrayList.IndexOf(item);
+            if(MySelectIndex==index){
                 return;
             }
-            MySelectIndex=temp_data2;
+            MySelectIndex=index;
             if(Visible){
-                int temp_int1=MySelectIndex/MyColumnCount;
-                int temp_int2=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
-                ScrollPosY=temp_int1*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-temp_int2;
+                int row=MySelectIndex/MyColumnCount;
+                int offset=(ClientHeight-MyButtonArraySize.Height-MyButtonPadding.Vertical)/2-MyBorderPadding.Top;
+                ScrollPosY=row*(MyButtonArraySize.Height+MyButtonPadding.Vertical)-offset;
             }
             if(Paint){
                 UpdatePaint(false);
@@ -2115,8 +2115,8 @@ namespace WelsaTro{
             if(MySelectList.Count==0){
                 return;
             }
-            foreach(WelsaTroPaletteItem temp_data in MySelectList){
-                temp_data.Select=false;
+            foreach(WelsaTroPaletteItem item in MySelectList){
+                item.Select=false;
             }
             MySelectList.Clear();
             if(Paint){

@@ -287,7 +287,7 @@ namespace WelsaTro
             // with it.
             if (MyImageColor == 0)
             {
-                ((TDDrawMemory)this.MyPaintImage).ClearMemory();
+                this.MyPaintImage.ClearMemory();
             }
             else
             {

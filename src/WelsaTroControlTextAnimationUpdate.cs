@@ -262,7 +262,7 @@ namespace WelsaTro
 			{
 				return;
 			}
-			((TDDrawMemory)MyPreviewImage).ClearMemory();
+			MyPreviewImage.ClearMemory();
 			if (MyShowTextRotation)
 			{
 				if (MyUseTextOver)
@@ -904,7 +904,7 @@ namespace WelsaTro
 			MyShowPreview = false;
 			if (MyPreviewImage != null)
 			{
-				((TDDrawMemory)MyPreviewImage).Release();
+				MyPreviewImage.Release();
 				MyPreviewImage = null;
 			}
 			if (MyPaintFillMemory != null)
@@ -919,7 +919,7 @@ namespace WelsaTro
 			}
 			if (MyPreviewMaskImage != null)
 			{
-				((TDDrawMemory)MyPreviewMaskImage).Release();
+				MyPreviewMaskImage.Release();
 				MyPreviewMaskImage = null;
 			}
 			MyFieldArray = null;

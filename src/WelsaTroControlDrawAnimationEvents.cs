@@ -18,31 +18,31 @@ namespace WelsaTro
         {
             // The path is drawn in screen space: the image origin moved back by the current scroll
             // offset.
-            int MyLeft = MyPaintImageLocation.X - MyScroll.PosX;
-            int MyTop = MyPaintImageLocation.Y - MyScroll.PosY;
-            int MyZoom = MyZoomSize;
+            int ImageLeft = MyPaintImageLocation.X - MyScroll.PosX;
+            int ImageTop = MyPaintImageLocation.Y - MyScroll.PosY;
+            int ZoomSize = MyZoomSize;
 
             // int.MaxValue marks "no previous point", so the first frame draws only its marker and
             // never a line from a bogus origin.
             Point P1 = new Point(int.MaxValue, int.MaxValue);
             // The current zoom sets the marker box size when grid lines are shown; it is widened by
             // one below to cover the shared grid line.
-            int GridSize = MyZoom;
+            int GridSize = ZoomSize;
             int HoverIndex = MyAnimationHoverIndex;
 
             // At zoom 1 a cell is one pixel, so only the path lines are drawn and no per-frame
             // markers.
-            if (MyZoom == 1)
+            if (ZoomSize == 1)
             {
                 // The range covers MyAnimationFrameBegin up to but not including Begin + Count;
                 // MyAnimationMoveList must hold at least that many entries.
-                int Myi = MyAnimationFrameBegin;
-                int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
+                int Index = MyAnimationFrameBegin;
+                int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
                 if (MyGridLineSize == 1)
                 {
-                    while (Myi < MyEnd)
+                    while (Index < EndIndex)
                     {
-                        Point P2 = this.MyAnimationMoveList[Myi++];
+                        Point P2 = this.MyAnimationMoveList[Index++];
                         // Consecutive frames at the same position are skipped, so a repeated point
                         // draws no zero-length line and no second marker.
                         if (P1 != P2)
@@ -51,7 +51,7 @@ namespace WelsaTro
                             // sentinel pair or a real point already drawn.
                             if (P1.X != 0x7fffffff)
                             {
-                                base.DrawLineSelectColorAlpha(MyLeft + P1.X * MyZoom, MyTop + P1.Y * MyZoom, MyLeft + P2.X * MyZoom, MyTop + P2.Y * MyZoom, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                base.DrawLineSelectColorAlpha(ImageLeft + P1.X * ZoomSize, ImageTop + P1.Y * ZoomSize, ImageLeft + P2.X * ZoomSize, ImageTop + P2.Y * ZoomSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                             }
                             P1 = P2;
                         }
@@ -60,14 +60,14 @@ namespace WelsaTro
                 else
                 {
                     // A thicker grid line setting also thickens the path line, even at zoom 1.
-                    while (Myi < MyEnd)
+                    while (Index < EndIndex)
                     {
-                        Point P2 = this.MyAnimationMoveList[Myi++];
+                        Point P2 = this.MyAnimationMoveList[Index++];
                         if (P1 != P2)
                         {
                             if (P1.X != 0x7fffffff)
                             {
-                                base.DrawLineSizeSelectColorAlpha(MyLeft + P1.X * MyZoom, MyTop + P1.Y * MyZoom, MyLeft + P2.X * MyZoom, MyTop + P2.Y * MyZoom, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                base.DrawLineSizeSelectColorAlpha(ImageLeft + P1.X * ZoomSize, ImageTop + P1.Y * ZoomSize, ImageLeft + P2.X * ZoomSize, ImageTop + P2.Y * ZoomSize, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                             }
                             P1 = P2;
                         }
@@ -76,155 +76,155 @@ namespace WelsaTro
             }
             else
             {
-                int MyGridWidth;
-                int MyGridHeight;
-                int MyHalfLeft;
-                int MyHalfTop;
-                int MyGridZoom;
-                int MyGridBorderZoom;
+                int GridLeft;
+                int GridTop;
+                int CenterLeft;
+                int CenterTop;
+                int GridZoom;
+                int GridBorder;
                 if (MyShowGridLines)
                 {
                     // With grid lines each cell plus one grid line spans GridSize pixels. For
                     // example, zoom 8 gives a 9-pixel box that starts one pixel left of and
                     // above the cell.
                     GridSize++;
-                    MyGridWidth = MyLeft - 1;
-                    MyGridHeight = MyTop - 1;
+                    GridLeft = ImageLeft - 1;
+                    GridTop = ImageTop - 1;
                     // Lines join cell centres. With GridSize 9, the half offset is 4, so a line
-                    // point sits at MyLeft - 1 + 4 + X * zoom.
-                    MyHalfLeft = MyGridWidth + (GridSize / 2);
-                    MyHalfTop = MyGridHeight + (GridSize / 2);
+                    // point sits at ImageLeft - 1 + 4 + X * zoom.
+                    CenterLeft = GridLeft + (GridSize / 2);
+                    CenterTop = GridTop + (GridSize / 2);
                     if (MyGridLineSize == 1)
                     {
-                        int Myi = MyAnimationFrameBegin;
-                        int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
-                        while (Myi < MyEnd)
+                        int Index = MyAnimationFrameBegin;
+                        int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSelectColorAlpha(MyHalfLeft + P1.X * MyZoom, MyHalfTop + P1.Y * MyZoom, MyHalfLeft + P2.X * MyZoom, MyHalfTop + P2.Y * MyZoom, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSelectColorAlpha(CenterLeft + P1.X * ZoomSize, CenterTop + P1.Y * ZoomSize, CenterLeft + P2.X * ZoomSize, CenterTop + P2.Y * ZoomSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 // The frame under the mouse gets the hover colours. The comparison
                                 // uses the list index, not the position, so repeated positions
                                 // never share a highlight.
-                                if (HoverIndex == Myi)
+                                if (HoverIndex == Index)
                                 {
-                                    base.DrawRectangleSelectColorAlpha(MyGridWidth + P2.X * MyZoom, MyGridHeight + P2.Y * MyZoom, GridSize, GridSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(GridLeft + P2.X * ZoomSize, GridTop + P2.Y * ZoomSize, GridSize, GridSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                 }
                                 else
                                 {
-                                    base.DrawRectangleSelectColorAlpha(MyGridWidth + P2.X * MyZoom, MyGridHeight + P2.Y * MyZoom, GridSize, GridSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(GridLeft + P2.X * ZoomSize, GridTop + P2.Y * ZoomSize, GridSize, GridSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                     else
                     {
-                        // MyGridZoom is the inner cell size left after the grid line. For example,
+                        // GridZoom is the inner cell size left after the grid line. For example,
                         // zoom 8 with line size 2 gives 6.
-                        MyGridZoom = MyZoom - MyGridLineSize;
-                        int Myi = MyAnimationFrameBegin;
-                        int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
-                        while (Myi < MyEnd)
+                        GridZoom = ZoomSize - MyGridLineSize;
+                        int Index = MyAnimationFrameBegin;
+                        int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSizeSelectColorAlpha(MyHalfLeft + P1.X * MyZoom, MyHalfTop + P1.Y * MyZoom, MyHalfLeft + P2.X * MyZoom, MyHalfTop + P2.Y * MyZoom, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSizeSelectColorAlpha(CenterLeft + P1.X * ZoomSize, CenterTop + P1.Y * ZoomSize, CenterLeft + P2.X * ZoomSize, CenterTop + P2.Y * ZoomSize, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 // Nested rectangles, grown outward one pixel per pass, build a
                                 // border MyGridLineSize pixels thick around the cell interior.
-                                MyGridBorderZoom = 1;
-                                while (MyGridBorderZoom <= MyGridLineSize)
+                                GridBorder = 1;
+                                while (GridBorder <= MyGridLineSize)
                                 {
-                                    if (HoverIndex == Myi)
+                                    if (HoverIndex == Index)
                                     {
-                                        base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom - MyGridBorderZoom, MyTop + P2.Y * MyZoom - MyGridBorderZoom, MyGridZoom + (MyGridBorderZoom * 2), MyGridZoom + (MyGridBorderZoom * 2), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize - GridBorder, ImageTop + P2.Y * ZoomSize - GridBorder, GridZoom + (GridBorder * 2), GridZoom + (GridBorder * 2), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                     }
                                     else
                                     {
-                                        base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom - MyGridBorderZoom, MyTop + P2.Y * MyZoom - MyGridBorderZoom, MyGridZoom + (MyGridBorderZoom * 2), MyGridZoom + (MyGridBorderZoom * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize - GridBorder, ImageTop + P2.Y * ZoomSize - GridBorder, GridZoom + (GridBorder * 2), GridZoom + (GridBorder * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                     }
-                                    MyGridBorderZoom++;
+                                    GridBorder++;
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                 }
                 else
                 {
-                    int MyHalfZoom;
+                    int HalfZoom;
                     // Without grid lines, lines join cell centres at half a zoom step. For
                     // example, zoom 8 puts each point 4 pixels into its cell.
-                    MyHalfZoom = MyZoom / 2;
-                    MyGridWidth = MyLeft + MyHalfZoom;
-                    MyGridHeight = MyTop + MyHalfZoom;
+                    HalfZoom = ZoomSize / 2;
+                    GridLeft = ImageLeft + HalfZoom;
+                    GridTop = ImageTop + HalfZoom;
                     if (MyGridLineSize == 1)
                     {
-                        int Myi = MyAnimationFrameBegin;
-                        int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
-                        while (Myi < MyEnd)
+                        int Index = MyAnimationFrameBegin;
+                        int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSelectColorAlpha(MyGridWidth + P1.X * MyZoom, MyGridHeight + P1.Y * MyZoom, MyGridWidth + P2.X * MyZoom, MyGridHeight + P2.Y * MyZoom, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSelectColorAlpha(GridLeft + P1.X * ZoomSize, GridTop + P1.Y * ZoomSize, GridLeft + P2.X * ZoomSize, GridTop + P2.Y * ZoomSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
-                                if (HoverIndex == Myi)
+                                if (HoverIndex == Index)
                                 {
-                                    base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom, MyTop + P2.Y * MyZoom, MyZoom, MyZoom, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize, ImageTop + P2.Y * ZoomSize, ZoomSize, ZoomSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                 }
                                 else
                                 {
-                                    base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom, MyTop + P2.Y * MyZoom, MyZoom, MyZoom, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize, ImageTop + P2.Y * ZoomSize, ZoomSize, ZoomSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                     else
                     {
-                        int Myi = MyAnimationFrameBegin;
-                        int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
-                        while (Myi < MyEnd)
+                        int Index = MyAnimationFrameBegin;
+                        int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSizeSelectColorAlpha(MyGridWidth + P1.X * MyZoom, MyGridHeight + P1.Y * MyZoom, MyGridWidth + P2.X * MyZoom, MyGridHeight + P2.Y * MyZoom, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSizeSelectColorAlpha(GridLeft + P1.X * ZoomSize, GridTop + P1.Y * ZoomSize, GridLeft + P2.X * ZoomSize, GridTop + P2.Y * ZoomSize, MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 // Here the passes start at 0, so the innermost rectangle lies on
                                 // the cell edge itself and the border grows outward from there.
-                                MyGridBorderZoom = 0;
-                                while (MyGridBorderZoom < MyGridLineSize)
+                                GridBorder = 0;
+                                while (GridBorder < MyGridLineSize)
                                 {
-                                    if (HoverIndex == Myi)
+                                    if (HoverIndex == Index)
                                     {
-                                        base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom - MyGridBorderZoom, MyTop + P2.Y * MyZoom - MyGridBorderZoom, MyZoom + (MyGridBorderZoom * 2), MyZoom + (MyGridBorderZoom * 2), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize - GridBorder, ImageTop + P2.Y * ZoomSize - GridBorder, ZoomSize + (GridBorder * 2), ZoomSize + (GridBorder * 2), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                     }
                                     else
                                     {
-                                        base.DrawRectangleSelectColorAlpha(MyLeft + P2.X * MyZoom - MyGridBorderZoom, MyTop + P2.Y * MyZoom - MyGridBorderZoom, MyZoom + (MyGridBorderZoom * 2), MyZoom + (MyGridBorderZoom * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(ImageLeft + P2.X * ZoomSize - GridBorder, ImageTop + P2.Y * ZoomSize - GridBorder, ZoomSize + (GridBorder * 2), ZoomSize + (GridBorder * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                     }
-                                    MyGridBorderZoom++;
+                                    GridBorder++;
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                 }
@@ -268,13 +268,13 @@ namespace WelsaTro
             // frame being shown.
             uint LightColor = MyAnimationHoverIndex == MyAnimationFrameIndex ? MyAnimationHoverLightColor : MyAnimationSelectLightColor;
             uint DarkColor = MyAnimationHoverIndex == MyAnimationFrameIndex ? MyAnimationHoverDarkColor : MyAnimationSelectDarkColor;
-            int MyRectX = MyLeft + MySelectRect.X * MyZoom;
-            int MyRectY = MyTop + MySelectRect.Y * MyZoom;
-            int MyRectWidth = MySelectRect.Width * MyZoom;
-            int MyRectHeight = MySelectRect.Height * MyZoom;
+            int RectX = ImageLeft + MySelectRect.X * ZoomSize;
+            int RectY = ImageTop + MySelectRect.Y * ZoomSize;
+            int RectWidth = MySelectRect.Width * ZoomSize;
+            int RectHeight = MySelectRect.Height * ZoomSize;
             if (MyGridLineSize == 1)
             {
-                if (MyZoom == 1)
+                if (ZoomSize == 1)
                 {
                     // The inner outline is drawn only when the shown size differs from the
                     // selection, to avoid drawing the same frame twice.
@@ -283,9 +283,9 @@ namespace WelsaTro
                         // At zoom 1 the inner box is centred in pixels. For example, a 10-wide
                         // selection at X 20 with a 4-wide image starts at 20 + 5 - 2 - 1 = 22 and
                         // is 6 wide, including its 1-pixel border.
-                        base.DrawRectangleSelectColorAlpha((MyRectX + (MyRectWidth / 2)) - (ImageSize.Width / 2) - 1, (MyRectY + (MyRectHeight / 2)) - (ImageSize.Height / 2) - 1, ImageSize.Width + 2, ImageSize.Height + 2, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                        base.DrawRectangleSelectColorAlpha((RectX + (RectWidth / 2)) - (ImageSize.Width / 2) - 1, (RectY + (RectHeight / 2)) - (ImageSize.Height / 2) - 1, ImageSize.Width + 2, ImageSize.Height + 2, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                     }
-                    base.DrawRectangleSelectColorAlpha(MyRectX - 1, MyRectY - 1, MyRectWidth + 2, MyRectHeight + 2, LightColor, DarkColor);
+                    base.DrawRectangleSelectColorAlpha(RectX - 1, RectY - 1, RectWidth + 2, RectHeight + 2, LightColor, DarkColor);
                 }
                 else if (MyShowGridLines)
                 {
@@ -295,65 +295,65 @@ namespace WelsaTro
                         // stays on cell boundaries. For example, selection width 10 and image
                         // width 4 give an offset of (5 - 2) * zoom. Integer division rounds odd
                         // differences down.
-                        base.DrawRectangleSelectColorAlpha(((MyRectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * MyZoom)) - 1), ((MyRectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * MyZoom)) - 1), (ImageSize.Width * MyZoom) + 1, (ImageSize.Height * MyZoom) + 1, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                        base.DrawRectangleSelectColorAlpha(((RectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * ZoomSize)) - 1), ((RectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * ZoomSize)) - 1), (ImageSize.Width * ZoomSize) + 1, (ImageSize.Height * ZoomSize) + 1, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                     }
                     // With grid lines the right and bottom edges fall on the existing grid line,
                     // so the size grows by 1 rather than 2.
-                    base.DrawRectangleSelectColorAlpha(MyRectX - 1, MyRectY - 1, MyRectWidth + 1, MyRectHeight + 1, LightColor, DarkColor);
+                    base.DrawRectangleSelectColorAlpha(RectX - 1, RectY - 1, RectWidth + 1, RectHeight + 1, LightColor, DarkColor);
                 }
                 else
                 {
                     if (ImageSize != MySelectRect.Size)
                     {
-                        base.DrawRectangleSelectColorAlpha(((MyRectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * MyZoom)) - 1), ((MyRectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * MyZoom)) - 1), (ImageSize.Width * MyZoom) + 2, (ImageSize.Height * MyZoom) + 2, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                        base.DrawRectangleSelectColorAlpha(((RectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * ZoomSize)) - 1), ((RectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * ZoomSize)) - 1), (ImageSize.Width * ZoomSize) + 2, (ImageSize.Height * ZoomSize) + 2, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                     }
-                    base.DrawRectangleSelectColorAlpha(MyRectX - 1, MyRectY - 1, MyRectWidth + 2, MyRectHeight + 2, LightColor, DarkColor);
+                    base.DrawRectangleSelectColorAlpha(RectX - 1, RectY - 1, RectWidth + 2, RectHeight + 2, LightColor, DarkColor);
                 }
             }
             else
             {
-                if (MyZoom == 1)
+                if (ZoomSize == 1)
                 {
                     if (ImageSize != MySelectRect.Size)
                     {
-                        for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                        for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                         {
-                            base.DrawRectangleSelectColorAlpha((MyRectX + (MyRectWidth / 2)) - (ImageSize.Width / 2) - MyGridBorderZoom, (MyRectY + (MyRectHeight / 2)) - (ImageSize.Height / 2) - MyGridBorderZoom, ImageSize.Width + (MyGridBorderZoom * 2), ImageSize.Height + (MyGridBorderZoom * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                            base.DrawRectangleSelectColorAlpha((RectX + (RectWidth / 2)) - (ImageSize.Width / 2) - GridBorder, (RectY + (RectHeight / 2)) - (ImageSize.Height / 2) - GridBorder, ImageSize.Width + (GridBorder * 2), ImageSize.Height + (GridBorder * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                         }
                     }
-                    for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                    for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                     {
-                        base.DrawRectangleSelectColorAlpha(MyRectX - MyGridBorderZoom, MyRectY - MyGridBorderZoom, MyRectWidth + (MyGridBorderZoom * 2), MyRectHeight + (MyGridBorderZoom * 2), LightColor, DarkColor);
+                        base.DrawRectangleSelectColorAlpha(RectX - GridBorder, RectY - GridBorder, RectWidth + (GridBorder * 2), RectHeight + (GridBorder * 2), LightColor, DarkColor);
                     }
                 }
                 else if (MyShowGridLines)
                 {
                     if (ImageSize != MySelectRect.Size)
                     {
-                        for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                        for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                         {
                             // Subtracting MyGridLineSize keeps the far edges on the thick grid
                             // line instead of a full line width beyond it.
-                            base.DrawRectangleSelectColorAlpha(((MyRectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * MyZoom)) - MyGridBorderZoom), ((MyRectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * MyZoom)) - MyGridBorderZoom), ((ImageSize.Width * MyZoom) + (MyGridBorderZoom * 2)) - MyGridLineSize, ((ImageSize.Height * MyZoom) + (MyGridBorderZoom * 2)) - MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                            base.DrawRectangleSelectColorAlpha(((RectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * ZoomSize)) - GridBorder), ((RectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * ZoomSize)) - GridBorder), ((ImageSize.Width * ZoomSize) + (GridBorder * 2)) - MyGridLineSize, ((ImageSize.Height * ZoomSize) + (GridBorder * 2)) - MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                         }
                     }
-                    for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                    for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                     {
-                        base.DrawRectangleSelectColorAlpha(MyRectX - MyGridBorderZoom, MyRectY - MyGridBorderZoom, (MyRectWidth + (MyGridBorderZoom * 2)) - MyGridLineSize, (MyRectHeight + (MyGridBorderZoom * 2)) - MyGridLineSize, LightColor, DarkColor);
+                        base.DrawRectangleSelectColorAlpha(RectX - GridBorder, RectY - GridBorder, (RectWidth + (GridBorder * 2)) - MyGridLineSize, (RectHeight + (GridBorder * 2)) - MyGridLineSize, LightColor, DarkColor);
                     }
                 }
                 else
                 {
                     if (ImageSize != MySelectRect.Size)
                     {
-                        for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                        for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                         {
-                            base.DrawRectangleSelectColorAlpha(((MyRectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * MyZoom)) - MyGridBorderZoom), ((MyRectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * MyZoom)) - MyGridBorderZoom), (ImageSize.Width * MyZoom) + (MyGridBorderZoom * 2), (ImageSize.Height * MyZoom) + (MyGridBorderZoom * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                            base.DrawRectangleSelectColorAlpha(((RectX + (((MySelectRect.Width / 2) - (ImageSize.Width / 2)) * ZoomSize)) - GridBorder), ((RectY + (((MySelectRect.Height / 2) - (ImageSize.Height / 2)) * ZoomSize)) - GridBorder), (ImageSize.Width * ZoomSize) + (GridBorder * 2), (ImageSize.Height * ZoomSize) + (GridBorder * 2), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                         }
                     }
-                    for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                    for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                     {
-                        base.DrawRectangleSelectColorAlpha(MyRectX - MyGridBorderZoom, MyRectY - MyGridBorderZoom, MyRectWidth + (MyGridBorderZoom * 2), MyRectHeight + (MyGridBorderZoom * 2), LightColor, DarkColor);
+                        base.DrawRectangleSelectColorAlpha(RectX - GridBorder, RectY - GridBorder, RectWidth + (GridBorder * 2), RectHeight + (GridBorder * 2), LightColor, DarkColor);
                     }
                 }
             }
@@ -366,149 +366,149 @@ namespace WelsaTro
         {
             // This draws the same path as DrawAnimationImageSize, but only when grid lines are
             // shown and zoom exceeds 1. At other zooms only the selection outline appears.
-            int MyLeft = MyPaintImageLocation.X - MyScroll.PosX;
-            int MyTop = MyPaintImageLocation.Y - MyScroll.PosY;
-            int MyZoom = MyZoomSize;
+            int ImageLeft = MyPaintImageLocation.X - MyScroll.PosX;
+            int ImageTop = MyPaintImageLocation.Y - MyScroll.PosY;
+            int ZoomSize = MyZoomSize;
             // The sentinel again means no previous point, so the first frame gets no connecting
             // line.
             Point P1 = new Point(int.MaxValue, int.MaxValue);
-            if (MyShowGridLines && (MyZoom > 1))
+            if (MyShowGridLines && (ZoomSize > 1))
             {
-                int GridSize = MyZoom;
+                int GridSize = ZoomSize;
                 int HoverIndex = MyAnimationHoverIndex;
-                int MyGridWidth;
-                int MyGridHeight;
-                int MyHalfLeft;
-                int MyHalfTop;
-                int MyGridZoom;
-                int MyGridBorderZoom;
-                int MyHalfZoom;
-                int Myi = MyAnimationFrameBegin;
-                int MyEnd = MyAnimationFrameBegin + MyAnimationFrameCount;
+                int GridLeft;
+                int GridTop;
+                int CenterLeft;
+                int CenterTop;
+                int GridZoom;
+                int GridBorder;
+                int HalfZoom;
+                int Index = MyAnimationFrameBegin;
+                int EndIndex = MyAnimationFrameBegin + MyAnimationFrameCount;
                 if (MyShowGridLines)
                 {
                     // GridSize includes one grid line. For example, zoom 8 gives a 9-pixel
                     // marker box.
                     GridSize++;
-                    MyGridWidth = MyLeft - 1;
-                    MyGridHeight = MyTop - 1;
-                    MyHalfLeft = MyGridWidth + (GridSize / 2);
-                    MyHalfTop = MyGridHeight + (GridSize / 2);
+                    GridLeft = ImageLeft - 1;
+                    GridTop = ImageTop - 1;
+                    CenterLeft = GridLeft + (GridSize / 2);
+                    CenterTop = GridTop + (GridSize / 2);
                     if (MyGridLineSize == 1)
                     {
-                        while (Myi < MyEnd)
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSelectColorAlpha(((MyHalfLeft + (P1.X * MyZoom))), ((MyHalfTop + (P1.Y * MyZoom))), ((MyHalfLeft + (P2.X * MyZoom))), ((MyHalfTop + (P2.Y * MyZoom))), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSelectColorAlpha(((CenterLeft + (P1.X * ZoomSize))), ((CenterTop + (P1.Y * ZoomSize))), ((CenterLeft + (P2.X * ZoomSize))), ((CenterTop + (P2.Y * ZoomSize))), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
-                                if (HoverIndex == Myi)
+                                if (HoverIndex == Index)
                                 {
-                                    base.DrawRectangleSelectColorAlpha(((MyGridWidth + (P2.X * MyZoom))), ((MyGridHeight + (P2.Y * MyZoom))), GridSize, GridSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(((GridLeft + (P2.X * ZoomSize))), ((GridTop + (P2.Y * ZoomSize))), GridSize, GridSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                 }
                                 else
                                 {
-                                    base.DrawRectangleSelectColorAlpha(((MyGridWidth + (P2.X * MyZoom))), ((MyGridHeight + (P2.Y * MyZoom))), GridSize, GridSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(((GridLeft + (P2.X * ZoomSize))), ((GridTop + (P2.Y * ZoomSize))), GridSize, GridSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                     else
                     {
                         // This is the cell interior size left after a thick grid line, for example
                         // zoom 8 minus line size 3 gives 5.
-                        MyGridZoom = MyZoom - MyGridLineSize;
-                        while (Myi < MyEnd)
+                        GridZoom = ZoomSize - MyGridLineSize;
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSizeSelectColorAlpha(((MyHalfLeft + (P1.X * MyZoom))), ((MyHalfTop + (P1.Y * MyZoom))), ((MyHalfLeft + (P2.X * MyZoom))), ((MyHalfTop + (P2.Y * MyZoom))), MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSizeSelectColorAlpha(((CenterLeft + (P1.X * ZoomSize))), ((CenterTop + (P1.Y * ZoomSize))), ((CenterLeft + (P2.X * ZoomSize))), ((CenterTop + (P2.Y * ZoomSize))), MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 // Thickness comes from repeated 1-pixel rectangles, one per unit
                                 // of MyGridLineSize.
-                                MyGridBorderZoom = 1;
-                                while (MyGridBorderZoom <= MyGridLineSize)
+                                GridBorder = 1;
+                                while (GridBorder <= MyGridLineSize)
                                 {
-                                    if (HoverIndex == Myi)
+                                    if (HoverIndex == Index)
                                     {
-                                        base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom)) - MyGridBorderZoom), ((MyTop + (P2.Y * MyZoom)) - MyGridBorderZoom), MyGridZoom + ((MyGridBorderZoom * 2)), MyGridZoom + ((MyGridBorderZoom * 2)), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize)) - GridBorder), ((ImageTop + (P2.Y * ZoomSize)) - GridBorder), GridZoom + ((GridBorder * 2)), GridZoom + ((GridBorder * 2)), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                     }
                                     else
                                     {
-                                        base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom)) - MyGridBorderZoom), ((MyTop + (P2.Y * MyZoom)) - MyGridBorderZoom), MyGridZoom + ((MyGridBorderZoom * 2)), MyGridZoom + ((MyGridBorderZoom * 2)), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize)) - GridBorder), ((ImageTop + (P2.Y * ZoomSize)) - GridBorder), GridZoom + ((GridBorder * 2)), GridZoom + ((GridBorder * 2)), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                     }
-                                    MyGridBorderZoom++;
+                                    GridBorder++;
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                 }
                 else
                 {
-                    MyHalfZoom = MyZoom / 2;
-                    MyGridWidth = MyLeft + MyHalfZoom;
-                    MyGridHeight = MyTop + MyHalfZoom;
+                    HalfZoom = ZoomSize / 2;
+                    GridLeft = ImageLeft + HalfZoom;
+                    GridTop = ImageTop + HalfZoom;
                     if (MyGridLineSize == 1)
                     {
-                        while (Myi < MyEnd)
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSelectColorAlpha(((MyGridWidth + (P1.X * MyZoom))), ((MyGridHeight + (P1.Y * MyZoom))), ((MyGridWidth + (P2.X * MyZoom))), ((MyGridHeight + (P2.Y * MyZoom))), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSelectColorAlpha(((GridLeft + (P1.X * ZoomSize))), ((GridTop + (P1.Y * ZoomSize))), ((GridLeft + (P2.X * ZoomSize))), ((GridTop + (P2.Y * ZoomSize))), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
-                                if (HoverIndex == Myi)
+                                if (HoverIndex == Index)
                                 {
-                                    base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom))), ((MyTop + (P2.Y * MyZoom))), MyZoom, MyZoom, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize))), ((ImageTop + (P2.Y * ZoomSize))), ZoomSize, ZoomSize, MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                 }
                                 else
                                 {
-                                    base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom))), ((MyTop + (P2.Y * MyZoom))), MyZoom, MyZoom, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize))), ((ImageTop + (P2.Y * ZoomSize))), ZoomSize, ZoomSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                     else
                     {
-                        while (Myi < MyEnd)
+                        while (Index < EndIndex)
                         {
-                            Point P2 = this.MyAnimationMoveList[Myi];
+                            Point P2 = this.MyAnimationMoveList[Index];
                             if (P1 != P2)
                             {
                                 if (P1.X != 0x7fffffff)
                                 {
-                                    base.DrawLineSizeSelectColorAlpha(((MyGridWidth + (P1.X * MyZoom))), ((MyGridHeight + (P1.Y * MyZoom))), ((MyGridWidth + (P2.X * MyZoom))), ((MyGridHeight + (P2.Y * MyZoom))), MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                    base.DrawLineSizeSelectColorAlpha(((GridLeft + (P1.X * ZoomSize))), ((GridTop + (P1.Y * ZoomSize))), ((GridLeft + (P2.X * ZoomSize))), ((GridTop + (P2.Y * ZoomSize))), MyGridLineSize, MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                 }
-                                MyGridBorderZoom = 0;
-                                while (MyGridBorderZoom < MyGridLineSize)
+                                GridBorder = 0;
+                                while (GridBorder < MyGridLineSize)
                                 {
-                                    if (HoverIndex == Myi)
+                                    if (HoverIndex == Index)
                                     {
-                                        base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom)) - MyGridBorderZoom), ((MyTop + (P2.Y * MyZoom)) - MyGridBorderZoom), MyZoom + ((MyGridBorderZoom * 2)), MyZoom + ((MyGridBorderZoom * 2)), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize)) - GridBorder), ((ImageTop + (P2.Y * ZoomSize)) - GridBorder), ZoomSize + ((GridBorder * 2)), ZoomSize + ((GridBorder * 2)), MyAnimationHoverLightColor, MyAnimationHoverDarkColor);
                                     }
                                     else
                                     {
-                                        base.DrawRectangleSelectColorAlpha(((MyLeft + (P2.X * MyZoom)) - MyGridBorderZoom), ((MyTop + (P2.Y * MyZoom)) - MyGridBorderZoom), MyZoom + ((MyGridBorderZoom * 2)), MyZoom + ((MyGridBorderZoom * 2)), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
+                                        base.DrawRectangleSelectColorAlpha(((ImageLeft + (P2.X * ZoomSize)) - GridBorder), ((ImageTop + (P2.Y * ZoomSize)) - GridBorder), ZoomSize + ((GridBorder * 2)), ZoomSize + ((GridBorder * 2)), MyAnimationSelectLightColor, MyAnimationSelectDarkColor);
                                     }
-                                    MyGridBorderZoom++;
+                                    GridBorder++;
                                 }
                                 P1 = P2;
                             }
-                            Myi++;
+                            Index++;
                         }
                     }
                 }
@@ -516,35 +516,35 @@ namespace WelsaTro
             // The hover colours apply when the hovered index equals the current frame.
             uint LightColor = MyAnimationHoverIndex == MyAnimationFrameIndex ? MyAnimationHoverLightColor : MyAnimationSelectLightColor;
             uint DarkColor = MyAnimationHoverIndex == MyAnimationFrameIndex ? MyAnimationHoverDarkColor : MyAnimationSelectDarkColor;
-            int MyRectX = MyLeft + MySelectRect.X * MyZoom;
-            int MyRectY = MyTop + MySelectRect.Y * MyZoom;
-            int MyRectWidth = MySelectRect.Width * MyZoom;
-            int MyRectHeight = MySelectRect.Height * MyZoom;
+            int RectX = ImageLeft + MySelectRect.X * ZoomSize;
+            int RectY = ImageTop + MySelectRect.Y * ZoomSize;
+            int RectWidth = MySelectRect.Width * ZoomSize;
+            int RectHeight = MySelectRect.Height * ZoomSize;
             // The outline follows the same rule as the canvas border: +1 with grid lines, because
             // the far edges sit on a grid line, and +2 without.
-            if (MyShowGridLines && (MyZoom > 1))
+            if (MyShowGridLines && (ZoomSize > 1))
             {
                 if (MyGridLineSize == 1)
                 {
-                    base.DrawRectangleSelectColorAlpha(MyRectX - 1, MyRectY - 1, MyRectWidth + 1, MyRectHeight + 1, LightColor, DarkColor);
+                    base.DrawRectangleSelectColorAlpha(RectX - 1, RectY - 1, RectWidth + 1, RectHeight + 1, LightColor, DarkColor);
                 }
                 else
                 {
-                    for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                    for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                     {
-                        base.DrawRectangleSelectColorAlpha(MyRectX - MyGridBorderZoom, MyRectY - MyGridBorderZoom, (MyRectWidth + (MyGridBorderZoom * 2)) - MyGridLineSize, (MyRectHeight + (MyGridBorderZoom * 2)) - MyGridLineSize, LightColor, DarkColor);
+                        base.DrawRectangleSelectColorAlpha(RectX - GridBorder, RectY - GridBorder, (RectWidth + (GridBorder * 2)) - MyGridLineSize, (RectHeight + (GridBorder * 2)) - MyGridLineSize, LightColor, DarkColor);
                     }
                 }
             }
             else if (MyGridLineSize == 1)
             {
-                base.DrawRectangleSelectColorAlpha(MyRectX - 1, MyRectY - 1, MyRectWidth + 2, MyRectHeight + 2, LightColor, DarkColor);
+                base.DrawRectangleSelectColorAlpha(RectX - 1, RectY - 1, RectWidth + 2, RectHeight + 2, LightColor, DarkColor);
             }
             else
             {
-                for (int MyGridBorderZoom = 1; MyGridBorderZoom <= MyGridLineSize; MyGridBorderZoom++)
+                for (int GridBorder = 1; GridBorder <= MyGridLineSize; GridBorder++)
                 {
-                    base.DrawRectangleSelectColorAlpha(MyRectX - MyGridBorderZoom, MyRectY - MyGridBorderZoom, MyRectWidth + (MyGridBorderZoom * 2), MyRectHeight + (MyGridBorderZoom * 2), LightColor, DarkColor);
+                    base.DrawRectangleSelectColorAlpha(RectX - GridBorder, RectY - GridBorder, RectWidth + (GridBorder * 2), RectHeight + (GridBorder * 2), LightColor, DarkColor);
                 }
             }
         }
@@ -558,13 +558,13 @@ namespace WelsaTro
             TDField MyField = MyAnimationPositionFieldArray[3];
             // The reported position is the selection centre, using integer division. For example,
             // X 3 with width 5 gives 5.
-            int MyValue1 = MySelectRect.X + (MySelectRect.Width / 2);
-            int MyValue2 = MySelectRect.Y + (MySelectRect.Height / 2);
+            int CenterX = MySelectRect.X + (MySelectRect.Width / 2);
+            int CenterY = MySelectRect.Y + (MySelectRect.Height / 2);
             // Fields 3 and 4 hold the two values of the info row; both are drawn in the hover
             // colour's middle shade.
-            DrawAnimationValue(MyValue1, MyField.PosX, MyField.PosY, MyField.Width, MyButtonDrawColorHover.Between);
+            DrawAnimationValue(CenterX, MyField.PosX, MyField.PosY, MyField.Width, MyButtonDrawColorHover.Between);
             MyField = MyAnimationPositionFieldArray[4];
-            DrawAnimationValue(MyValue2, MyField.PosX, MyField.PosY, MyField.Width, MyButtonDrawColorHover.Between);
+            DrawAnimationValue(CenterY, MyField.PosX, MyField.PosY, MyField.Width, MyButtonDrawColorHover.Between);
         }
 
         /// <summary>
@@ -599,13 +599,13 @@ namespace WelsaTro
             base.FillBackground(MyBackColor);
 
             // The scroll offset is read once so every layer of this frame uses the same origin.
-            int MyScrollX = MyScroll.PosX;
-            int MyScrollY = MyScroll.PosY;
-            int MyX = MyPaintImageLocation.X - MyScrollX;
-            int MyY = MyPaintImageLocation.Y - MyScrollY;
-            int MyWidth = MyPaintImageRect.Width;
-            int MyHeight = MyPaintImageRect.Height;
-            int MyZoom = MyZoomSize;
+            int ScrollX = MyScroll.PosX;
+            int ScrollY = MyScroll.PosY;
+            int ImageLeft = MyPaintImageLocation.X - ScrollX;
+            int ImageTop = MyPaintImageLocation.Y - ScrollY;
+            int ImageWidth = MyPaintImageRect.Width;
+            int ImageHeight = MyPaintImageRect.Height;
+            int ZoomSize = MyZoomSize;
             int AnimationToolIndex = MyAnimationToolIndex;
             // The tool index picks the overlays. Every tool draws the clipboard, buttons and tool
             // strip last, so they stay on top of the canvas.
@@ -620,21 +620,21 @@ namespace WelsaTro
                             // sized variant.
                             if (MyGridLineSize == 1)
                             {
-                                base.DrawImageZoomGridAlpha(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlpha(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             else
                             {
-                                base.DrawImageZoomGridAlphaSize(MyX, MyY, MyZoom, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlphaSize(ImageLeft, ImageTop, ZoomSize, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 1, ((MyHeight * MyZoom)) + 1, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 1, ((ImageHeight * ZoomSize)) + 1, MyBorderColor);
                         }
                         else
                         {
                             // 显示图像
-                            base.DrawImageZoom(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyBackColor);
+                            base.DrawImageZoom(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyBackColor);
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 2, ((MyHeight * MyZoom)) + 2, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 2, ((ImageHeight * ZoomSize)) + 2, MyBorderColor);
                         }
                         // 显示剪贴图像
                         if (MyShowClipboard)
@@ -664,21 +664,21 @@ namespace WelsaTro
                             {
                                 if (MyGridLineSize == 1)
                                 {
-                                    base.DrawImageZoomGridAlpha(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                    base.DrawImageZoomGridAlpha(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                                 }
                                 else
                                 {
-                                    base.DrawImageZoomGridAlphaSize(MyX, MyY, MyZoom, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                    base.DrawImageZoomGridAlphaSize(ImageLeft, ImageTop, ZoomSize, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                                 }
                                 // 显示图像边框
-                                base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 1, ((MyHeight * MyZoom)) + 1, MyBorderColor);
+                                base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 1, ((ImageHeight * ZoomSize)) + 1, MyBorderColor);
                             }
                             else
                             {
                                 // 显示图像
-                                base.DrawImageZoom(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyBackColor);
+                                base.DrawImageZoom(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyBackColor);
                                 // 显示图像边框
-                                base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 2, ((MyHeight * MyZoom)) + 2, MyBorderColor);
+                                base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 2, ((ImageHeight * ZoomSize)) + 2, MyBorderColor);
                             }
                             // 显示选区
                             if (MyShowSelect)
@@ -711,21 +711,21 @@ namespace WelsaTro
                         {
                             if (MyGridLineSize == 1)
                             {
-                                base.DrawImageZoomGridAlpha(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlpha(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             else
                             {
-                                base.DrawImageZoomGridAlphaSize(MyX, MyY, MyZoom, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlphaSize(ImageLeft, ImageTop, ZoomSize, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 1, ((MyHeight * MyZoom)) + 1, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 1, ((ImageHeight * ZoomSize)) + 1, MyBorderColor);
                         }
                         else
                         {
                             // 显示图像
-                            base.DrawImageZoom(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyBackColor);
+                            base.DrawImageZoom(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyBackColor);
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 2, ((MyHeight * MyZoom)) + 2, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 2, ((ImageHeight * ZoomSize)) + 2, MyBorderColor);
                         }
                         // Each image sub-tool pairs a canvas overlay with the matching numeric
                         // readout. Move and position both show the centre location.
@@ -789,21 +789,21 @@ namespace WelsaTro
                         {
                             if (MyGridLineSize == 1)
                             {
-                                base.DrawImageZoomGridAlpha(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlpha(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             else
                             {
-                                base.DrawImageZoomGridAlphaSize(MyX, MyY, MyZoom, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyGridAlpha, MyBackColor);
+                                base.DrawImageZoomGridAlphaSize(ImageLeft, ImageTop, ZoomSize, MyGridLineSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyGridAlpha, MyBackColor);
                             }
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 1, ((MyHeight * MyZoom)) + 1, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 1, ((ImageHeight * ZoomSize)) + 1, MyBorderColor);
                         }
                         else
                         {
                             // 显示图像
-                            base.DrawImageZoom(MyX, MyY, MyZoom, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, MyWidth, MyHeight, MyBackColor);
+                            base.DrawImageZoom(ImageLeft, ImageTop, ZoomSize, MyPaintImage, MyPaintImageRect.X, MyPaintImageRect.Y, ImageWidth, ImageHeight, MyBackColor);
                             // 显示图像边框
-                            base.DrawRectangle(MyX - 1, MyY - 1, ((MyWidth * MyZoom)) + 2, ((MyHeight * MyZoom)) + 2, MyBorderColor);
+                            base.DrawRectangle(ImageLeft - 1, ImageTop - 1, ((ImageWidth * ZoomSize)) + 2, ((ImageHeight * ZoomSize)) + 2, MyBorderColor);
                         }
                         // 显示动画停止文本
                         if (MyAnimationSelectSound == null)
@@ -833,8 +833,7 @@ namespace WelsaTro
         private void SaveArgs_UpdateEvent(TDThumbnailSaveUpdate Args)
         {
             // The size reported depends on which project kind is open.
-            int MyIndex = MyProjectIndex;
-            switch (MyIndex)
+            switch (MyProjectIndex)
             {
                 case 0:
                     {
@@ -897,7 +896,6 @@ namespace WelsaTro
             {
                 CloseInfoValue();
                 MyDevice.UpdateMouseMove();
-                int MyDisplayIndex = this.MyDisplayIndex;
                 switch (MyDisplayIndex)
                 {
                     case 1:

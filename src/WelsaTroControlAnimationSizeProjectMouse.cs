@@ -343,17 +343,17 @@ namespace WelsaTro {
 			MyAnimationSelectItemIndex = Value;
 			AnimationImageItem.Memory.SetItemIndexRange(MyAnimationBeginIndex, MyAnimationEndIndex - MyAnimationBeginIndex, Value);
 			SetInfoIndex(Value);
-			int MyNowFrameIndex = MyAnimationFrameIndex;
+			int FrameIndex = MyAnimationFrameIndex;
 			// Pulls the current frame back into the edited range, and moves the playhead only when
 			// it actually changed.
-			if (MyNowFrameIndex < MyAnimationBeginIndex) {
-				MyNowFrameIndex = MyAnimationBeginIndex;
+			if (FrameIndex < MyAnimationBeginIndex) {
+				FrameIndex = MyAnimationBeginIndex;
 			}
-			if (MyNowFrameIndex >= MyAnimationEndIndex) {
-				MyNowFrameIndex = MyAnimationEndIndex - 1;
+			if (FrameIndex >= MyAnimationEndIndex) {
+				FrameIndex = MyAnimationEndIndex - 1;
 			}
-			if (MyAnimationFrameIndex != MyNowFrameIndex) {
-				MyAnimationFrameIndex = MyNowFrameIndex;
+			if (MyAnimationFrameIndex != FrameIndex) {
+				MyAnimationFrameIndex = FrameIndex;
 				UpdateAnimationPosition();
 			}
 			DrawAnimationImage();

@@ -332,21 +332,12 @@ namespace WelsaTro
                     if (FB < 0 || FB > 100) return null;
                     return new WelsaTroPaletteColorArray(Count, F, FB, ColorB, ColorBB, ColorM, ColorE);
                 case WelsaTroArrayType.Mixer:
-                    WelsaTroPaletteColorArray Palette = new WelsaTroPaletteColorArray();
-                    Palette.Type = WelsaTroArrayType.Mixer;
-                    Palette.ColorArray = Reader.GetUInt32Array();
+                    uint[] ColorArray = Reader.GetUInt32Array();
                     // An empty or missing array is rejected, because ColorBegin is read from entry
                     // 0.
-                    if (Palette.ColorArray == null || Palette.ColorArray.Length == 0) return null;
-                    Palette.ColorBegin = Palette.ColorArray[0];
-                    foreach (uint Color in Palette.ColorArray)
-                    {
-                        if (Color < 0xff000000)
-                        {
-                            Palette.HasAlpha = true;
-                            break;
-                        }
-                    }
+                    if (ColorArray == null || ColorArray.Length == 0) return null;
+                    // The Mixer constructor sets ColorBegin and HasAlpha from the colours.
+                    WelsaTroPaletteColorArray Palette = new WelsaTroPaletteColorArray(ColorArray);
                     Palette.AlphaMath = Reader.GetString();
                     Palette.RedMath = Reader.GetString();
                     Palette.GreenMath = Reader.GetString();

@@ -1181,20 +1181,25 @@ namespace WelsaTro
             }
         }
         /// <summary>
-        /// This is the PNG-encode worker callback. It acts on the item the worker was started for,
-        /// or on MyPicture.PaintItem as it is now when no item was recorded.
+        /// The item a PNG-encode worker was started for, or MyPicture.PaintItem as it is now when
+        /// no item was recorded.
         /// </summary>
-        void ImagePngThread_ResultEvent(TDThread Sender, object Object)
+        WelsaTroItem TakePngItem(TDThread Sender)
         {
             WelsaTroItem Item;
             if (MyPngItems.TryGetValue(Sender, out Item))
             {
                 MyPngItems.Remove(Sender);
+                return Item;
             }
-            else
-            {
-                Item = MyPicture.PaintItem;
-            }
+            return MyPicture.PaintItem;
+        }
+        /// <summary>
+        /// This is the PNG-encode worker callback. It acts on the item TakePngItem gives.
+        /// </summary>
+        void ImagePngThread_ResultEvent(TDThread Sender, object Object)
+        {
+            WelsaTroItem Item = TakePngItem(Sender);
             Item.ByteArray = (byte[])Object;
             Item.FileExtention = ".png";
             Item.ImageFormat = TDDrawImageFormat.Png;
@@ -1290,15 +1295,7 @@ namespace WelsaTro
         /// </summary>
         void AnimationPngThread_ResultEvent(TDThread Sender, object Object)
         {
-            WelsaTroItem Item;
-            if (MyPngItems.TryGetValue(Sender, out Item))
-            {
-                MyPngItems.Remove(Sender);
-            }
-            else
-            {
-                Item = MyPicture.PaintItem;
-            }
+            WelsaTroItem Item = TakePngItem(Sender);
             Item.ByteArray = (byte[])Object;
             Item.Update = false;
             Item.MustSave = true;

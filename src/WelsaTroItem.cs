@@ -375,6 +375,7 @@ namespace WelsaTro
 			this.ImageSize    = ImageRect.Size;
 
 			this.AnimationItem   = AnimationItem;
+			this.Memory          = AnimationItem.MakeMemory();
 
 			this.BackColor    = 0xFFFFFFFF;
 		}
